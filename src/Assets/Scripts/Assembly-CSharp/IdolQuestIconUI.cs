@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public class IdolQuestIconUI
+{
+	public IdolQuestManager.IdolQuests currentIdolQuest;
+
+	public int emptySpriteId = -1;
+
+	public int fullSpriteID = 1;
+}

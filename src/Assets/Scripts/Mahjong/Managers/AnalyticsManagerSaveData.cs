@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class AnalyticsManagerSaveData
+{
+	public List<string> Unique;
+}

@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+
+public class CoopManagerSaveData
+{
+	public int Lvl;
+	public int Exp;
+	public int AllyExp;
+
+	public DateTime Entry;
+	public int Diff;
+	public int Kill;
+	public int Chest;
+	public DateTime? LastContribution;
+	public long Thanks;
+
+	public int AdjustedChests;
+	public int EventChest;
+
+	public bool NewChests;
+}

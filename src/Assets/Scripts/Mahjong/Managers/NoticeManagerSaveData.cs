@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class NoticeManagerSaveData
+{
+    public List<NoticeData> noticeList;
+}

@@ -1,0 +1,4 @@
+public class StatisticsSaveData
+{
+    public string AllTimeData;
+}
