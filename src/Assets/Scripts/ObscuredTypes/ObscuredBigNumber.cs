@@ -8,10 +8,6 @@ public struct ObscuredBigNumber
     public static ObscuredBigNumber ONE = new ObscuredBigNumber(1, 0);
     public static ObscuredBigNumber DOUBLEMAX = new ObscuredBigNumber(double.MaxValue);
     public static ObscuredBigNumber DOUBLEMIN = new ObscuredBigNumber(double.MinValue);
-    public static ObscuredBigNumber FLOATMAX = new ObscuredBigNumber(float.MaxValue);
-    public static ObscuredBigNumber FLOATMIN = new ObscuredBigNumber(float.MinValue);
-    public static ObscuredBigNumber INTMAX = new ObscuredBigNumber(int.MaxValue);
-    public static ObscuredBigNumber INTMIN = new ObscuredBigNumber(int.MinValue);
     public const int SIGNIFICANT_DIGITS = 8;
     private const int DEFAULT_TOSTRING_DECIMALS = 6;
     private const int TEN_INTEGER = 10;
@@ -137,6 +133,10 @@ public struct ObscuredBigNumber
         (int)Math.Pow(10, 8),
         (int)Math.Pow(10, 9)// Max positive int
     };
+    public static ObscuredBigNumber FLOATMAX = new ObscuredBigNumber(float.MaxValue);
+    public static ObscuredBigNumber FLOATMIN = new ObscuredBigNumber(float.MinValue);
+    public static ObscuredBigNumber INTMAX = new ObscuredBigNumber(int.MaxValue);
+    public static ObscuredBigNumber INTMIN = new ObscuredBigNumber(int.MinValue);
     private ObscuredFloat obscuredSignificand;
     private ObscuredInt obscuredExponent;
     #region PropertyExponent

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DailyDungeonManager : MonoSingleton<DailyDungeonManager>
+{
+    public class Reward
+    {
+    }
+}

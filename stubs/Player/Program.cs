@@ -1,0 +1,56 @@
+// Stand-in for the Unity player: creates the GameManager, runs frames and obeys commands read from standard input.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        Driver.Reset();
+        new GameObject("GameManager", typeof(GameManager));
+        Driver.Frame();
+        string line;
+        while (!Driver.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            int space = line.IndexOf(' ');
+            string command = space < 0 ? line : line.Substring(0, space);
+            string arg = space < 0 ? "" : line.Substring(space + 1).Trim();
+            if (command == "quit") break;
+            Console.WriteLine(Run(command, arg));
+        }
+        Driver.Quit();
+        return 0;
+    }
+
+    public static string Run(string command, string arg)
+    {
+        switch (command)
+        {
+            case "click":
+                if (arg.Length == 0) return "usage: click PATH";
+                return Driver.Click(arg) ?? "clicked " + arg;
+            case "tap":
+                int n = 1;
+                if (arg.Length > 0 && (!int.TryParse(arg, out n) || n < 0)) return "usage: tap [N]";
+                Driver.Tap(n);
+                return n == 1 ? "tapped 1 time" : "tapped " + n + " times";
+            case "wait":
+                float seconds;
+                if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || seconds < 0f) return "usage: wait SECONDS";
+                Driver.Wait(seconds);
+                return "waited " + arg + " s";
+            case "key":
+                if (arg.Length == 0) return "usage: key NAME";
+                return Driver.Key(arg) ?? "pressed " + arg;
+            case "screen":
+                List<string> lines = Driver.Screen();
+                return lines.Count == 0 ? "(no text on screen)" : string.Join(Environment.NewLine, lines);
+            default:
+                return "unknown command: " + command;
+        }
+    }
+}

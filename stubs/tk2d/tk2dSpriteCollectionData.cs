@@ -1,0 +1,25 @@
+// Stands in for 2D Toolkit's tk2dSpriteCollectionData
+using UnityEngine;
+
+public class tk2dSpriteCollectionData : MonoBehaviour
+{
+    public string spriteCollectionName = "";
+    public tk2dSpriteDefinition[] spriteDefinitions = new tk2dSpriteDefinition[0];
+
+    public int GetSpriteIdByName(string name)
+    {
+        return GetSpriteIdByName(name, 0);
+    }
+
+    public int GetSpriteIdByName(string name, int defaultValue)
+    {
+        for (int i = 0; spriteDefinitions != null && i < spriteDefinitions.Length; i++)
+        {
+            if (spriteDefinitions[i] != null && spriteDefinitions[i].name == name)
+            {
+                return i;
+            }
+        }
+        return defaultValue;
+    }
+}
