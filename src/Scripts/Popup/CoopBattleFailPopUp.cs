@@ -1,4 +1,3 @@
-using Evmevan.Extension;
 using DG.Tweening;
 using UnityEngine;
 

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Evmevan;
-using Evmevan.Extension;
 using DG.Tweening;
-using Reactor;
 using UnityEngine;
 
 public class CoopBattleWinPopUp : PopUp

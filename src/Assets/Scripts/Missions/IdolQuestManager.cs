@@ -1,4 +1,8 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
+using DG.Tweening;
 
 public class IdolQuestManager : MonoSingleton<IdolQuestManager>
 {
@@ -7,6 +11,16 @@ public class IdolQuestManager : MonoSingleton<IdolQuestManager>
         None,
         GoldenRayIdol,
         BurrowerCrabIdol,
-        MiniCrabIdol
+        MiniCrabIdol,
     }
+
+    public ActiveMainMission ActiveMainMission;
+
+    public IdolQuestManager.IdolQuests CurrentIdolQuest;
+
+    public bool IsLastIdolQuestCompleted;
+
+    public event Action OnActiveIdolQuestComplete;
+
+    public event Action<IdolQuestManager.IdolQuests> OnReceiveIdolQuest;
 }

@@ -1,4 +1,6 @@
 using System;
+using DG.Tweening.Plugins.Core;
+using DG.Tweening.Plugins.Options;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -11,6 +13,15 @@ public struct BigNumber
     private const int DEFAULT_TOSTRING_DECIMALS = 6;
     private const int TEN_INTEGER = 10;
     private static readonly string[] SUFFIXES = { "", "K", "M", "B", "T" };
+
+    public class TweenPlugin : ABSTweenPlugin<BigNumber, BigNumber, NoOptions>
+    {
+        public override BigNumber Evaluate(NoOptions options, BigNumber startValue, BigNumber endValue, bool isRelative, float t)
+        {
+            BigNumber target = isRelative ? startValue + endValue : endValue;
+            return startValue + (target - startValue) * t;
+        }
+    }
 
     [JsonProperty]
     public float Significand { get; private set; }

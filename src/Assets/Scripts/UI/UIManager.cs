@@ -1548,7 +1548,7 @@ public class UIManager : MonoSingleton<UIManager> {
 		}
 	}
 
-	public void ShowReceiveTournamentRewardEffect(int gemAmount, int gemCount, List<CrystalData> crystalDataList, int skillPointAmount, int trophies, Action onCompleteCallback = null)
+	public void ShowReceiveTournamentRewardEffect(int gemAmount, int gemCount, List<CrystalData> crystalDataList, int skillPointAmount = 0, int trophies = 0, Action onCompleteCallback = null)
 	{
 		SetReceiveTournamentRewardEffect(gemAmount, gemCount, crystalDataList, skillPointAmount, trophies);
 		PlayReceiveTournamentRewardEffect(onCompleteCallback);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Lean;
 
 public class AchievementsPopUp : PopUp
 {

@@ -1,4 +1,3 @@
-using Evmevan.InventorySystem;
 public class ShareMutationItem : UnityEngine.MonoBehaviour {
     public tk2dBaseSprite frameSprite;
     public tk2dBaseSprite iconSprite;

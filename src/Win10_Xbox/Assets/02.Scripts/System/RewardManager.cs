@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 
 using UnityEngine;
-using AssemblyCSharp;
 
 public class RewardManager : MonoSingleton<RewardManager>, ISaveGameDataHandler
 {

@@ -1,0 +1,10 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using DG.Tweening;
+
+public class IdolEventMissionQuest
+{
+    public int SubMissionCompletionCount;
+}

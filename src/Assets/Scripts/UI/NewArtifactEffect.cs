@@ -1,0 +1,13 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using DG.Tweening;
+
+public class NewArtifactEffect : MonoBehaviour
+{
+    public void AssignArtifact(Artifact newArtifact)
+    {
+        throw new NotImplementedException();
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using DG.Tweening;
+
+public class Fairy
+{
+    public class Bonus
+    {
+    }
+
+    public class Offer
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using DG.Tweening;
+
+public class ThreeModeSprite
+{
+    public enum Mode
+    {
+        Enabled,
+        AlternateEnabled,
+    }
+}

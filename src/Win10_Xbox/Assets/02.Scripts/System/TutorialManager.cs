@@ -1,0 +1,12 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using DG.Tweening;
+
+public class TutorialManager : MonoSingleton<TutorialManager>
+{
+    public bool HasGiftedMassiveGold;
+
+    public bool IsTutorialRunning;
+}
