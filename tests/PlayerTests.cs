@@ -6,13 +6,11 @@ public class PlayerTests
     [Fact]
     public void StartsTheGameAndAnswersEveryCommand()
     {
-        Driver.Reset();
-        new GameObject("GameManager", typeof(GameManager));
-        Driver.Frame();
+        GameDriver.Start();
         Assert.True(GameManager.isInstanceReady);
-        Assert.Equal("waited 2 s", Program.Run("wait", "2"));
-        Assert.Equal("unknown command: jump", Program.Run("jump", ""));
-        Assert.Equal("no object at path: UIManager/nothing", Program.Run("click", "UIManager/nothing"));
+        Assert.Equal("waited 2 s", Program.Execute("wait 2"));
+        Assert.Equal("unknown command: jump", Program.Execute("jump"));
+        Assert.Equal("no object at path: UIManager/nothing", Program.Execute("click UIManager/nothing"));
         Driver.Quit();
         Assert.Empty(Driver.Exceptions);
     }

@@ -9,6 +9,11 @@ namespace Parse
     {
         private static readonly Dictionary<string, Func<IDictionary<string, object>, object>> functions = new Dictionary<string, Func<IDictionary<string, object>, object>>();
 
+        static ParseCloud()
+        {
+            GameServer.Register();
+        }
+
         public static void Define(string name, Func<IDictionary<string, object>, object> fn)
         {
             functions[name] = fn;

@@ -47,6 +47,10 @@ namespace Parse
             {
                 loadedPath = path;
                 Load(path);
+                if (!classes.ContainsKey("Promotions"))
+                {
+                    GameServer.SeedPromotions();
+                }
             }
             if (!classes.TryGetValue(className, out Dictionary<string, Entry> entries))
             {
@@ -266,7 +270,7 @@ namespace Parse
             File.WriteAllText(loadedPath, root.ToJsonString());
         }
 
-        private static JsonNode Encode(object value)
+        internal static JsonNode Encode(object value)
         {
             switch (value)
             {
@@ -298,7 +302,7 @@ namespace Parse
             }
         }
 
-        private static object Decode(JsonNode node)
+        internal static object Decode(JsonNode node)
         {
             switch (node)
             {

@@ -8,25 +8,35 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        Driver.Reset();
-        new GameObject("GameManager", typeof(GameManager));
-        Driver.Frame();
+        Start();
         string line;
         while (!Driver.QuitRequested && (line = Console.ReadLine()) != null)
         {
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
-            int space = line.IndexOf(' ');
-            string command = space < 0 ? line : line.Substring(0, space);
-            string arg = space < 0 ? "" : line.Substring(space + 1).Trim();
-            if (command == "quit") break;
-            Console.WriteLine(Run(command, arg));
+            if (line == "quit") break;
+            Console.WriteLine(Execute(line));
         }
         Driver.Quit();
         return 0;
     }
 
-    public static string Run(string command, string arg)
+    public static void Start()
+    {
+        Driver.Reset();
+        new GameObject("GameManager", typeof(GameManager));
+        Driver.Frame();
+    }
+
+    public static string Execute(string line)
+    {
+        int space = line.IndexOf(' ');
+        string command = space < 0 ? line : line.Substring(0, space);
+        string arg = space < 0 ? "" : line.Substring(space + 1).Trim();
+        return Run(command, arg);
+    }
+
+    static string Run(string command, string arg)
     {
         switch (command)
         {

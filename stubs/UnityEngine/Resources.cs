@@ -1,4 +1,5 @@
-// Stand-in for Unity's Resources and TextAsset: text files from Resources/ beside the program, blank placeholder prefabs otherwise.
+// Stand-in for Unity's Resources and TextAsset: text files from Resources/ beside the program; a prefab is Resources/<path>.prefab
+// listing its root object's component type names, one a line; blank placeholder prefabs otherwise.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,7 +58,8 @@ namespace UnityEngine
         {
             string name = path.Substring(path.LastIndexOf('/') + 1);
             string file = FindFile(path);
-            if (file != null && type.IsAssignableFrom(typeof(TextAsset)))
+            bool prefab = file != null && file.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase);
+            if (file != null && !prefab && type.IsAssignableFrom(typeof(TextAsset)))
             {
                 return new TextAsset(File.ReadAllBytes(file)) { name = name };
             }
@@ -68,7 +70,15 @@ namespace UnityEngine
                 try
                 {
                     GameObject go = new GameObject(name);
+                    if (prefab)
+                    {
+                        foreach (string line in File.ReadAllLines(file))
+                        {
+                            if (line.Trim().Length > 0) go.AddComponent(FindType(line.Trim()));
+                        }
+                    }
                     if (!typeof(Component).IsAssignableFrom(type)) return go;
+                    if (go.GetComponent(type) != null) return go.GetComponent(type);
                     return type == typeof(Transform) ? go.transform : go.AddComponent(type);
                 }
                 finally
@@ -89,6 +99,16 @@ namespace UnityEngine
                 }
             }
             return null;
+        }
+
+        static Type FindType(string name)
+        {
+            foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type t = a.GetType(name);
+                if (t != null) return t;
+            }
+            throw new TypeLoadException("Resources: no component type " + name);
         }
 
         static string FindFile(string path)

@@ -1,18 +1,37 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 
-public class ParticleSystemEffect
+// Plays the particle systems under it once: the trigger handler fires at the start, the complete handler when
+// the effect's duration has passed.
+public class ParticleSystemEffect : VisualEffect
 {
-    public void PlayEffect(Action arg0, Action arg1)
+    [SerializeField] private float duration = 1f;
+
+    public override void PlayEffect(Action onCompleteHandler = null, Action onTriggerHandler = null)
     {
-        throw new NotImplementedException();
+        base.PlayEffect(onCompleteHandler, onTriggerHandler);
+        DOTween.Kill(this);
+        gameObject.SetActive(true);
+        foreach (ParticleSystem particles in GetComponentsInChildren<ParticleSystem>(true))
+        {
+            particles.Play();
+        }
+        InvokeTriggerEvent();
+        DOVirtual.DelayedCall(duration, () =>
+        {
+            gameObject.SetActive(false);
+            InvokeCompleteEvent();
+        }).SetId(this);
     }
 
-    public void StopEffect()
+    public override void StopEffect()
     {
-        throw new NotImplementedException();
+        base.StopEffect();
+        foreach (ParticleSystem particles in GetComponentsInChildren<ParticleSystem>(true))
+        {
+            particles.Stop();
+        }
+        gameObject.SetActive(false);
     }
 }

@@ -1,34 +1,31 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
-public class UpgradePremiumButton : MonoBehaviour
+// A pearl upgrade button: its label, the pearl cost and, in its stats part, the current and the next level's values.
+public class UpgradePremiumButton : ToggleSpriteButton
 {
-    public bool IsEnabled;
-
     public tk2dTextMesh upgradeText;
+    public IconText pearlText;
+    public GameObject statsPart;
+    public tk2dTextMesh currentStatText;
+    public tk2dTextMesh nextStatText;
 
-    public event Action OnClick;
-
-    public void ShowStatsPart(bool arg0)
+    public void ShowStatsPart(bool show)
     {
-        throw new NotImplementedException();
+        statsPart.SetActive(show);
     }
 
     public void UpdateCurrentStatText(string currLvDesc)
     {
-        throw new NotImplementedException();
+        currentStatText.SetText(currLvDesc);
     }
 
     public void UpdateNextStatText(string nextLvDesc)
     {
-        throw new NotImplementedException();
+        nextStatText.SetText(nextLvDesc);
     }
 
     public void UpdatePearlText(int currLvPearlCost)
     {
-        throw new NotImplementedException();
+        pearlText.SetText(currLvPearlCost.ToString(), true, false);
     }
 }

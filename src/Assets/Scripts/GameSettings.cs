@@ -1,10 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
 public class GameSettings : MonoSingleton<GameSettings>
 {
-    public object Platform;
+    public string Platform
+    {
+        get { return Application.platform == RuntimePlatform.IPhonePlayer ? "ios" : "android"; }
+    }
 }

@@ -1,10 +1,8 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 
+[Serializable]
 public class TournamentPrizeSettings
 {
+    // The best (lowest) rank that gets this prize; it goes down to the next prize's bound
     public int rankLowerBound;
 }

@@ -1,26 +1,55 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
+using Newtonsoft.Json;
 
-public class AdManager : MonoSingleton<AdManager>
+public class AdManager : MonoSingleton<AdManager>, ISaveGameDataHandler
 {
     public enum VideoAdResult
     {
         SUCCESS,
+        SKIPPED,
         TIMEOUT,
         NOADS,
         DISABLED,
     }
 
-    public void ShowMoreGames()
+    public bool isVideoAdsEnabled = true;
+
+    private DateTime crossPromoDate;
+
+    protected override void init()
     {
-        throw new NotImplementedException();
+        base.init();
+        SaveGameSystem.Instance.RegisterSaveGameData("Ads", this);
     }
 
-    public void ShowVideoAds(string arg0, Action<AdManager.VideoAdResult> showVideoAdCallback)
+    public void ShowVideoAds(string placementId, Action<VideoAdResult> showVideoAdCallback)
     {
-        throw new NotImplementedException();
+        if (!isVideoAdsEnabled)
+        {
+            showVideoAdCallback(VideoAdResult.DISABLED);
+            return;
+        }
+        if (!AdNetwork.IsVideoReady(placementId))
+        {
+            showVideoAdCallback(VideoAdResult.NOADS);
+            return;
+        }
+        AdNetwork.ShowVideo(placementId, finished => showVideoAdCallback(finished ? VideoAdResult.SUCCESS : VideoAdResult.SKIPPED));
+    }
+
+    public void ShowMoreGames()
+    {
+        crossPromoDate = DateTime.UtcNow;
+        AdNetwork.ShowMoreGames();
+    }
+
+    public string GetSaveGameData()
+    {
+        return JsonConvert.SerializeObject(new AdManagerSaveData { CrossPromo = crossPromoDate });
+    }
+
+    public void LoadSaveGameData(int versionNumber, string dataString)
+    {
+        crossPromoDate = JsonConvert.DeserializeObject<AdManagerSaveData>(dataString).CrossPromo;
     }
 }

@@ -1,9 +1,14 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
+using Evmevan;
 
 public class GemShopItem : ShopItem
 {
+    public override string Name
+    {
+        get { return string.Format(Language.Get("gemgenericformat_name", SHEET_SHOP), quantity); }
+    }
+
+    public override string Description
+    {
+        get { return string.Format(Language.Get("gemgenericformat_desc", SHEET_SHOP), quantity); }
+    }
 }

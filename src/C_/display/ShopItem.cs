@@ -1,8 +1,5 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
+using Evmevan;
 
 public class ShopItem
 {
@@ -13,6 +10,7 @@ public class ShopItem
         Gold,
     }
 
+    [Serializable]
     public class ItemData
     {
         public ShopItem.ItemType itemType;
@@ -49,51 +47,83 @@ public class ShopItem
         PrestigeNoReset,
     }
 
-    public string analyticsItemId;
-
-    public string analyticsItemType;
-
-    public ShopItem.CurrencyType currency;
-
-    public string Description;
-
-    public Func<bool> enabledDelegate;
-
-    public BigNumber FormattedPrice;
+    public const string SHEET_SHOP = "Shop";
 
     public string identifier;
+
+    public string shortKey;
 
     public bool isConsumable;
 
     public bool isIAP;
 
-    public ShopItem.ItemData itemData;
+    public string spriteName;
 
-    public ShopItem.ItemType itemType;
-
-    public string Name;
+    public ShopItem.CurrencyType currency;
 
     public double price;
 
-    public double Price;
+    public ShopItem.ItemType itemType;
 
     public int quantity;
 
-    public string shortKey;
+    public ShopItem.ItemData itemData;
 
-    public string SpecialPriceText;
+    public Func<bool> enabledDelegate;
 
-    public string spriteName;
+    public string analyticsItemType;
+
+    public string analyticsItemId;
 
     public event Action OnUpdated;
 
-    public ShopItem.ItemData[] GetItemData()
+    protected IAPProduct product;
+
+    public virtual double Price
     {
-        throw new NotImplementedException();
+        get { return price; }
+    }
+
+    // Real-money items show the store's price; pearl and gold items their amount
+    public string FormattedPrice
+    {
+        get
+        {
+            if (isIAP)
+            {
+                return product != null ? product.m_price : "-";
+            }
+            return ((BigNumber)Price).ToGameDisplayString();
+        }
+    }
+
+    public virtual string SpecialPriceText
+    {
+        get { return null; }
+    }
+
+    public virtual string Name
+    {
+        get { return Language.Get(shortKey + "_name", SHEET_SHOP); }
+    }
+
+    public virtual string Description
+    {
+        get { return Language.Get(shortKey + "_desc", SHEET_SHOP); }
+    }
+
+    public virtual ShopItem.ItemData[] GetItemData()
+    {
+        return new ShopItem.ItemData[] { itemData };
     }
 
     public void SetIAPProduct(IAPProduct product)
     {
-        throw new NotImplementedException();
+        this.product = product;
+        price = product.m_priceValue;
+        if (OnUpdated != null)
+        {
+            OnUpdated();
+        }
     }
 }

@@ -1,6 +1,3 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 
@@ -11,19 +8,19 @@ public static class Tk2dExtensions
         StretchHorizontal,
     }
 
-    public static Tween DOClip(this tk2dClippedSprite arg0, Vector2 value, float duration)
+    public static Tween DOClip(this tk2dClippedSprite sprite, Vector2 value, float duration)
     {
-        throw new NotImplementedException();
+        return DOTween.To(() => sprite.clipTopRight, x => sprite.clipTopRight = x, value, duration).SetTarget(sprite);
     }
 
-    public static Tween DODimensionsX(this tk2dSlicedSprite arg0, float target, float duration)
+    public static Tween DODimensionsX(this tk2dSlicedSprite sprite, float target, float duration)
     {
-        throw new NotImplementedException();
+        return DOTween.To(() => sprite.dimensions.x, sprite.SetDimensionX, target, duration).SetTarget(sprite);
     }
 
-    public static void DoNotUse__CommitInternal(this tk2dTextMesh arg0)
+    public static void DoNotUse__CommitInternal(this tk2dTextMesh textMesh)
     {
-        throw new NotImplementedException();
+        textMesh.Commit();
     }
 
     public static Tween DOToAlpha(this tk2dBaseSprite sprite, float alpha, float duration)
@@ -31,69 +28,104 @@ public static class Tk2dExtensions
         return DOTween.To(() => sprite.color.a, sprite.SetAlpha, alpha, duration).SetTarget(sprite);
     }
 
-    public static Tweener DOToAlpha(this tk2dTextMesh arg0, float alpha, float fadeOutTime)
+    public static Tweener DOToAlpha(this tk2dTextMesh textMesh, float alpha, float duration)
     {
-        throw new NotImplementedException();
+        return DOTween.To(() => textMesh.color.a, textMesh.SetAlpha, alpha, duration).SetTarget(textMesh);
     }
 
-    public static Tweener DOToAlpha(this tk2dSlicedSprite arg0, float endValue, float duration)
+    public static Tweener DOToAlpha(this tk2dSlicedSprite sprite, float alpha, float duration)
     {
-        throw new NotImplementedException();
+        return DOTween.To(() => sprite.color.a, sprite.SetAlpha, alpha, duration).SetTarget(sprite);
     }
 
-    public static Tween DOToScale(this tk2dBaseSprite arg0, Vector3 one, float arg2)
+    public static Tween DOToScale(this tk2dBaseSprite sprite, Vector3 scale, float duration)
     {
-        throw new NotImplementedException();
+        return DOTween.To(() => sprite.scale, x => sprite.scale = x, scale, duration).SetTarget(sprite);
     }
 
-    public static Tween DOToScale(this tk2dTextMesh arg0, Vector3 pastprogressscale, float interval)
+    public static Tween DOToScale(this tk2dTextMesh textMesh, Vector3 scale, float duration)
     {
-        throw new NotImplementedException();
+        return DOTween.To(() => textMesh.scale, x => textMesh.scale = x, scale, duration).SetTarget(textMesh);
     }
 
-    public static void Exit(this tk2dUIItem arg0)
+    // tk2d keeps a pressed item's touch until it is exited and released; the stand-in item holds no touch state.
+    public static void Exit(this tk2dUIItem uiItem)
     {
-        throw new NotImplementedException();
     }
 
-    public static void FitToCamera(this tk2dUILayout arg0, Camera uiCamera, Tk2dExtensions.CameraFitMode stretchHorizontal)
+    public static void Release(this tk2dUIItem uiItem)
     {
-        throw new NotImplementedException();
     }
 
-    public static float GetBoundsBottom(this tk2dUILayout arg0)
+    public static void FitToCamera(this tk2dUILayout layout, Camera camera, CameraFitMode mode)
     {
-        throw new NotImplementedException();
+        Vector3 min = layout.GetMinBounds();
+        Vector3 max = layout.GetMaxBounds();
+        Vector3 cameraMin = camera.ViewportToWorldPoint(new Vector3(0f, 0f, 0f));
+        Vector3 cameraMax = camera.ViewportToWorldPoint(new Vector3(1f, 1f, 0f));
+        if (mode == CameraFitMode.StretchHorizontal)
+        {
+            layout.SetBounds(new Vector3(cameraMin.x, min.y, min.z), new Vector3(cameraMax.x, max.y, max.z));
+        }
     }
 
-    public static float GetBoundsHeight(this tk2dUILayout arg0)
+    public static float GetBoundsBottom(this tk2dUILayout layout)
     {
-        throw new NotImplementedException();
+        return layout.GetMinBounds().y;
     }
 
-    public static int GetBoundsLeft(this tk2dUILayout arg0)
+    public static float GetBoundsHeight(this tk2dUILayout layout)
     {
-        throw new NotImplementedException();
+        return layout.GetMaxBounds().y - layout.GetMinBounds().y;
     }
 
-    public static int GetBoundsRight(this tk2dUILayout arg0)
+    public static int GetBoundsLeft(this tk2dUILayout layout)
     {
-        throw new NotImplementedException();
+        return Mathf.RoundToInt(layout.GetMinBounds().x);
     }
 
-    public static float GetBoundsTop(this tk2dUILayout arg0)
+    public static int GetBoundsRight(this tk2dUILayout layout)
     {
-        throw new NotImplementedException();
+        return Mathf.RoundToInt(layout.GetMaxBounds().x);
     }
 
-    public static void Release(this tk2dUIItem arg0)
+    public static float GetBoundsTop(this tk2dUILayout layout)
     {
-        throw new NotImplementedException();
+        return layout.GetMaxBounds().y;
     }
 
-    public static void SetAlpha(this tk2dTextMesh arg0, float alpha)
+    public static void SetBoundsBottom(this tk2dUILayout layout, float bottom)
     {
-        throw new NotImplementedException();
+        Vector3 min = layout.GetMinBounds();
+        min.y = bottom;
+        layout.SetBounds(min, layout.GetMaxBounds());
+    }
+
+    // Keeps the top edge and moves the bottom one.
+    public static void SetBoundsHeight(this tk2dUILayout layout, float height)
+    {
+        layout.SetBoundsBottom(layout.GetBoundsTop() - height);
+    }
+
+    public static void SetBoundsLeft(this tk2dUILayout layout, int left)
+    {
+        Vector3 min = layout.GetMinBounds();
+        min.x = left;
+        layout.SetBounds(min, layout.GetMaxBounds());
+    }
+
+    public static void SetBoundsRight(this tk2dUILayout layout, int right)
+    {
+        Vector3 max = layout.GetMaxBounds();
+        max.x = right;
+        layout.SetBounds(layout.GetMinBounds(), max);
+    }
+
+    public static void SetAlpha(this tk2dTextMesh textMesh, float alpha)
+    {
+        Color color = textMesh.color;
+        color.a = alpha;
+        textMesh.color = color;
     }
 
     public static void SetAlpha(this tk2dBaseSprite sprite, float alpha)
@@ -103,68 +135,44 @@ public static class Tk2dExtensions
         sprite.color = color;
     }
 
-    public static void SetAlpha(this tk2dSlicedSprite arg0, float alpha)
+    public static void SetAlpha(this tk2dSlicedSprite sprite, float alpha)
     {
-        throw new NotImplementedException();
+        ((tk2dBaseSprite)sprite).SetAlpha(alpha);
     }
 
-    public static void SetBoundsBottom(this tk2dUILayout arg0, float arg1)
+    public static void SetDimensionX(this tk2dSlicedSprite sprite, float length)
     {
-        throw new NotImplementedException();
+        sprite.dimensions = new Vector2(length, sprite.dimensions.y);
     }
 
-    public static void SetBoundsHeight(this tk2dUILayout arg0, float height)
+    public static void SetDimensionY(this tk2dSlicedSprite sprite, float length)
     {
-        throw new NotImplementedException();
+        sprite.dimensions = new Vector2(sprite.dimensions.x, length);
     }
 
-    public static void SetBoundsLeft(this tk2dUILayout arg0, int arg1)
+    public static void SetLanguageFormatText(this tk2dTextMesh textMesh, string id, string sheet, params object[] args)
     {
-        throw new NotImplementedException();
+        textMesh.SetText(string.Format(Evmevan.Language.Get(id, sheet), args));
     }
 
-    public static void SetBoundsRight(this tk2dUILayout arg0, int arg1)
+    // The colours fill the format's colour-code places.
+    public static void SetLanguageFormatText(this tk2dTextMesh textMesh, string id, string sheet, int value, Color highlightColor, Color normalColor)
     {
-        throw new NotImplementedException();
+        textMesh.SetLanguageFormatText(id, sheet, value, highlightColor.ToTk2dTextColorCode(), normalColor.ToTk2dTextColorCode());
     }
 
-    public static void SetDimensionX(this tk2dSlicedSprite arg0, float length)
+    public static void SetLanguageText(this tk2dTextMesh textMesh, string id, string sheet)
     {
-        throw new NotImplementedException();
+        textMesh.SetText(Evmevan.Language.Get(id, sheet));
     }
 
-    public static void SetDimensionY(this tk2dSlicedSprite arg0, float arg1)
+    public static void SetText(this tk2dTextMesh textMesh, string text, bool setMaxChars = true)
     {
-        throw new NotImplementedException();
-    }
-
-    public static void SetLanguageFormatText(this tk2dTextMesh arg0, string arg1, string sheetgame, int name, string arg4 = default)
-    {
-        throw new NotImplementedException();
-    }
-
-    public static void SetLanguageFormatText(this tk2dTextMesh arg0, string arg1, string arg2, object[] arg3)
-    {
-        throw new NotImplementedException();
-    }
-
-    public static void SetLanguageFormatText(this tk2dTextMesh arg0, string arg1, string arg2, int pooledExp, Color uiStatHighlightColor, Color white)
-    {
-        throw new NotImplementedException();
-    }
-
-    public static void SetLanguageFormatText(this tk2dTextMesh arg0, string arg1, string arg2, int currentLevelExp, int expToNextLevel)
-    {
-        throw new NotImplementedException();
-    }
-
-    public static void SetLanguageText(this tk2dTextMesh arg0, string arg1, string sheetgame)
-    {
-        throw new NotImplementedException();
-    }
-
-    public static void SetText(this tk2dTextMesh arg0, string text, bool setMaxChars = default)
-    {
-        throw new NotImplementedException();
+        if (setMaxChars && text != null && text.Length > textMesh.maxChars)
+        {
+            textMesh.maxChars = text.Length;
+        }
+        textMesh.text = text;
+        textMesh.Commit();
     }
 }

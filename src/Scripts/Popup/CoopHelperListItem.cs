@@ -1,13 +1,18 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+using Evmevan;
 using UnityEngine;
-using DG.Tweening;
 
 public class CoopHelperListItem : MonoBehaviour
 {
-    public void Init(CoopHelpers arg0, object arg1)
+    public tk2dTextMesh nameText;
+
+    public tk2dTextMesh rankText;
+
+    public GameObject thankedObject;
+
+    public void Init(CoopHelpers helper, string thankToken)
     {
-        throw new NotImplementedException();
+        nameText.SetText(helper.PlayerName);
+        rankText.SetText(string.Format(Language.Get("ui_textformat_rank", Language.SHEET_GAME), helper.PlayerLevel));
+        thankedObject.SetActiveWithCheck(!string.IsNullOrEmpty(thankToken));
     }
 }

@@ -1,10 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
-
+// A player whose crab fights beside you in a coop battle
 public class CoopHelpers
 {
     public string PlayerName;
+
+    public int PlayerLevel;
 }

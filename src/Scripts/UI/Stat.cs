@@ -1,9 +1,9 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
+using Evmevan;
 using UnityEngine;
-using DG.Tweening;
 
+[Serializable]
 public class Stat
 {
     public enum Type
@@ -189,22 +189,43 @@ public class Stat
     {
     }
 
-    public Stat(Stat.Type activatedSkillCount, int arg1)
+    public Stat(Stat.Type type, int amount)
     {
+        this.type = type;
+        this.amount = amount;
     }
 
-    public string GetDescription(bool arg0, bool arg1)
+    // Stats counted in units rather than percent
+    private static readonly HashSet<Type> COUNTED_TYPES = new HashSet<Type>
     {
-        throw new NotImplementedException();
-    }
-
-    public static string GetDescriptionFormat(Stat.Type type)
-    {
-        throw new NotImplementedException();
-    }
+        Type.ExtraPlayerCreature, Type.ExtraAutoCreature, Type.ExtraCustomCreature, Type.ActivatedSkillCount, Type.EvolutionGildLevels,
+        Type.PrestigeStartProgress, Type.BossTimeIncrease, Type.KingMountLaserCount, Type.KingMountCreature, Type.BubbleShieldOn,
+        Type.AutoBubbleShieldOn, Type.CustomCreatureAutoSpawn, Type.IdleAutoAdvanceProgress, Type.ProgressDistanceReduced,
+        Type.Tournament, Type.TournamentLeap, Type.TournamentMastery, Type.PlayerUniqueCreature, Type.AutoUniqueCreature,
+        Type.ExplodingFairy, Type.TreasureBlueFairy, Type.SpikyVines, Type.CustomCreatureBubbleShield,
+    };
 
     public string GetName()
     {
-        throw new NotImplementedException();
+        return Language.Get("stat_name_" + type);
+    }
+
+    // {0} the amount, {1} and {2} the colour codes around it, e.g. "{1}+{0}%{2} Krill damage"
+    public static string GetDescriptionFormat(Stat.Type type)
+    {
+        string key = COUNTED_TYPES.Contains(type) ? "ui_textformat_stat_count"
+            : type.ToString().EndsWith("Reduce") ? "ui_textformat_stat_reduce" : "ui_textformat_stat_increase";
+        return Language.Get(key).Replace("{3}", Language.Get("stat_name_" + type));
+    }
+
+    public string GetDescription(bool isHighlighted, bool isWithAmount)
+    {
+        if (!isWithAmount)
+        {
+            return GetName();
+        }
+        string highlight = isHighlighted ? MonoSingleton<ColorSettingManager>.Instance.uiStatHighlightColor.ToTk2dTextColorCode() : string.Empty;
+        string normal = isHighlighted ? Color.white.ToTk2dTextColorCode() : string.Empty;
+        return string.Format(GetDescriptionFormat(type), amount, highlight, normal);
     }
 }

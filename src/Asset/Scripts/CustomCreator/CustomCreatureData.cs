@@ -1,16 +1,12 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
-
 public class CustomCreatureData
 {
     public BodyPartSettings bodyPartSettings;
-
     public PartSettings leftClawPartSettings;
-
+    public PartSettings rightClawPartSettings;
     public PartSettings legsPartSettings;
 
-    public PartSettings rightClawPartSettings;
+    public PartSettings[] Parts
+    {
+        get { return new[] { bodyPartSettings, leftClawPartSettings, rightClawPartSettings, legsPartSettings }; }
+    }
 }

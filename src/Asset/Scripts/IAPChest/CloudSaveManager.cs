@@ -1,22 +1,34 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
+using Parse;
 
+// The player's cloud account: an anonymous Parse user; the game services sign-in is GameAgent's
 public class CloudSaveManager : MonoSingleton<CloudSaveManager>
 {
     public enum CloudResult
     {
         SUCCESS,
+        FAILED,
     }
 
-    public object GameAgentLoginHandler;
-
-    public string UserId;
-
-    public void SignInAsAnonymous(Action<CloudSaveManager.CloudResult> arg0)
+    public string UserId
     {
-        throw new NotImplementedException();
+        get { return ParseUser.CurrentUser != null ? ParseUser.CurrentUser.ObjectId : string.Empty; }
+    }
+
+    public void GameAgentLoginHandler(bool isLoggedIn)
+    {
+        if (isLoggedIn && MonoSingleton<UIManager>.isInstanceReady)
+        {
+            MonoSingleton<UIManager>.Instance.ShowGameServiceAchievementUI();
+        }
+    }
+
+    public void SignInAsAnonymous(Action<CloudResult> callback)
+    {
+        CloudResult result = NetworkUtils.IsConnectionReachable() && ParseUser.CurrentUser != null ? CloudResult.SUCCESS : CloudResult.FAILED;
+        if (callback != null)
+        {
+            callback(result);
+        }
     }
 }

@@ -1,17 +1,22 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
-
-public class IAPSpriteButton
+public class IAPSpriteButton : SpriteButton
 {
-    public bool IsEnabled;
+    public tk2dTextMesh priceText;
 
-    public event Action OnClick;
+    private ShopItem currentShopItem;
 
     public void AssignShopItem(ShopItem currentShopItem)
     {
-        throw new NotImplementedException();
+        if (this.currentShopItem != null)
+        {
+            this.currentShopItem.OnUpdated -= ShopItemUpdatedHandler;
+        }
+        this.currentShopItem = currentShopItem;
+        currentShopItem.OnUpdated += ShopItemUpdatedHandler;
+        ShopItemUpdatedHandler();
+    }
+
+    private void ShopItemUpdatedHandler()
+    {
+        priceText.SetText(currentShopItem.FormattedPrice);
     }
 }

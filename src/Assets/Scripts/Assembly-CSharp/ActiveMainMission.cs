@@ -1,10 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
-
-public class ActiveMainMission
+// The main mission of an idol quest: complete its sub-missions.
+public class ActiveMainMission : MissionManager.Mission
 {
-    public object MissionObjective;
+    public IdolQuestManager.IdolQuests MissionObjective;
+
+    public ActiveMainMission(IdolQuestManager.IdolQuests missionObjective, int subMissionCount)
+        : base(MissionManager.Objective.Clicks, new int[] { subMissionCount })
+    {
+        MissionObjective = missionObjective;
+    }
 }

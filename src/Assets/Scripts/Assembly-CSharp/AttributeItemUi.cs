@@ -1,17 +1,14 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
-public class AttributeItemUi
+// A row of the memory tooltip: the stat's title and its number.
+public class AttributeItemUi : MonoBehaviour
 {
     public tk2dTextMesh number;
 
     public tk2dTextMesh title;
 
-    public void SetActive(bool arg0)
+    public void SetActive(bool active)
     {
-        throw new NotImplementedException();
+        gameObject.SetActive(active);
     }
 }

@@ -1,28 +1,29 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
+// Logs that only show in the Unity editor
 public class DebugEx
 {
-    public static void EditorLog(string arg0)
+    public static void EditorLog(string message)
     {
-        throw new NotImplementedException();
+        if (Application.isEditor)
+        {
+            Debug.Log(message);
+        }
     }
 
-    public static void EditorLogError(string arg0)
+    public static void EditorLogError(string message)
     {
-        throw new NotImplementedException();
+        if (Application.isEditor)
+        {
+            Debug.LogError(message);
+        }
     }
 
-    public static void EditorLogWarningFormat(string arg0, MiniPopup.PopupTypes popupType, string arg2)
+    public static void EditorLogWarningFormat(string format, params object[] args)
     {
-        throw new NotImplementedException();
-    }
-
-    public static void EditorLogWarningFormat(string arg0, tk2dBaseSprite.Anchor anchor, string arg2)
-    {
-        throw new NotImplementedException();
+        if (Application.isEditor)
+        {
+            Debug.LogWarningFormat(format, args);
+        }
     }
 }

@@ -1,10 +1,21 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
-
 public class IdolEventMissionQuest
 {
-    public int SubMissionCompletionCount;
+    public ActiveMainMission MainMission;
+    public MissionManager.Mission[] SubMissions;
+
+    public int SubMissionCompletionCount
+    {
+        get
+        {
+            int count = 0;
+            foreach (MissionManager.Mission subMission in SubMissions)
+            {
+                if (subMission.IsMissionComplete)
+                {
+                    count++;
+                }
+            }
+            return count;
+        }
+    }
 }

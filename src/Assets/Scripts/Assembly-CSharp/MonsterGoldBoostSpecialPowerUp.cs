@@ -1,18 +1,44 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
-public class MonsterGoldBoostSpecialPowerUp
+// The monster gold boost: more gold from monsters for a while. Level 1 comes from a video ad;
+// level 2 (Claw of Midas, bought with pearls) lasts longer and is "super active", which also boosts offline gold.
+public class MonsterGoldBoostSpecialPowerUp : PowerUp
 {
-    public float DurationRemaining;
+    public float superDuration = 86400f;
 
-    public bool IsActive;
+    private Stat goldBoostStat;
 
-    public int level;
+    protected override bool Init()
+    {
+        if (base.Init())
+        {
+            goldBoostStat = new Stat(Stat.Type.MonsterGoldBoost, 0);
+            return true;
+        }
+        return false;
+    }
 
-    public event Action OnActivated;
+    protected override void ActivateInternal()
+    {
+        if (level < 1)
+            level = 1;
 
-    public event Action OnDeactivated;
+        currentState = level >= 2 ? State.ActiveSpecial : State.Active;
+        base.ActivateInternal();
+
+        goldBoostStat.amount = Mathf.RoundToInt((float)FormulaSettings.Instance.monsterGoldVars.monsterGoldBoostMultiplier * 100f);
+        GlobalStatSystem.Instance.AddStat(goldBoostStat);
+    }
+
+    public override float CalculateActualDuration()
+    {
+        return level >= 2 ? superDuration : base.CalculateActualDuration();
+    }
+
+    public override void Deactivate()
+    {
+        base.Deactivate();
+        GlobalStatSystem.Instance.RemoveStat(goldBoostStat);
+        level = 1;
+    }
 }

@@ -1,10 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
-public class SpriteTextGroupUI
+// An icon with an amount beside it.
+public class SpriteTextGroupUI : MonoBehaviour
 {
     public tk2dTextMesh amountText;
 }

@@ -1,28 +1,41 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 
+// Base of the one-shot effects: keeps the caller's complete and trigger handlers, which the effect fires once each.
 public class VisualEffect : MonoBehaviour
 {
-    public void InvokeCompleteEvent()
-    {
-        throw new NotImplementedException();
-    }
+    private Action onComplete;
+    private Action onTrigger;
 
-    public void InvokeTriggerEvent()
+    public virtual void PlayEffect(Action onCompleteHandler = null, Action onTriggerHandler = null)
     {
-        throw new NotImplementedException();
-    }
-
-    public virtual void PlayEffect(Action onCompleteHandler = default, Action onTriggerHandler = default)
-    {
-        throw new NotImplementedException();
+        onComplete = onCompleteHandler;
+        onTrigger = onTriggerHandler;
     }
 
     public virtual void StopEffect()
     {
-        throw new NotImplementedException();
+        DOTween.Kill(this);
+    }
+
+    public void InvokeCompleteEvent()
+    {
+        Action handler = onComplete;
+        onComplete = null;
+        if (handler != null)
+        {
+            handler();
+        }
+    }
+
+    public void InvokeTriggerEvent()
+    {
+        Action handler = onTrigger;
+        onTrigger = null;
+        if (handler != null)
+        {
+            handler();
+        }
     }
 }

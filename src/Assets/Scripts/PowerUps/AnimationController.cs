@@ -1,10 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
-public class AnimationController
+// The monster's body rig: the center vertex is where attached creatures (the golden leech) hold on
+public class AnimationController : MonoBehaviour
 {
     public Transform centerVertexController;
 }

@@ -1,18 +1,52 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 
+// Coins that burst out of monsters and the golden leech, then fly to the HUD gold counter.
+// The gold is already in PlayerSystem.Gold; a coin adds its share to the displayed gold when it arrives.
 public class CoinManager : MonoSingleton<CoinManager>
 {
+    public string coinSpriteName = "coin_gold";
+    public int explosionCoinCount = 10;
+    public float explosionRadius = 250f;
+    public float dropDuration = 0.4f;
+    public float restDuration = 0.5f;
+    public float collectDuration = 0.5f;
+
     public void CreateCoinDrop(BigNumber coinsAmountFromTap, Vector3 coinCreateTransformPosition, Vector3 coinEndPosition)
     {
-        throw new NotImplementedException();
+        GameObject coin = new GameObject("Coin", typeof(tk2dSprite));
+        coin.transform.SetParent(transform, false);
+        coin.transform.position = coinCreateTransformPosition;
+        coin.GetComponent<tk2dSprite>().SetSprite(coinSpriteName);
+
+        DOTween.Sequence()
+            .Append(coin.transform.DOMove(coinEndPosition, dropDuration).SetEase(Ease.OutQuad))
+            .AppendInterval(restDuration)
+            .Append(coin.transform.DOMove(MonoSingleton<UIManager>.Instance.goldIcon.transform.position, collectDuration).SetEase(Ease.InCubic))
+            .OnComplete(() =>
+            {
+                PlayerSystem.Instance.AddDisplayedGold(coinsAmountFromTap);
+                MonoSingleton<UIManager>.Instance.PlayGoldReceivedAnimation();
+                Destroy(coin);
+            });
     }
 
     public void CreateCoinExplosion(BigNumber totalGold)
     {
-        throw new NotImplementedException();
+        CreateCoinExplosion(totalGold, MonsterSystem.Instance.ActiveMonster != null ? MonsterSystem.Instance.ActiveMonster.transform.position : transform.position);
+    }
+
+    // Splits the gold over a ring of coins; the last coin carries what the rounding left
+    public void CreateCoinExplosion(BigNumber totalGold, Vector3 position)
+    {
+        int count = totalGold < new BigNumber(explosionCoinCount) ? Mathf.Max(1, BigNumber.Floor(totalGold).ToInt32()) : explosionCoinCount;
+        BigNumber share = BigNumber.Floor(totalGold / new BigNumber(count));
+        BigNumber rest = totalGold - share * new BigNumber(count - 1);
+
+        for (int i = 0; i < count; i++)
+        {
+            Vector3 end = position + Quaternion.AngleAxis(360f * i / count, Vector3.forward) * (Vector3.up * Random.Range(explosionRadius * 0.5f, explosionRadius));
+            CreateCoinDrop(i == count - 1 ? rest : share, position, end);
+        }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 
@@ -8,15 +7,16 @@ public class Monster : MonoBehaviour
 {
     public enum MovementState
     {
-        Exiting,
+        Entering,
         Stationary,
+        Exiting,
     }
 
     public enum State
     {
+        Inactive,
         Alive,
         Dead,
-        Inactive,
     }
 
     public enum Type
@@ -34,66 +34,137 @@ public class Monster : MonoBehaviour
         GUARDIAN,
     }
 
+    private const float ENTER_DURATION = 0.3f;
+    private const float DEATH_DURATION = 0.5f;
+
     public AnimationController animationController;
+    public string tongueTexture = "";
 
-    public BigNumber CurrentHealth;
+    [HideInInspector] public Type type;
+    [HideInInspector] public int level;
+    [HideInInspector] public int goldAmount;
+    [HideInInspector] public BigNumber maxHealth;
 
-    public Monster.MovementState CurrentMovementState;
+    private bool isInvulnerable;
 
-    public Monster.State CurrentState;
-
-    public int goldAmount;
-
-    public bool IsPaused;
-
-    public int level;
-
-    public BigNumber maxHealth;
-
-    public object tongueTexture;
-
-    public Monster.Type type;
+    public BigNumber CurrentHealth { get; private set; }
+    public State CurrentState { get; private set; }
+    public MovementState CurrentMovementState { get; set; }
+    public bool IsPaused { get; set; }
 
     public event Action<Monster, BigNumber> OnDamaged;
-
     public event Action<Monster> OnDeactivated;
-
     public event Action<Monster> OnDied;
-
     public event Action<Monster> OnHealthChanged;
+
+    private void OnEnable()
+    {
+        transform.localScale = Vector3.one;
+        if (CurrentState == State.Alive)
+        {
+            StartCoroutine(EnterCoroutine());
+        }
+    }
+
+    private IEnumerator EnterCoroutine()
+    {
+        CurrentMovementState = MovementState.Entering;
+        yield return new WaitForSeconds(ENTER_DURATION);
+
+        if (CurrentState == State.Alive && CurrentMovementState == MovementState.Entering)
+        {
+            CurrentMovementState = MovementState.Stationary;
+            MonsterSystem.Instance.TriggerMonsterSettled(this);
+        }
+    }
+
+    // Readies a pooled monster before it is shown: full health, alive; invulnerable while charging
+    public void PreEnable(bool invulnerable = true)
+    {
+        CurrentHealth = maxHealth;
+        CurrentState = State.Alive;
+        CurrentMovementState = MovementState.Entering;
+        IsPaused = MonsterSystem.Instance.IsMonsterPaused;
+        isInvulnerable = invulnerable;
+    }
 
     public void Activate()
     {
-        throw new NotImplementedException();
+        CurrentState = State.Alive;
+        CurrentMovementState = MovementState.Entering;
+        IsPaused = false;
+        isInvulnerable = false;
     }
 
     public void Deactivate()
     {
-        throw new NotImplementedException();
-    }
+        if (CurrentState == State.Inactive)
+            return;
 
-    public float GetHealthRatio()
-    {
-        throw new NotImplementedException();
-    }
-
-    public void PreEnable(bool arg0 = default)
-    {
-        throw new NotImplementedException();
-    }
-
-    public void ReceiveDamage(BigNumber damage)
-    {
-        throw new NotImplementedException();
-    }
-
-    public void SetCurrentHealth(BigNumber health)
-    {
-        throw new NotImplementedException();
+        CurrentState = State.Inactive;
+        if (OnDeactivated != null)
+            OnDeactivated(this);
     }
 
     public void SetInvulnerable()
     {
-        throw new NotImplementedException();
+        isInvulnerable = true;
+    }
+
+    public void SetCurrentHealth(BigNumber health)
+    {
+        CurrentHealth = health;
+        if (OnHealthChanged != null)
+            OnHealthChanged(this);
+    }
+
+    public float GetHealthRatio()
+    {
+        if (maxHealth <= BigNumber.ZERO)
+            return 0f;
+
+        return Mathf.Clamp01((CurrentHealth / maxHealth).ToFloat());
+    }
+
+    public void ReceiveDamage(BigNumber damage)
+    {
+        if (CurrentState != State.Alive || isInvulnerable || IsPaused || damage <= BigNumber.ZERO)
+            return;
+
+        CurrentHealth = CurrentHealth > damage ? CurrentHealth - damage : BigNumber.ZERO;
+
+        if (OnDamaged != null)
+            OnDamaged(this, damage);
+        if (OnHealthChanged != null)
+            OnHealthChanged(this);
+
+        if (CurrentHealth <= BigNumber.ZERO)
+            Die();
+    }
+
+    // goldAmount 0 means this monster drops no gold (fights outside the player's progress)
+    private void DropGold()
+    {
+        if (goldAmount <= 0)
+            return;
+
+        BigNumber gold = FormulaCalculations.CalculateMonsterGoldAmount(level, type);
+        PlayerSystem.Instance.AddGold(gold);
+        CoinManager.Instance.CreateCoinExplosion(gold, transform.position);
+    }
+
+    private void Die()
+    {
+        CurrentState = State.Dead;
+        DropGold();
+
+        if (OnDied != null)
+            OnDied(this);
+
+        transform.DOScale(0f, DEATH_DURATION).SetEase(Ease.InBack).OnComplete(() =>
+        {
+            if (CurrentState == State.Dead)
+                gameObject.SetActive(false);
+        });
     }
 }

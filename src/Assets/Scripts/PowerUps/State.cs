@@ -1,10 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
-
+// The state of a power-up: ready to use, active (ActiveSpecial when activated by a pearl perk, without cooldown), or cooling down
 public enum State
 {
+    Ready,
+    Active,
     ActiveSpecial,
+    Cooldown,
 }

@@ -1,12 +1,18 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 
 public class DynamicPriceShopItem : ShopItem
 {
     public Func<object> dynamicPriceDelegate;
 
     public string specialPriceText;
+
+    public override double Price
+    {
+        get { return Convert.ToDouble(dynamicPriceDelegate()); }
+    }
+
+    public override string SpecialPriceText
+    {
+        get { return specialPriceText; }
+    }
 }

@@ -1,22 +1,26 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class SubscriptionShopItem : ShopItem
 {
-    public ObscuredInt collectedDays;
-
     public ShopItem.ItemData[] dailyItems;
-
-    public bool IsActive;
 
     public DateTime? startDate;
 
+    public ObscuredInt collectedDays;
+
+    // Active for one day per daily item from the day it was bought
+    public bool IsActive
+    {
+        get
+        {
+            return startDate.HasValue && MonoSingleton<TimeManager>.Instance.ServerUtcTime < startDate.Value.Date.AddDays(dailyItems.Length);
+        }
+    }
+
     public void Activate(DateTime serverUtcTime)
     {
-        throw new NotImplementedException();
+        startDate = serverUtcTime;
+        collectedDays = 0;
     }
 }

@@ -1,13 +1,12 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
+// The HUD button of the burrower crabs the player holds, with their count.
 public class BurrowCrabLaunchButton : MonoBehaviour
 {
+    public tk2dTextMesh countText;
+
     public void UpdateCountText()
     {
-        throw new NotImplementedException();
+        countText.SetText(string.Format("x{0}", PlayerSystem.Instance.BurrowCrabCount));
     }
 }

@@ -1,13 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 
 public class DOTweenUtils
 {
-    public static Tween DOToScale(tk2dSprite goldIcon, Vector3 arg1, float arg2)
+    public static Tween DOToScale(tk2dBaseSprite sprite, Vector3 endValue, float duration)
     {
-        throw new NotImplementedException();
+        return DOTween.To(() => sprite.scale, x => sprite.scale = x, endValue, duration).SetTarget(sprite);
     }
 }

@@ -1,23 +1,5 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
-
-public class FairyAdPopUp : PopUp
+// The butterfly bonus-by-video dialog as UIManager and PopUpManager name it: it is BurstSpawnPopup
+// (SetFairyBonus, SetCallbacks, ShowCollectButton), under the name the callers use.
+public class FairyAdPopUp : BurstSpawnPopup
 {
-    public void SetCallbacks(Action onOptionYesCallback, object arg1)
-    {
-        throw new NotImplementedException();
-    }
-
-    public void SetFairyBonus(Fairy.Bonus bonus)
-    {
-        throw new NotImplementedException();
-    }
-
-    public void ShowCollectButton(Action onCollectCallback)
-    {
-        throw new NotImplementedException();
-    }
 }

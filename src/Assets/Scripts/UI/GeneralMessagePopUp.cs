@@ -1,23 +1,22 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
-
+// A message with an icon, a title and a text, closed by its close button.
 public class GeneralMessagePopUp : PopUp
 {
+    public tk2dTextMesh titleText;
+    public tk2dTextMesh messageText;
+    public tk2dSprite iconSprite;
+
     public void SetIcon(tk2dSpriteData icon)
     {
-        throw new NotImplementedException();
+        iconSprite.SetSprite(icon);
     }
 
     public void SetMessage(string message)
     {
-        throw new NotImplementedException();
+        messageText.SetText(message);
     }
 
     public void SetTitle(string title)
     {
-        throw new NotImplementedException();
+        titleText.SetText(title);
     }
 }

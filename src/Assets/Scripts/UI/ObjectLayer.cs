@@ -1,9 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
-public class ObjectLayer
+// Marks the root of a layer of objects (the UI layer) in the scene.
+public class ObjectLayer : MonoBehaviour
 {
 }

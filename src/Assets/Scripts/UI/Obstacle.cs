@@ -1,18 +1,33 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 
-public class Obstacle
+// The wall that drops in front of the path while the player stays before a boss
+public class Obstacle : MonoBehaviour
 {
-    public void Hide()
-    {
-        throw new NotImplementedException();
-    }
+    public float hiddenOffsetY = 600f;
+
+    private Vector3 shownLocalPosition;
+    private bool isPositionKnown;
 
     public void Show(float tweenDuration)
     {
-        throw new NotImplementedException();
+        if (!isPositionKnown)
+        {
+            shownLocalPosition = transform.localPosition;
+            isPositionKnown = true;
+        }
+
+        transform.DOKill();
+        gameObject.SetActive(true);
+        transform.localPosition = shownLocalPosition + Vector3.up * hiddenOffsetY;
+        transform.DOLocalMove(shownLocalPosition, tweenDuration).SetEase(Ease.OutBack);
+    }
+
+    public void Hide()
+    {
+        transform.DOKill();
+        if (isPositionKnown)
+            transform.localPosition = shownLocalPosition;
+        gameObject.SetActive(false);
     }
 }

@@ -1,9 +1,8 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 
+// A reward where the player picks one of several items.
+[Serializable]
 public class SelectableRewardItemData
 {
+    public RewardItemData[] choices;
 }

@@ -1,33 +1,51 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
 public class TournamentSideButton : SpriteButton
 {
-    public void SetStatusAvailable()
+    public GameObject availableEffectObject;
+
+    public GameObject inProgressObject;
+
+    public GameObject endedObject;
+
+    public tk2dTextMesh statusText;
+
+    private bool hasEffect = true;
+
+    private bool isAvailable;
+
+    public void ToggleEffect()
     {
-        throw new NotImplementedException();
+        hasEffect = !hasEffect;
+        availableEffectObject.SetActiveWithCheck(hasEffect && isAvailable);
     }
 
-    public void SetStatusEnded()
+    public void SetStatusAvailable()
     {
-        throw new NotImplementedException();
+        SetStatus(true, false, false, "ui_sidebutton_tournament_available");
     }
 
     public void SetStatusInProgress()
     {
-        throw new NotImplementedException();
+        SetStatus(false, true, false, "ui_sidebutton_tournament_inprogress");
+    }
+
+    public void SetStatusEnded()
+    {
+        SetStatus(false, false, true, "ui_sidebutton_tournament_ended");
     }
 
     public void SetStatusNotAvailable()
     {
-        throw new NotImplementedException();
+        SetStatus(false, false, false, "ui_sidebutton_tournament_notavailable");
     }
 
-    public void ToggleEffect()
+    private void SetStatus(bool available, bool inProgress, bool ended, string textKey)
     {
-        throw new NotImplementedException();
+        isAvailable = available;
+        availableEffectObject.SetActiveWithCheck(hasEffect && available);
+        inProgressObject.SetActiveWithCheck(inProgress);
+        endedObject.SetActiveWithCheck(ended);
+        statusText.SetLanguageText(textKey, Evmevan.Language.SHEET_GAME);
     }
 }

@@ -1,9 +1,5 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
-
-public class Music
+public enum Music
 {
+    MAIN_THEME,
+    BOSS_THEME,
 }

@@ -1,9 +1,8 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 
+// A part of the custom crab, as the chests give it.
+[Serializable]
 public class CustomCreaturePartSettings
 {
     public enum Rarity
@@ -13,9 +12,13 @@ public class CustomCreaturePartSettings
         Legendary,
     }
 
-    public CustomCreaturePartSettings.Rarity rarity;
+    public string key;
+    public Rarity rarity;
+    public List<StatBonus> statBonus = new List<StatBonus>();
+    public string uiIconSpriteName;
 
-    public List<StatBonus> statBonus;
-
-    public tk2dSpriteData uiIconSprite;
+    public tk2dSpriteData uiIconSprite
+    {
+        get { return CreatureSettings.Instance.GetSprite(uiIconSpriteName); }
+    }
 }

@@ -1,34 +1,68 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
+// A button whose touch comes from the tk2dUIItem on its own object; clicks pass only while it is enabled.
+[RequireComponent(typeof(tk2dUIItem))]
 public class SpriteButton : MonoBehaviour
 {
-    public virtual bool IsEnabled { get; set; }
+    private tk2dUIItem uiItem;
+    private bool isEnabled = true;
+
+    public virtual bool IsEnabled
+    {
+        get { return isEnabled; }
+        set
+        {
+            isEnabled = value;
+            UIItem.enabled = value;
+        }
+    }
 
     public event Action OnClick;
 
     public event Action<tk2dUIItem> OnClickUIItem;
 
+    private tk2dUIItem UIItem
+    {
+        get
+        {
+            if (uiItem == null)
+            {
+                uiItem = GetComponent<tk2dUIItem>() ?? gameObject.AddComponent<tk2dUIItem>();
+                uiItem.OnClickUIItem += UIItemClickHandler;
+            }
+            return uiItem;
+        }
+    }
+
     protected virtual void Awake()
     {
-        throw new NotImplementedException();
+        UIItem.enabled = isEnabled;
     }
 
     protected virtual void Start()
     {
-        throw new NotImplementedException();
+        UIItem.enabled = isEnabled;
     }
 
     public void TriggerClick()
     {
-        throw new NotImplementedException();
+        UIItemClickHandler(UIItem);
     }
 
     protected virtual void UIItemClickHandler(tk2dUIItem uiItem)
     {
-        throw new NotImplementedException();
+        if (!IsEnabled)
+        {
+            return;
+        }
+        if (OnClick != null)
+        {
+            OnClick();
+        }
+        if (OnClickUIItem != null)
+        {
+            OnClickUIItem(uiItem);
+        }
     }
 }

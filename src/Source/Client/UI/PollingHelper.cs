@@ -1,14 +1,40 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
+// One Update/LateUpdate and a one-second tick that plain classes can listen to
 public class PollingHelper : MonoSingleton<PollingHelper>
 {
+    private float secondTimer;
+
     public event Action OnLateUpdate;
 
     public event Action OnOneSecondInterval;
 
     public event Action OnUpdate;
+
+    private void Update()
+    {
+        if (OnUpdate != null)
+        {
+            OnUpdate();
+        }
+
+        secondTimer += Time.unscaledDeltaTime;
+        while (secondTimer >= 1f)
+        {
+            secondTimer -= 1f;
+            if (OnOneSecondInterval != null)
+            {
+                OnOneSecondInterval();
+            }
+        }
+    }
+
+    private void LateUpdate()
+    {
+        if (OnLateUpdate != null)
+        {
+            OnLateUpdate();
+        }
+    }
 }

@@ -1,46 +1,42 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
-
-public class UpgradeButton : MonoBehaviour
+// A gold upgrade button of a list row: its cost, the "upgrade" (or "unlock") label, a second line with the gain, and
+// how many levels one click buys.
+public class UpgradeButton : ToggleSpriteButton
 {
-    public bool IsEnabled;
-
+    public IconText goldText;
+    public tk2dTextMesh upgradeText;
+    public tk2dTextMesh buttonText2;
     public tk2dTextMesh unlockText;
-
-    public int upgradeLevels;
-
-    public event Action<tk2dUIItem> OnClickUIItem;
+    public int upgradeLevels = 1;
 
     public void HideButtonText2()
     {
-        throw new NotImplementedException();
+        buttonText2.gameObject.SetActive(false);
     }
 
     public void ShowButtonText2()
     {
-        throw new NotImplementedException();
+        buttonText2.gameObject.SetActive(true);
     }
 
     public void ShowUnlockText()
     {
-        throw new NotImplementedException();
+        unlockText.gameObject.SetActive(true);
+        upgradeText.gameObject.SetActive(false);
     }
 
     public void ShowUpgradeText()
     {
-        throw new NotImplementedException();
+        unlockText.gameObject.SetActive(false);
+        upgradeText.gameObject.SetActive(true);
     }
 
-    public void UpdateButtonText2(string leveledUpStatFormat)
+    public void UpdateButtonText2(string text)
     {
-        throw new NotImplementedException();
+        buttonText2.SetText(text);
     }
 
     public void UpdateGoldText(BigNumber goldCost)
     {
-        throw new NotImplementedException();
+        goldText.SetText(goldCost.ToGameDisplayString(), true, false);
     }
 }

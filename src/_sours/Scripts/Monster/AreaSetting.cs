@@ -1,21 +1,22 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 
+// One area of the sea: the monster sets that can appear there (one set is chosen per visit) and its boss prefabs
+[Serializable]
 public class AreaSetting
 {
+    [Serializable]
     public class MonsterSet
     {
         public string[] monstersPrefabPath;
+
+        public MonsterSet(params string[] monstersPrefabPath)
+        {
+            this.monstersPrefabPath = monstersPrefabPath;
+        }
     }
 
+    public MonsterSet[] monsterSets;
     public string bossPrefabPath;
-
-    public string goldenBossPrefabPath;
-
-    public string goldenMonsterPrefabPath;
-
-    public AreaSetting.MonsterSet[] monsterSets;
+    public string goldenMonsterPrefabPath = "Monsters/Golden/GoldenPufferfish";
+    public string goldenBossPrefabPath = "Monsters/Golden/GoldenKraken";
 }

@@ -1,28 +1,36 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
 public class RandomEx
 {
-    public static bool Chance(int goldenChance, int arg1)
+    public static bool Chance(int chance, int outOf)
     {
-        throw new NotImplementedException();
+        return Random.Range(0, outOf) < chance;
     }
 
-    public static string Choice(List<string> monsterNameList)
+    public static string Choice(List<string> list)
     {
-        throw new NotImplementedException();
+        return list[Random.Range(0, list.Count)];
     }
 
-    public static CreatureSlot WeightedChoice(List<CreatureSlot> unlockedCreatureSlotsList, int[] creatureSlotWeights)
+    // weights[i] belongs to list[i]
+    public static T WeightedChoice<T>(List<T> list, int[] weights)
     {
-        throw new NotImplementedException();
-    }
+        int total = 0;
+        for (int i = 0; i < list.Count; i++)
+        {
+            total += weights[i];
+        }
 
-    public static ShadowCreatureSlot WeightedChoice(List<ShadowCreatureSlot> unlockedShadowCreatureSlotsList, int[] creatureSlotWeights)
-    {
-        throw new NotImplementedException();
+        int roll = Random.Range(0, total);
+        for (int i = 0; i < list.Count; i++)
+        {
+            roll -= weights[i];
+            if (roll < 0)
+            {
+                return list[i];
+            }
+        }
+        return list[list.Count - 1];
     }
 }

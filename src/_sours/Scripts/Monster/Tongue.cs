@@ -1,40 +1,64 @@
-using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
-public class Tongue
+// The boss's tongue: at each attack countdown it lashes out with one of its attack animations
+public class Tongue : MonoBehaviour
 {
-    public bool IsAttacking;
+    public Animation tongueAnimation;
+    public tk2dSprite tongueSprite;
+    public string[] attackAnimationNames = { "tongue_attack_1", "tongue_attack_2", "tongue_attack_3" };
+    public float attackDuration = 1f;
 
-    public void ChangeTongueTexture(object tongueTexture)
+    private AnimationState currentAttackAnimation;
+
+    public bool IsAttacking { get; private set; }
+
+    private void Start()
     {
-        throw new NotImplementedException();
+        MonsterSystem.Instance.RegisterTongue(this);
+    }
+
+    public void ChangeTongueTexture(string tongueTexture)
+    {
+        if (!string.IsNullOrEmpty(tongueTexture))
+            tongueSprite.SetSprite(tongueTexture);
     }
 
     public AnimationState GetCurrentAttackAnimation()
     {
-        throw new NotImplementedException();
+        return currentAttackAnimation;
     }
 
     public void RandomizeTongueAttackAnimation()
     {
-        throw new NotImplementedException();
+        SetTongueAttackAnimation(tongueAnimation[attackAnimationNames[Random.Range(0, attackAnimationNames.Length)]]);
     }
 
     public void SetTongueAttackAnimation(AnimationState tongueAttackAnimation)
     {
-        throw new NotImplementedException();
+        currentAttackAnimation = tongueAttackAnimation;
     }
 
     public void StartTongueAttack()
     {
-        throw new NotImplementedException();
+        if (currentAttackAnimation == null)
+            RandomizeTongueAttackAnimation();
+
+        IsAttacking = true;
+        tongueAnimation.Play(currentAttackAnimation.name);
+        StopAllCoroutines();
+        StartCoroutine(AttackCoroutine());
+    }
+
+    private IEnumerator AttackCoroutine()
+    {
+        yield return new WaitForSeconds(attackDuration);
+        StopTongueAttack();
     }
 
     public void StopTongueAttack()
     {
-        throw new NotImplementedException();
+        IsAttacking = false;
+        tongueAnimation.Stop();
     }
 }

@@ -1,18 +1,43 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
+using Evmevan;
 
-public class AdsAchievementListItem
+// The "watch videos" achievement, kept by MissionManager's watch-ad mission: each step reached pays pearls.
+public class AdsAchievementListItem : MonoBehaviour
 {
+    public tk2dTextMesh titleText;
+    public tk2dTextMesh progressText;
+    public tk2dUIProgressBar progressBar;
+    public tk2dTextMesh rewardText;
+    public SpriteButton claimButton;
+    public int rewardGems = 10;
+
     public void Init()
     {
-        throw new NotImplementedException();
+        claimButton.OnClick += ClaimButtonClickHandler;
     }
 
     public void UpdateProgress()
     {
-        throw new NotImplementedException();
+        MissionManager.Mission mission = MonoSingleton<MissionManager>.Instance.WatchAdMission;
+        int target = mission.Target;
+        int progress = Mathf.Min(mission.CurrentProgress, target);
+        titleText.SetText(string.Format(Language.Get("ui_achievement_adswatched", Language.SHEET_GAME), target));
+        progressText.SetText(string.Format("{0} / {1}", progress, target));
+        progressBar.Value = mission.ProgressRatio;
+        rewardText.SetText(string.Format(Language.Get("ui_textformat_gem", Language.SHEET_GAME), rewardGems));
+        claimButton.IsEnabled = mission.RewardsLeftCount > 0;
+    }
+
+    void ClaimButtonClickHandler()
+    {
+        MissionManager.Mission mission = MonoSingleton<MissionManager>.Instance.WatchAdMission;
+        if (mission.RewardsLeftCount > 0)
+        {
+            mission.ClaimReward();
+            PlayerSystem.Instance.AddGems(rewardGems);
+            AnalyticsManager.SendResourceEvent(AnalyticsManager.ResourceFlowType.Source, "Pearl", rewardGems, "Achievement", "AdsWatched");
+            MonoSingleton<UIManager>.Instance.ShowGemExplosionEffect(rewardGems, 5, claimButton.transform.position);
+            UpdateProgress();
+        }
     }
 }

@@ -1,111 +1,321 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
+using CodeStage.AntiCheat.ObscuredTypes;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
-public class PlayerSystem : MonoSingleton<PlayerSystem>
+// The player's balances and progress. Each balance has a real value (changed by AddX when it is earned or spent)
+// and a displayed value (changed by AddDisplayedX when the HUD shows it, e.g. when a coin reaches the counter).
+public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
 {
-    public int BurrowCrabCount;
+    private const double EVMEVAN_CRAB_OFFER_HOURS = 72d;
 
-    public int DisplayedGems;
+    private ObscuredBigNumber gold = ObscuredBigNumber.ZERO;
+    private ObscuredInt gems;
+    private ObscuredBigNumber relics = ObscuredBigNumber.ZERO;
+    private ObscuredInt progress = 1;
+    private ObscuredInt prestigeCount;
 
-    public BigNumber DisplayedGold;
+    public static bool IsInstanceReady
+    {
+        get { return isInstanceReady; }
+    }
 
-    public BigNumber DisplayedRelics;
+    public string Name { get; private set; }
 
-    public float EvmevanCrabOfferRemainingTime;
+    public ObscuredBigNumber Gold
+    {
+        get { return gold; }
+    }
 
-    public double Gems;
+    public int Gems
+    {
+        get { return gems; }
+    }
 
-    public ObscuredBigNumber Gold;
+    public BigNumber Relics
+    {
+        get { return relics; }
+    }
 
-    public bool IsCheater;
+    public BigNumber DisplayedGold { get; private set; }
 
-    public static bool IsInstanceReady;
+    public int DisplayedGems { get; private set; }
 
-    public DateTime LastEvmevanCrabOfferDate;
+    public BigNumber DisplayedRelics { get; private set; }
 
-    public string Name;
+    public int Progress
+    {
+        get { return progress; }
+        set { progress = Math.Max(1, value); }
+    }
 
-    public int PrestigeCount;
+    public int PrestigeCount
+    {
+        get { return prestigeCount; }
+    }
 
-    public int Progress;
+    public ObscuredBigNumber UncollectedOfflineGold { get; set; }
 
-    public BigNumber Relics;
+    public int BurrowCrabCount { get; private set; }
 
-    public ObscuredBigNumber UncollectedOfflineGold;
+    public bool IsCheater { get; private set; }
 
-    public event Action OnDisplayedGemsUpdated;
+    public DateTime LastEvmevanCrabOfferDate { get; private set; }
+
+    public float EvmevanCrabOfferRemainingTime
+    {
+        get
+        {
+            TimeSpan remaining = LastEvmevanCrabOfferDate.AddHours(EVMEVAN_CRAB_OFFER_HOURS) - MonoSingleton<TimeManager>.Instance.ServerUtcTime;
+            return Math.Max(0f, (float)remaining.TotalSeconds);
+        }
+    }
+
+    // Saved state that other systems keep up to date (daily dungeon, area, game mode)
+    public DateTime LastDailyDungeonDate;
+    public int DailyDungeonDays;
+    public DailyDungeonManager.Reward DailyDungeonReward;
+    public int AreaIndex;
+    public GameManager.GameMode GameMode;
+
+    private DateTime lastLogin;
+    private DateTime lastPrestige;
+    private DateTime goldBoostLastWatch;
+    private int goldBoostWatchCount;
+    private DateTime timestamp;
+    private string cloudId;
+    private bool isPaying;
+    private List<GiftData> pendingGift = new List<GiftData>();
+    private DateTime giftCheckDate;
+    private bool playerLostCoopFragments;
+    private bool playerGotCompensation;
+    private List<string> cheatAttempts = new List<string>();
 
     public event Action OnDisplayedGoldUpdated;
-
+    public event Action OnDisplayedGemsUpdated;
     public event Action OnDisplayedRelicsUpdated;
-
     public event Action OnNameChanged;
 
-    public void AddBurrowCrabCount(int amount)
+    protected override void init()
     {
-        throw new NotImplementedException();
+        if (isInit)
+        {
+            return;
+        }
+        base.init();
+
+        Name = string.Empty;
+        UncollectedOfflineGold = ObscuredBigNumber.ZERO;
+        lastLogin = DateTime.UtcNow;
+        MonoSingleton<SaveGameSystem>.Instance.RegisterSaveGameData("Player", this);
     }
 
-    public void AddDisplayedGems(int arg0)
+    #region Balances
+
+    public void AddGold(BigNumber amount)
     {
-        throw new NotImplementedException();
+        gold = BigNumber.Max(gold.ToBigNumber() + amount, BigNumber.ZERO);
     }
 
-    public void AddDisplayedGold(BigNumber arg0)
+    public void AddDisplayedGold(BigNumber amount)
     {
-        throw new NotImplementedException();
-    }
-
-    public void AddDisplayedRelics(BigNumber arg0)
-    {
-        throw new NotImplementedException();
+        DisplayedGold = BigNumber.Max(DisplayedGold + amount, BigNumber.ZERO);
+        if (OnDisplayedGoldUpdated != null)
+            OnDisplayedGoldUpdated();
     }
 
     public void AddGems(int quantity)
     {
-        throw new NotImplementedException();
+        gems = Math.Max(0, gems + quantity);
     }
 
-    public void AddGold(BigNumber coinsAmountFromTap)
+    public void AddDisplayedGems(int quantity)
     {
-        throw new NotImplementedException();
-    }
-
-    public void AddRelics(BigNumber relicAmount)
-    {
-        throw new NotImplementedException();
-    }
-
-    public void ChangeName(string arg0)
-    {
-        throw new NotImplementedException();
-    }
-
-    public BigNumber GetCurrentLevelMonsterGold()
-    {
-        throw new NotImplementedException();
-    }
-
-    public void RecordGoldBoostAdWatched()
-    {
-        throw new NotImplementedException();
-    }
-
-    public void ResetEvmevanCrabOfferDate()
-    {
-        throw new NotImplementedException();
-    }
-
-    public void SetEvmevanCrabOfferDate(DateTime serverUtcTime)
-    {
-        throw new NotImplementedException();
+        DisplayedGems = Math.Max(0, DisplayedGems + quantity);
+        if (OnDisplayedGemsUpdated != null)
+            OnDisplayedGemsUpdated();
     }
 
     public void SyncDisplayedGems()
     {
-        throw new NotImplementedException();
+        AddDisplayedGems(gems - DisplayedGems);
     }
+
+    public void AddRelics(BigNumber relicAmount)
+    {
+        relics = BigNumber.Max(relics.ToBigNumber() + relicAmount, BigNumber.ZERO);
+    }
+
+    public void AddDisplayedRelics(BigNumber amount)
+    {
+        DisplayedRelics = BigNumber.Max(DisplayedRelics + amount, BigNumber.ZERO);
+        if (OnDisplayedRelicsUpdated != null)
+            OnDisplayedRelicsUpdated();
+    }
+
+    public void AddBurrowCrabCount(int amount)
+    {
+        BurrowCrabCount = Math.Max(0, BurrowCrabCount + amount);
+    }
+
+    public BigNumber GetCurrentLevelMonsterGold()
+    {
+        return FormulaCalculations.CalculateMonsterGoldAmount(FormulaCalculations.GetLevelFromProgress(Progress), Monster.Type.Normal);
+    }
+
+    // Adds the gold the queens earned since the last login to the uncollected offline gold
+    public void CalculateOfflineGold()
+    {
+        DateTime now = DateTime.UtcNow;
+        BigNumber offlineGold = FormulaCalculations.CalculateOfflineGold((now - lastLogin).TotalSeconds);
+        UncollectedOfflineGold = UncollectedOfflineGold.ToBigNumber() + offlineGold;
+        lastLogin = now;
+    }
+
+    #endregion
+
+    #region Player state
+
+    public void ChangeName(string newName)
+    {
+        Name = newName;
+        if (OnNameChanged != null)
+            OnNameChanged();
+    }
+
+    // Starts a new run: the prestige count goes up, gold and progress start over
+    public void PrestigeReset()
+    {
+        prestigeCount = prestigeCount + 1;
+        lastPrestige = DateTime.UtcNow;
+        Progress = 1 + MonoSingleton<GlobalStatSystem>.Instance.PrestigeStartProgress;
+        AddGold(-gold.ToBigNumber());
+        AddDisplayedGold(-DisplayedGold);
+    }
+
+    public void RecordGoldBoostAdWatched()
+    {
+        DateTime now = DateTime.UtcNow;
+        if (goldBoostLastWatch.Date != now.Date)
+        {
+            goldBoostWatchCount = 0;
+        }
+        goldBoostWatchCount++;
+        goldBoostLastWatch = now;
+    }
+
+    public void SetEvmevanCrabOfferDate(DateTime serverUtcTime)
+    {
+        LastEvmevanCrabOfferDate = serverUtcTime;
+    }
+
+    // Clears the offer date, so the next time the offer is shown it runs for another 72 hours
+    public void ResetEvmevanCrabOfferDate()
+    {
+        LastEvmevanCrabOfferDate = default(DateTime);
+    }
+
+    #endregion
+
+    #region Save
+
+    public string GetSaveGameData()
+    {
+        DateTime now = DateTime.UtcNow;
+        lastLogin = now;
+        timestamp = now;
+
+        PlayerSystemSaveData saveData = new PlayerSystemSaveData();
+        saveData.Name = Name;
+        saveData.Gold = gold;
+        saveData.Cheat = IsCheater;
+        saveData.CheatAttempts = cheatAttempts;
+        saveData.Gem = gems;
+        saveData.Relics = relics;
+        saveData.Progress = progress;
+        saveData.Prestige = prestigeCount;
+        saveData.LastLogin = lastLogin;
+        saveData.OfflineGold = UncollectedOfflineGold;
+        saveData.LastDailyDgn = LastDailyDungeonDate;
+        saveData.DailyDgnDays = DailyDungeonDays;
+        saveData.LastPrestige = lastPrestige;
+        saveData.AreaIndex = AreaIndex;
+        saveData.GameMode = GameMode;
+        saveData.DailyDgnReward = DailyDungeonReward;
+        saveData.BoostLastWatch = goldBoostLastWatch;
+        saveData.BoostCount = goldBoostWatchCount;
+        saveData.Timestamp = timestamp;
+        saveData.CloudId = cloudId;
+        saveData.EvmevanCrabOffer = LastEvmevanCrabOfferDate;
+        saveData.Paying = isPaying;
+        saveData.PendingGift = pendingGift;
+        saveData.GiftCheckDate = giftCheckDate;
+        saveData.BurrowCrabCount = BurrowCrabCount;
+        saveData.PlayerLostCoopFragments = playerLostCoopFragments;
+        saveData.PlayerGotCompensation = playerGotCompensation;
+
+        return JsonConvert.SerializeObject(saveData);
+    }
+
+    public void LoadSaveGameData(int versionNumber, string dataString)
+    {
+        PlayerSystemSaveData saveData = ParseSaveData(dataString);
+
+        Name = saveData.Name ?? string.Empty;
+        gold = saveData.Gold;
+        IsCheater = saveData.Cheat;
+        cheatAttempts = saveData.CheatAttempts ?? new List<string>();
+        gems = saveData.Gem;
+        relics = saveData.Relics;
+        Progress = saveData.Progress;
+        prestigeCount = saveData.Prestige;
+        lastLogin = saveData.LastLogin == default(DateTime) ? DateTime.UtcNow : saveData.LastLogin;
+        UncollectedOfflineGold = saveData.OfflineGold;
+        LastDailyDungeonDate = saveData.LastDailyDgn;
+        DailyDungeonDays = saveData.DailyDgnDays;
+        lastPrestige = saveData.LastPrestige;
+        AreaIndex = saveData.AreaIndex;
+        GameMode = saveData.GameMode;
+        DailyDungeonReward = saveData.DailyDgnReward;
+        goldBoostLastWatch = saveData.BoostLastWatch;
+        goldBoostWatchCount = saveData.BoostCount;
+        timestamp = saveData.Timestamp;
+        cloudId = saveData.CloudId;
+        LastEvmevanCrabOfferDate = saveData.EvmevanCrabOffer;
+        isPaying = saveData.Paying;
+        pendingGift = saveData.PendingGift ?? new List<GiftData>();
+        giftCheckDate = saveData.GiftCheckDate;
+        BurrowCrabCount = saveData.BurrowCrabCount;
+        playerLostCoopFragments = saveData.PlayerLostCoopFragments;
+        playerGotCompensation = saveData.PlayerGotCompensation;
+
+        AddDisplayedGold(gold.ToBigNumber() - DisplayedGold);
+        AddDisplayedGems(gems - DisplayedGems);
+        AddDisplayedRelics(relics.ToBigNumber() - DisplayedRelics);
+        if (OnNameChanged != null)
+            OnNameChanged();
+    }
+
+    // Older saves kept gold as a plain number (v0.9) and relics as an int (up to v3.2.3)
+    private static PlayerSystemSaveData ParseSaveData(string dataString)
+    {
+        JObject data = JObject.Parse(dataString);
+        PlayerSystemSaveData saveData = new PlayerSystemSaveData();
+        if (data["Gold"] != null && data["Gold"].Type != JTokenType.Object)
+        {
+            saveData.ParseFrom(data.ToObject<PlayerSystemSaveData_v09>());
+        }
+        else if (data["Relics"] != null && data["Relics"].Type == JTokenType.Integer)
+        {
+            saveData.ParseFrom(data.ToObject<PlayerSystemSaveData_v3_2_3>());
+        }
+        else
+        {
+            saveData = data.ToObject<PlayerSystemSaveData>();
+        }
+        return saveData;
+    }
+
+    #endregion
 }

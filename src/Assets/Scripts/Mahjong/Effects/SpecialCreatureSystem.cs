@@ -1,33 +1,100 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
+using Newtonsoft.Json;
 
-public class SpecialCreatureSystem : MonoSingleton<SpecialCreatureSystem>
+public class SpecialCreatureSystem : MonoSingleton<SpecialCreatureSystem>, ISaveGameDataHandler
 {
     public enum CreatureType
     {
         EvmevanCrab,
     }
 
-    public SpecialCreatureSlot GetCreatureSlotByCreatureType(SpecialCreatureSystem.CreatureType evmevanCrab)
+    private SpecialCreatureSlot[] creatureSlots = new SpecialCreatureSlot[0];
+
+    protected override void init()
     {
-        throw new NotImplementedException();
+        if (isInit)
+            return;
+
+        base.init();
+
+        SpecialCreatureSlot.Setting[] settings = CreatureSettings.Instance.SpecialCreatures;
+        creatureSlots = new SpecialCreatureSlot[settings.Length];
+        for (int i = 0; i < settings.Length; i++)
+        {
+            creatureSlots[i] = new SpecialCreatureSlot(settings[i]);
+        }
+
+        SaveGameSystem.Instance.RegisterSaveGameData("SpecialCreature", this);
     }
 
-    public bool HasSpecialSkins(string arg0)
+    private void Start()
     {
-        throw new NotImplementedException();
+        PlayerCreatureSystem.Instance.OnAverageStatsRecalculated += RecalculateStats;
+        RecalculateStats();
     }
 
-    public void UnlockCreatureSlot(SpecialCreatureSystem.CreatureType evmevanCrab)
+    // A special creature hits for a multiple of the crabs' average damage.
+    private void RecalculateStats()
     {
-        throw new NotImplementedException();
+        PlayerCreatureSystem crabs = PlayerCreatureSystem.Instance;
+        foreach (SpecialCreatureSlot slot in creatureSlots)
+        {
+            slot.FinalDamage = BigNumber.Round(crabs.AverageDamage * slot.SpecialSetting.damageMultiplier);
+            slot.FinalCriticalChance = slot.CreatureData.criticalChance + crabs.AverageCriticalChance;
+            slot.FinalCriticalDamage = slot.CreatureData.criticalDamage;
+            slot.FinalDodgeChance = slot.CreatureData.dodgeChance;
+            slot.FinalSpeed = slot.CreatureData.speed;
+            slot.TriggerStatsRecalculated();
+        }
     }
 
-    public void UnlockSpecialSkins(string arg0)
+    public SpecialCreatureSlot GetCreatureSlotByCreatureType(CreatureType creatureType)
     {
-        throw new NotImplementedException();
+        return System.Array.Find(creatureSlots, slot => slot.SpecialSetting.creatureType == creatureType);
+    }
+
+    public void UnlockCreatureSlot(CreatureType creatureType)
+    {
+        SpecialCreatureSlot slot = GetCreatureSlotByCreatureType(creatureType);
+        slot.Unlock();
+        MonoSingleton<CreatureSpawnManager>.Instance.UnlockSpecialCreatureSpawn(slot);
+    }
+
+    public bool HasSpecialSkins(string skinKey)
+    {
+        return System.Array.Exists(creatureSlots, slot => slot.UnlockedSkins.Contains(skinKey));
+    }
+
+    public void UnlockSpecialSkins(string skinKey)
+    {
+        foreach (SpecialCreatureSlot slot in creatureSlots)
+        {
+            if (slot.GetSkinData(skinKey) != null)
+                slot.UnlockSkin(skinKey);
+        }
+    }
+
+    public string GetSaveGameData()
+    {
+        CreatureSystemSaveData saveData = new CreatureSystemSaveData { Slots = new string[creatureSlots.Length] };
+        for (int i = 0; i < creatureSlots.Length; i++)
+        {
+            saveData.Slots[i] = creatureSlots[i].GetSaveData();
+        }
+
+        return JsonConvert.SerializeObject(saveData);
+    }
+
+    public void LoadSaveGameData(int versionNumber, string dataString)
+    {
+        CreatureSystemSaveData saveData = JsonConvert.DeserializeObject<CreatureSystemSaveData>(dataString);
+        if (saveData == null || saveData.Slots == null)
+            return;
+
+        for (int i = 0; i < creatureSlots.Length && i < saveData.Slots.Length; i++)
+        {
+            creatureSlots[i].LoadSaveData(saveData.Slots[i]);
+            if (!creatureSlots[i].IsLocked)
+                MonoSingleton<CreatureSpawnManager>.Instance.UnlockSpecialCreatureSpawn(creatureSlots[i]);
+        }
     }
 }

@@ -1,9 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
-
+// A collected set of custom crab parts (saved with CustomCreatureManager).
 public class CreatureSetData
 {
+    public string Key;
+    public int Amount;
+    public bool New;
 }

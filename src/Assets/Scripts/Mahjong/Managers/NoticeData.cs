@@ -1,9 +1,11 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 
+// A news item from the game team, as kept in the notice list.
 public class NoticeData
 {
+    public string id;
+    public string title;
+    public string message;
+    public DateTime date;
+    public bool isRead;
 }

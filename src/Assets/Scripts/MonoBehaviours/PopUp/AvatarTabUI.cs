@@ -1,25 +1,29 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
-public class AvatarTabUI
+// The Avatar tab of the custom crab screen: the player's custom crab, assembled from its parts.
+public class AvatarTabUI : MonoBehaviour
 {
-    public bool HasTabOpen;
+    public CustomCreatureUI customCreatureUI;
 
-    public void HidePopUp()
-    {
-        throw new NotImplementedException();
-    }
+    public bool HasTabOpen { get; set; }
 
     public void Init()
     {
-        throw new NotImplementedException();
+        HasTabOpen = false;
     }
 
     public void PrepareBeforeShowPopUp()
     {
-        throw new NotImplementedException();
+        CustomCreatureData data = CustomCreatureManager.Instance.PlayerCustomCreatureData;
+        customCreatureUI.SetActive(data != null);
+        if (data != null)
+        {
+            customCreatureUI.AssembleCustomCreatureUI(data);
+        }
+    }
+
+    public void HidePopUp()
+    {
+        HasTabOpen = false;
     }
 }

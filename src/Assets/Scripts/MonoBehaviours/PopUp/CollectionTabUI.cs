@@ -1,25 +1,39 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
-public class CollectionTabUI
+// The Collection tab of the custom crab screen: its entries, one of them selected at a time.
+public class CollectionTabUI : MonoBehaviour
 {
-    public bool HasTabOpen;
+    public CollectionItemUI[] items;
 
-    public void HidePopUp()
-    {
-        throw new NotImplementedException();
-    }
+    public bool HasTabOpen { get; set; }
 
     public void Init()
     {
-        throw new NotImplementedException();
+        HasTabOpen = false;
+        foreach (CollectionItemUI item in items)
+        {
+            CollectionItemUI clickedItem = item;
+            item.Init();
+            item.button.OnClick += () => Select(clickedItem);
+        }
     }
 
     public void PrepareBeforeShowPopUp()
     {
-        throw new NotImplementedException();
+        Select(null);
+    }
+
+    public void HidePopUp()
+    {
+        HasTabOpen = false;
+        Select(null);
+    }
+
+    private void Select(CollectionItemUI selected)
+    {
+        foreach (CollectionItemUI item in items)
+        {
+            item.ShowSelectedUI(item == selected);
+        }
     }
 }

@@ -1,14 +1,15 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 
+// A reptile of the coop battles: its prefab, its thumbnail prefab and its name
+[Serializable]
 public class CoopMonsterData
 {
     public string monsterPrefabPath;
-
     public string monsterSpritePath;
+    public string nameKey;
 
-    public int Name;
+    public string Name
+    {
+        get { return Evmevan.Language.Get(nameKey, Evmevan.Language.SHEET_GAME); }
+    }
 }

@@ -1,20 +1,13 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class CrystalData
 {
     public ObscuredInt crystalCount;
-
     public int crystalIndex;
-
     public bool isNewCrystal;
 
     public CrystalData Clone()
     {
-        throw new NotImplementedException();
+        return new CrystalData { crystalCount = (int)crystalCount, crystalIndex = crystalIndex, isNewCrystal = isNewCrystal };
     }
 }

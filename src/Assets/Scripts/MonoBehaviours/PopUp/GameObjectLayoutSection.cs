@@ -1,9 +1,8 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
+// A section of a fixed size holding a copy of a prefab (a logo), centred in it.
+[Serializable]
 public class GameObjectLayoutSection : AutoLayoutSection
 {
     public GameObject gameObjectPrefab;
@@ -12,14 +11,28 @@ public class GameObjectLayoutSection : AutoLayoutSection
 
     public float width;
 
-    public override float Width { get { throw new NotImplementedException(); } }
+    public override float Width
+    {
+        get { return width; }
+    }
 
-    public override float Height { get { throw new NotImplementedException(); } }
+    public override float Height
+    {
+        get { return height; }
+    }
 
-    public override float Depth { get { throw new NotImplementedException(); } }
+    public override float Depth
+    {
+        get { return 0f; }
+    }
 
     public override void CreateSection(AutoVerticalLayout parent, Bounds bounds)
     {
-        throw new NotImplementedException();
+        if (gameObjectPrefab == null)
+        {
+            return;
+        }
+        GameObject section = UnityEngine.Object.Instantiate(gameObjectPrefab, parent.transform);
+        section.transform.localPosition = bounds.center;
     }
 }

@@ -1,18 +1,15 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
-
 public class GameVersion : MonoSingleton<GameVersion>
 {
-    public object GetVersionCode()
+    public string versionString = "3.3.0";
+    public int versionCode = 330;
+
+    public int GetVersionCode()
     {
-        throw new NotImplementedException();
+        return versionCode;
     }
 
     public string GetVersionString()
     {
-        throw new NotImplementedException();
+        return versionString;
     }
 }

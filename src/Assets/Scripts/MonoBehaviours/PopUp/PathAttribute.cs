@@ -1,17 +1,19 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
-public class PathAttribute : Attribute
+// Marks a string field as a path to an asset, picked in the inspector under the preset folder
+[AttributeUsage(AttributeTargets.Field)]
+public class PathAttribute : PropertyAttribute
 {
     public enum PresetPath
     {
         Resources,
     }
 
-    public PathAttribute(object arg0)
+    public readonly PresetPath presetPath;
+
+    public PathAttribute(PresetPath presetPath)
     {
+        this.presetPath = presetPath;
     }
 }

@@ -1,17 +1,29 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 
+// Server time: the device clock stands for the server's once a connection is there
 public class TimeManager : MonoSingleton<TimeManager>
 {
-    public bool IsServerTimeSync;
+    private TimeSpan serverTimeOffset;
 
-    public DateTime ServerUtcTime;
+    public bool IsServerTimeSync { get; private set; }
+
+    public DateTime ServerUtcTime
+    {
+        get { return DateTime.UtcNow + serverTimeOffset; }
+    }
+
+    protected override void init()
+    {
+        base.init();
+        SyncServerTime();
+    }
 
     public void SyncServerTime()
     {
-        throw new NotImplementedException();
+        if (NetworkUtils.IsConnectionReachable())
+        {
+            serverTimeOffset = TimeSpan.Zero;
+            IsServerTimeSync = true;
+        }
     }
 }

@@ -1,12 +1,17 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 
-public class BodyPartSettings
+// A body part: it also sets the crab's family, which places the claws and legs.
+[Serializable]
+public class BodyPartSettings : PartSettings
 {
     public Creature.Family family;
 
-    public tk2dSpriteData sprite;
+    public BodyPartSettings()
+    {
+    }
+
+    public BodyPartSettings(string key, Rarity rarity, StatBonus bonus, Creature.Family family) : base(key, rarity, bonus)
+    {
+        this.family = family;
+    }
 }

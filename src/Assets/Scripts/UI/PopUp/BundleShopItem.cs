@@ -1,14 +1,13 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
-
 public class BundleShopItem : ShopItem
 {
-    public ShopItem.ItemData[] bundledItemData;
+    public ShopItem.ItemType[] bundledItemTypes;
 
     public int[] bundledItemQuantity;
 
-    public ShopItem.ItemType[] bundledItemTypes;
+    public ShopItem.ItemData[] bundledItemData;
+
+    public override ShopItem.ItemData[] GetItemData()
+    {
+        return bundledItemData;
+    }
 }

@@ -1,25 +1,29 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
 public class ColorSettingManager : MonoSingleton<ColorSettingManager>
 {
-    public Color uiNameColor;
+    public Color uiNameColor = new Color(1f, 0.84f, 0.35f);
 
-    public Color uiStatHighlightColor;
+    public Color uiStatHighlightColor = new Color(0.45f, 1f, 0.35f);
 
-    public Color uiStatHighlightColor2;
+    public Color uiStatHighlightColor2 = new Color(1f, 0.6f, 0.2f);
 
-    public Color uiTextCrabFamily1Color;
+    public Color uiTextCrabFamily1Color = new Color(0.78f, 0.5f, 1f);
 
-    public Color uiTextCrabFamily2Color;
+    public Color uiTextCrabFamily2Color = new Color(0.35f, 0.95f, 0.55f);
 
-    public Color uiTextCrabFamily3Color;
+    public Color uiTextCrabFamily3Color = new Color(1f, 0.4f, 0.4f);
 
-    public Color GetUiTextCrabFamilyColor(object krill)
+    public Color GetUiTextCrabFamilyColor(Creature.Family family)
     {
-        throw new NotImplementedException();
+        switch (family)
+        {
+            case Creature.Family.Krill:
+                return uiTextCrabFamily1Color;
+            case Creature.Family.Crab:
+                return uiTextCrabFamily2Color;
+            default:
+                return uiTextCrabFamily3Color;
+        }
     }
 }

@@ -1,23 +1,48 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 
-public class ConfirmBuyButton
+// A buy button that asks for a second tap: the first one turns it into a confirm button
+public class ConfirmBuyButton : BuyButton
 {
-    public ThreeModeSprite.Mode ButtonMode;
+    private ThreeModeSprite.Mode buttonMode = ThreeModeSprite.Mode.Enabled;
 
-    public tk2dTextMesh buttonText1;
-
-    public bool IsEnabled;
+    public new event Action<tk2dUIItem> OnClickUIItem;
 
     public event Action<ThreeModeSprite.Mode> OnButtonModeChanged;
 
-    public event Action<tk2dUIItem> OnClickUIItem;
-
-    public void UpdateCostText(int sellCost)
+    public ThreeModeSprite.Mode ButtonMode
     {
-        throw new NotImplementedException();
+        get { return buttonMode; }
+        set
+        {
+            buttonMode = value;
+            if (OnButtonModeChanged != null)
+            {
+                OnButtonModeChanged(value);
+            }
+        }
+    }
+
+    protected override void Start()
+    {
+        base.Start();
+        uiItem.OnClickUIItem += UIItemClickHandler;
+    }
+
+    private void UIItemClickHandler(tk2dUIItem item)
+    {
+        if (!IsEnabled)
+        {
+            return;
+        }
+        if (buttonMode != ThreeModeSprite.Mode.AlternateEnabled)
+        {
+            ButtonMode = ThreeModeSprite.Mode.AlternateEnabled;
+            return;
+        }
+        ButtonMode = ThreeModeSprite.Mode.Enabled;
+        if (OnClickUIItem != null)
+        {
+            OnClickUIItem(item);
+        }
     }
 }

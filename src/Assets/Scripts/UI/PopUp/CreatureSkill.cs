@@ -1,16 +1,32 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 
+[Serializable]
 public class CreatureSkill
 {
-    public tk2dSpriteData activeSprite;
-
+    public string nameKey;
     public int levelRequirement;
-
-    public string Name;
-
+    public string activeSpriteName;
     public StatBonus statBonus;
+
+    public CreatureSkill()
+    {
+    }
+
+    public CreatureSkill(string nameKey, int levelRequirement, StatBonus statBonus)
+    {
+        this.nameKey = nameKey;
+        this.levelRequirement = levelRequirement;
+        this.statBonus = statBonus;
+        activeSpriteName = "icon_" + nameKey;
+    }
+
+    public string Name
+    {
+        get { return Evmevan.Language.Get(nameKey, "Game"); }
+    }
+
+    public tk2dSpriteData activeSprite
+    {
+        get { return CreatureSettings.Instance.GetSprite(activeSpriteName); }
+    }
 }

@@ -1,10 +1,8 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 
+// A set of mutations grown on one body part of a creature family
+[Serializable]
 public class ParentSet
 {
-    public BodyPartSettings data;
+    public BodyPartSettings data = new BodyPartSettings();
 }

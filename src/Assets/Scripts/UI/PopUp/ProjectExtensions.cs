@@ -1,93 +1,135 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
 public static class ProjectExtensions
 {
-    public static T Choice<T>(this T[] arg0)
+    public static T Choice<T>(this T[] array)
     {
-        throw new NotImplementedException();
+        return array[Random.Range(0, array.Length)];
     }
 
-    public static void ClearChildren(this Transform arg0)
+    public static void ClearChildren(this Transform transform)
     {
-        throw new NotImplementedException();
+        for (int i = transform.childCount - 1; i >= 0; i--)
+        {
+            Object.Destroy(transform.GetChild(i).gameObject);
+        }
     }
 
-    public static List<string> Except<T>(this List<T> arg0, string[] monstersPrefabPathList)
+    public static List<T> Except<T>(this List<T> list, T[] other)
     {
-        throw new NotImplementedException();
+        List<T> result = new List<T>();
+        foreach (T item in list)
+        {
+            if (System.Array.IndexOf(other, item) < 0)
+            {
+                result.Add(item);
+            }
+        }
+        return result;
     }
 
-    public static T[] Except<T>(this T[] arg0, List<T> currentMonstersPrefabPath)
+    public static T[] Except<T>(this T[] array, List<T> other)
     {
-        throw new NotImplementedException();
+        List<T> result = new List<T>();
+        foreach (T item in array)
+        {
+            if (!other.Contains(item))
+            {
+                result.Add(item);
+            }
+        }
+        return result.ToArray();
     }
 
-    public static Rect GetViewportRect2D(this Camera arg0)
+    public static Rect GetViewportRect2D(this Camera camera)
     {
-        throw new NotImplementedException();
+        Vector2 size = camera.GetViewportSize();
+        Vector3 center = camera.transform.position;
+        return new Rect(center.x - size.x / 2f, center.y - size.y / 2f, size.x, size.y);
     }
 
-    public static Vector2 GetViewportSize(this Camera arg0)
+    public static Vector2 GetViewportSize(this Camera camera)
     {
-        throw new NotImplementedException();
+        float height = camera.orthographicSize * 2f;
+        return new Vector2(height * camera.aspect, height);
     }
 
-    public static bool HasIndex<T>(this T[] arg0, int ii)
+    public static bool HasIndex<T>(this T[] array, int index)
     {
-        throw new NotImplementedException();
+        return array != null && index >= 0 && index < array.Length;
     }
 
-    public static bool HasIndex<T>(this List<T> arg0, int i)
+    public static bool HasIndex<T>(this List<T> list, int index)
     {
-        throw new NotImplementedException();
+        return list != null && index >= 0 && index < list.Count;
     }
 
-    public static void SetActiveWithCheck(this GameObject arg0, bool isActive = default, bool active = default)
+    public static void SetActiveWithCheck(this GameObject gameObject, bool active)
     {
-        throw new NotImplementedException();
+        if (gameObject.activeSelf != active)
+        {
+            gameObject.SetActive(active);
+        }
     }
 
-    public static void SetLocalPositionX(this Transform arg0, float arg1)
+    public static void SetLocalPositionX(this Transform transform, float x)
     {
-        throw new NotImplementedException();
+        Vector3 position = transform.localPosition;
+        position.x = x;
+        transform.localPosition = position;
     }
 
-    public static void SetLocalPositionY(this Transform arg0, float y)
+    public static void SetLocalPositionY(this Transform transform, float y)
     {
-        throw new NotImplementedException();
+        Vector3 position = transform.localPosition;
+        position.y = y;
+        transform.localPosition = position;
     }
 
-    public static void SetLocalPositionZ(this Transform arg0, float frontPositionZ)
+    public static void SetLocalPositionZ(this Transform transform, float z)
     {
-        throw new NotImplementedException();
+        Vector3 position = transform.localPosition;
+        position.z = z;
+        transform.localPosition = position;
     }
 
-    public static void SetPositionX(this Transform arg0, float x)
+    public static void SetPositionX(this Transform transform, float x)
     {
-        throw new NotImplementedException();
+        Vector3 position = transform.position;
+        position.x = x;
+        transform.position = position;
     }
 
-    public static void SetPositionXY(this Transform arg0, Vector2 arg1)
+    public static void SetPositionXY(this Transform transform, Vector2 xy)
     {
-        throw new NotImplementedException();
+        transform.position = new Vector3(xy.x, xy.y, transform.position.z);
     }
 
-    public static void SetPositionY(this Transform arg0, float y)
+    public static void SetPositionY(this Transform transform, float y)
     {
-        throw new NotImplementedException();
+        Vector3 position = transform.position;
+        position.y = y;
+        transform.position = position;
     }
 
-    public static T[] Shuffle<T>(this T[] arg0)
+    public static T[] Shuffle<T>(this T[] array)
     {
-        throw new NotImplementedException();
+        T[] result = (T[])array.Clone();
+        for (int i = result.Length - 1; i > 0; i--)
+        {
+            int j = Random.Range(0, i + 1);
+            T temp = result[i];
+            result[i] = result[j];
+            result[j] = temp;
+        }
+        return result;
     }
 
-    public static string ToTk2dTextColorCode(this Color arg0)
+    // tk2d inline styling: ^C followed by the colour as RRGGBBAA
+    public static string ToTk2dTextColorCode(this Color color)
     {
-        throw new NotImplementedException();
+        Color32 c = color;
+        return string.Format("^C{0:X2}{1:X2}{2:X2}{3:X2}", c.r, c.g, c.b, c.a);
     }
 }

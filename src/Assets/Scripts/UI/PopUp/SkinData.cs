@@ -1,12 +1,25 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 
+[Serializable]
 public class SkinData
 {
-    public object cost;
+    public string key;
+    public int cost;
+    public string upgradeThumbnailName;
 
-    public tk2dSpriteData upgradeThumbnail;
+    public SkinData()
+    {
+    }
+
+    public SkinData(string key, int cost)
+    {
+        this.key = key;
+        this.cost = cost;
+        upgradeThumbnailName = "skin_" + key;
+    }
+
+    public tk2dSpriteData upgradeThumbnail
+    {
+        get { return CreatureSettings.Instance.GetSprite(upgradeThumbnailName); }
+    }
 }

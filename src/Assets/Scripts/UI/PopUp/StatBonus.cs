@@ -1,23 +1,53 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
+[Serializable]
 public class StatBonus
 {
-    public string GetDescription(bool arg0, bool arg1)
+    public Stat.Type type;
+    public int amount;
+    public string nameKey;
+
+    private Stat stat;
+
+    public StatBonus()
     {
-        throw new NotImplementedException();
     }
 
-    public string GetName(bool arg0)
+    public StatBonus(Stat.Type type, int amount, string nameKey = null)
     {
-        throw new NotImplementedException();
+        this.type = type;
+        this.amount = amount;
+        this.nameKey = nameKey;
+    }
+
+    // One Stat per bonus, so the same object can be added to and removed from a stat system.
+    public Stat Stat
+    {
+        get
+        {
+            if (stat == null)
+                stat = new Stat { type = type, amount = amount };
+            return stat;
+        }
     }
 
     public bool HasName()
     {
-        throw new NotImplementedException();
+        return !string.IsNullOrEmpty(nameKey);
+    }
+
+    public string GetName(bool isColored)
+    {
+        string name = Evmevan.Language.Get(nameKey, "Game");
+        if (!isColored)
+            return name;
+
+        return MonoSingleton<ColorSettingManager>.Instance.uiStatHighlightColor.ToTk2dTextColorCode() + name + Color.white.ToTk2dTextColorCode();
+    }
+
+    public string GetDescription(bool isColored, bool isShowValue)
+    {
+        return Stat.GetDescription(isColored, isShowValue);
     }
 }

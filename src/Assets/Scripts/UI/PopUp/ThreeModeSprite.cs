@@ -1,14 +1,12 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
-public class ThreeModeSprite
+// A button sprite with three looks: enabled, the alternate (confirm) look, and disabled.
+public class ThreeModeSprite : MonoBehaviour
 {
     public enum Mode
     {
         Enabled,
         AlternateEnabled,
+        Disabled,
     }
 }

@@ -1,14 +1,31 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
+// A button that shows its state through the ToggleSprite on its object (if any); clicks pass only while it is enabled.
+[RequireComponent(typeof(tk2dUIItem))]
 public class ToggleSpriteButton : MonoBehaviour
 {
-    public tk2dUIItem uiItem;
+    private tk2dUIItem item;
+    private bool isEnabled = true;
 
-    public virtual bool IsEnabled { get; set; }
+    public tk2dUIItem uiItem
+    {
+        get { return GetUIItem(); }
+    }
+
+    public virtual bool IsEnabled
+    {
+        get { return isEnabled; }
+        set
+        {
+            isEnabled = value;
+            ToggleSprite toggleSprite = GetComponent<ToggleSprite>();
+            if (toggleSprite != null)
+            {
+                toggleSprite.IsEnabled = value;
+            }
+        }
+    }
 
     public event Action OnClick;
 
@@ -16,11 +33,37 @@ public class ToggleSpriteButton : MonoBehaviour
 
     public tk2dUIItem GetUIItem()
     {
-        throw new NotImplementedException();
+        if (item == null)
+        {
+            item = GetComponent<tk2dUIItem>() ?? gameObject.AddComponent<tk2dUIItem>();
+            item.OnClickUIItem += UIItemClickHandler;
+        }
+        return item;
+    }
+
+    protected virtual void Awake()
+    {
+        GetUIItem();
     }
 
     protected virtual void Start()
     {
-        throw new NotImplementedException();
+        GetUIItem();
+    }
+
+    private void UIItemClickHandler(tk2dUIItem clickedItem)
+    {
+        if (!IsEnabled || !clickedItem.enabled)
+        {
+            return;
+        }
+        if (OnClick != null)
+        {
+            OnClick();
+        }
+        if (OnClickUIItem != null)
+        {
+            OnClickUIItem(clickedItem);
+        }
     }
 }

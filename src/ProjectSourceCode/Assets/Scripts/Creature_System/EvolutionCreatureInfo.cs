@@ -1,10 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
-
 public class EvolutionCreatureInfo
 {
+    public int count;
+    public bool isNew;
     public int gildLevel;
 }

@@ -1,14 +1,10 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 
+[Serializable]
 public class EvolutionData
 {
     public CreatureData creatureData;
-
     public int dpsToDamageIncrease;
-
-    public List<Stat> statBonus;
+    public List<Stat> statBonus = new List<Stat>();
 }

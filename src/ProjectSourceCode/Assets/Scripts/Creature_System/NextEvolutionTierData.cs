@@ -1,10 +1,8 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 
+[Serializable]
 public class NextEvolutionTierData
 {
-    public EvolutionData[] evolutionChoices;
+    public int levelRequirement;
+    public EvolutionData[] evolutionChoices = new EvolutionData[0];
 }

@@ -1,12 +1,10 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 
+[Serializable]
 public class PlayerCreatureSlotBaseSetting
 {
     public CreatureData creatureData;
-
     public int spawnWeight;
+    public int unlockLevel;
+    public NextEvolutionTierData[] evolutionTiers = new NextEvolutionTierData[0];
 }

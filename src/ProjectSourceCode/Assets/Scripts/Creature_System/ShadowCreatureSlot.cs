@@ -1,21 +1,61 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
-
+// The shadow twin of a crab slot: same creature and level, its own pool of shadow crabs.
 public class ShadowCreatureSlot : CreatureSlot
 {
-    public object CreatureData;
+    private PlayerCreatureSlot baseCreatureSlot;
 
-    public CreaturePool CreaturePool;
+    public CreaturePool CreaturePool { get; private set; }
 
-    public UpgradeSystem.CreatureUpgradeType CreatureType;
-
-    public event Action<CreatureSlot> OnUnlocked;
-
-    public void AssignBaseCreatureSlot(PlayerCreatureSlot arg0)
+    public override CreatureData CreatureData
     {
-        throw new NotImplementedException();
+        get { return baseCreatureSlot != null ? baseCreatureSlot.CreatureData : null; }
+    }
+
+    public override string CreaturePrefabName
+    {
+        get { return baseCreatureSlot.CreaturePrefabName + "_Shadow"; }
+    }
+
+    public void AssignBaseCreatureSlot(PlayerCreatureSlot slot)
+    {
+        baseCreatureSlot = slot;
+        BaseSetting = slot.BaseSetting;
+        Level = slot.Level;
+        CreaturePool = NewPool();
+
+        slot.OnUnlocked += BaseSlotUnlockedHandler;
+        slot.OnStatsRecalculated += BaseSlotStatsRecalculatedHandler;
+        slot.OnCreatureChanged += BaseSlotCreatureChangedHandler;
+    }
+
+    private CreaturePool NewPool()
+    {
+        return new CreaturePool(CreaturePrefabName, CreatureData, newObject => newObject.GetComponent<Creature>().OriginCreatureSlot = baseCreatureSlot);
+    }
+
+    private void BaseSlotUnlockedHandler(CreatureSlot slot)
+    {
+        Unlock();
+    }
+
+    private void BaseSlotStatsRecalculatedHandler(CreatureSlot slot)
+    {
+        Level = slot.Level;
+        FinalDamage = slot.FinalDamage;
+        FinalCriticalChance = slot.FinalCriticalChance;
+        FinalCriticalDamage = slot.FinalCriticalDamage;
+        FinalDodgeChance = slot.FinalDodgeChance;
+        FinalSpeed = slot.FinalSpeed;
+        FinalDamageVsBoss = slot.FinalDamageVsBoss;
+        TriggerStatsRecalculated();
+    }
+
+    private void BaseSlotCreatureChangedHandler(CreatureSlot slot)
+    {
+        if (CreaturePool.PoolName == CreaturePrefabName)
+            return;
+
+        CreaturePool.Destroy();
+        CreaturePool = NewPool();
+        TriggerCreatureChanged();
     }
 }

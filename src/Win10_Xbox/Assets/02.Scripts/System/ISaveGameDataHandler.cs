@@ -1,9 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
-
 public interface ISaveGameDataHandler
 {
+    string GetSaveGameData();
+
+    void LoadSaveGameData(int versionNumber, string dataString);
 }

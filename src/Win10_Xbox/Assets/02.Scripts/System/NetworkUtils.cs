@@ -1,13 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
 public class NetworkUtils
 {
     public static bool IsConnectionReachable()
     {
-        throw new NotImplementedException();
+        return Application.internetReachability != NetworkReachability.NotReachable;
     }
 }

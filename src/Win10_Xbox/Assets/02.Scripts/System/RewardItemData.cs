@@ -1,9 +1,6 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 
+[Serializable]
 public class RewardItemData
 {
     public enum RewardType
@@ -24,10 +21,11 @@ public class RewardItemData
         FortuneGem,
     }
 
-    public RewardItemData.RewardType type;
+    public RewardType type;
+    public int amount;
 
     public int GetRewardAmount()
     {
-        throw new NotImplementedException();
+        return amount;
     }
 }

@@ -1,10 +1,16 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
 public class Timeout
 {
-    public bool HasReached;
+    private readonly float endTime;
+
+    public Timeout(float seconds)
+    {
+        endTime = Time.realtimeSinceStartup + seconds;
+    }
+
+    public bool HasReached
+    {
+        get { return Time.realtimeSinceStartup >= endTime; }
+    }
 }

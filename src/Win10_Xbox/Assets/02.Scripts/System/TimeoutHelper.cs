@@ -1,13 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
-
 public class TimeoutHelper
 {
-    public static Timeout CreateTimeout(float arg0)
+    public static Timeout CreateTimeout(float seconds)
     {
-        throw new NotImplementedException();
+        return new Timeout(seconds);
     }
 }

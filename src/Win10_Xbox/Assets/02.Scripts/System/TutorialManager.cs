@@ -1,12 +1,36 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
+using Newtonsoft.Json;
 
-public class TutorialManager : MonoSingleton<TutorialManager>
+// The one-shot tutorial flags (saved under "Tutorial")
+public class TutorialManager : MonoSingleton<TutorialManager>, ISaveGameDataHandler
 {
-    public bool HasGiftedMassiveGold;
+    private TutorialManagerSaveData flags = new TutorialManagerSaveData();
 
-    public bool IsTutorialRunning;
+    public bool IsTutorialRunning { get; private set; }
+
+    public bool HasGiftedMassiveGold
+    {
+        get { return flags.GiftedGold; }
+        set { flags.GiftedGold = value; }
+    }
+
+    public TutorialManagerSaveData Flags
+    {
+        get { return flags; }
+    }
+
+    protected override void init()
+    {
+        base.init();
+        SaveGameSystem.Instance.RegisterSaveGameData("Tutorial", this);
+    }
+
+    public string GetSaveGameData()
+    {
+        return JsonConvert.SerializeObject(flags);
+    }
+
+    public void LoadSaveGameData(int versionNumber, string dataString)
+    {
+        flags = JsonConvert.DeserializeObject<TutorialManagerSaveData>(dataString) ?? new TutorialManagerSaveData();
+    }
 }

@@ -1,13 +1,15 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
+using Evmevan;
 
+[Serializable]
 public class LocalizedTextData
 {
+    public string textId;
+
+    public string sheet = Language.SHEET_GAME;
+
     public string GetText()
     {
-        throw new NotImplementedException();
+        return Language.Get(textId, string.IsNullOrEmpty(sheet) ? Language.SHEET_GAME : sheet);
     }
 }

@@ -1,10 +1,15 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 
+// A talent that a power-up can take once it reaches its talent level
+[Serializable]
 public class SelectedTalentData
 {
-    public tk2dSpriteData iconSprite;
+    public string nameKey = "";
+    public string descriptionKey = "";
+    public string iconSpriteName = "";
+
+    public tk2dSpriteData iconSprite
+    {
+        get { return PowerUpManager.Instance.GetSpriteData(iconSpriteName); }
+    }
 }

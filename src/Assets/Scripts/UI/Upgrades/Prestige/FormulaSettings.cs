@@ -1,21 +1,18 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DG.Tweening;
 
 public class FormulaSettings : MonoSingleton<FormulaSettings>
 {
+    [Serializable]
     public class RewardVariables
     {
-        public RewardItemData followReward;
+        public RewardItemData followReward = new RewardItemData() { type = RewardItemData.RewardType.Gem, amount = 10 };
 
-        public RewardItemData rateReward;
+        public RewardItemData rateReward = new RewardItemData() { type = RewardItemData.RewardType.Gem, amount = 20 };
     }
 
-    public GameVariables gameVars;
+    public GameVariables gameVars = new GameVariables();
 
-    public MonsterGoldVariables monsterGoldVars;
+    public MonsterGoldVariables monsterGoldVars = new MonsterGoldVariables();
 
-    public FormulaSettings.RewardVariables rewardVars;
+    public FormulaSettings.RewardVariables rewardVars = new FormulaSettings.RewardVariables();
 }

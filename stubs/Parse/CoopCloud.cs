@@ -1,0 +1,76 @@
+// Stands in for the game server's coop cloud functions (enterCoopBattle, sendCoopContribution), answered from the
+// "CoopContribution" objects the stand-in holds: the players who fought before become the helpers of the next fight
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text.Json;
+
+namespace Parse
+{
+    internal static class CoopCloud
+    {
+        private const string CLASS_NAME = "CoopContribution";
+        private const string MIN_VERSION = "1.0";
+        private const int HELPER_COUNT = 4;
+
+        [ModuleInitializer]
+        internal static void Register()
+        {
+            ParseCloud.Define("enterCoopBattle", EnterCoopBattle);
+            ParseCloud.Define("sendCoopContribution", SendCoopContribution);
+        }
+
+        private static object EnterCoopBattle(IDictionary<string, object> parameters)
+        {
+            if (new Version(Convert.ToString(parameters["version"])) < new Version(MIN_VERSION))
+            {
+                return JsonSerializer.Serialize(new { result = "VERSION_MISMATCH" });
+            }
+            string userId = ParseStore.CurrentUser.ObjectId;
+            var helpers = ParseStore.Entries(CLASS_NAME)
+                .Where(e => !Equals(Value(e, "user"), userId))
+                .OrderByDescending(e => Convert.ToInt64(Value(e, "time")))
+                .GroupBy(e => Value(e, "user"))
+                .Select(g => g.First())
+                .Take(HELPER_COUNT)
+                .Select(e => new { PlayerName = Value(e, "playerName"), PlayerLevel = Convert.ToInt32(Value(e, "playerLevel")), ThankToken = e.Id })
+                .ToList();
+            return JsonSerializer.Serialize(new { result = "SUCCESS", helpers });
+        }
+
+        private static object SendCoopContribution(IDictionary<string, object> parameters)
+        {
+            string userId = ParseStore.CurrentUser.ObjectId;
+            if (parameters.TryGetValue("thankTokens", out object tokens) && tokens is IEnumerable<object> list)
+            {
+                foreach (string token in list.Select(Convert.ToString))
+                {
+                    ParseObject thanked = ParseObject.CreateWithoutData(CLASS_NAME, token);
+                    if (ParseStore.Fetch(thanked) && !Equals(thanked["user"], userId))
+                    {
+                        thanked["thanks"] = Convert.ToInt64(thanked["thanks"]) + 1;
+                        ParseStore.Save(thanked);
+                    }
+                }
+            }
+            ParseObject contribution = new ParseObject(CLASS_NAME);
+            contribution["user"] = userId;
+            contribution["playerName"] = Convert.ToString(parameters["playerName"]);
+            contribution["playerLevel"] = Convert.ToInt64(parameters["playerLevel"]);
+            contribution["difficulty"] = Convert.ToInt64(parameters["difficulty"]);
+            contribution["contribution"] = Convert.ToInt64(parameters["contribution"]);
+            contribution["thanks"] = 0L;
+            contribution["time"] = DateTime.UtcNow.Ticks;
+            ParseStore.Save(contribution);
+            long thanks = ParseStore.Entries(CLASS_NAME).Where(e => Equals(Value(e, "user"), userId)).Sum(e => Convert.ToInt64(Value(e, "thanks")));
+            return JsonSerializer.Serialize(new { result = "SUCCESS", thanks });
+        }
+
+        private static object Value(ParseStore.Entry entry, string key)
+        {
+            object value;
+            return entry.TryGet(key, out value) ? value : null;
+        }
+    }
+}
