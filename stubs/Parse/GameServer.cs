@@ -14,41 +14,11 @@ namespace Parse
         private const int MaxPlayersPerRoom = 30;
         private const double PlayerHours = 24;
 
-        // The players the server puts in a new room: name, progress relative to the first joiner's, prestige level, trophies
-        private static readonly (string name, int progress, int prestige, int trophies)[] RoomPlayers =
-        {
-            ("Pinchy", 40, 6, 120), ("Shelly", 25, 4, 80), ("Coral", 12, 3, 45), ("Barnacle", 5, 2, 30),
-            ("Sandy", 0, 2, 20), ("Tidepool", -4, 1, 10), ("Hermit", -10, 1, 5), ("Krill", -20, 0, 0)
-        };
-
         internal static void Register()
         {
             ParseCloud.Define("getTournamentTime2", p => Seal(TournamentTime()));
             ParseCloud.Define("joinTournamentEnc2", p => Seal(JoinTournament(Open(p))));
             ParseCloud.Define("updateTournamentRoomPlayerEnc", p => UpdateTournamentRoomPlayer(Open(p)));
-        }
-
-        // Called when the store is loaded without promotions: the promotions the server runs
-        internal static void SeedPromotions()
-        {
-            DateTime now = DateTime.UtcNow;
-            AddPromotion("com.evmevan.crabwar.bundle.evmevancrab", 1, true, now.AddDays(-1), now.AddDays(30));
-            AddPromotion("com.evmevan.crabwar.subscription.vip", 1, true, now.AddDays(-1), now.AddDays(30));
-            AddPromotion("com.evmevan.crabwar.eventchest", 3, true, now.AddDays(-1), now.AddDays(14));
-            AddPromotion("com.evmevan.crabwar.bundle.xmas", 1, true, now.AddDays(-60), now.AddDays(-30));
-            AddPromotion("com.evmevan.crabwar.bundle.cny", 1, false, now.AddDays(-1), now.AddDays(30));
-        }
-
-        private static void AddPromotion(string productId, int maxCompleteCount, bool isActive, DateTime startDate, DateTime endDate)
-        {
-            ParseObject promo = new ParseObject("Promotions");
-            promo["productId"] = productId;
-            promo["maxCompleteCount"] = maxCompleteCount;
-            promo["isActive"] = isActive;
-            promo["startDate"] = startDate;
-            promo["endDate"] = endDate;
-            promo["minVersion"] = MinVersionCode;
-            ParseStore.Save(promo);
         }
 
         // A tournament a UTC day: joining is open all that day, and the room ends a day after joining closes
@@ -97,10 +67,6 @@ namespace Parse
                 room["tournamentEndTime"] = now.Date.AddDays(1).AddHours(PlayerHours);
                 room["platform"] = platform;
                 ParseStore.Save(room);
-                foreach (var rp in RoomPlayers)
-                {
-                    AddPlayer(room, null, rp.name, Math.Max(0, progress + rp.progress), rp.prestige, rp.trophies, false, now);
-                }
             }
             bool cheated = p.GetValueOrDefault("cheatAttempts") is System.Collections.IEnumerable attempts && !(attempts is string) && attempts.Cast<object>().Any();
             AddPlayer(room, ParseUser.CurrentUser, Convert.ToString(p.GetValueOrDefault("playerName")), progress,
@@ -118,10 +84,7 @@ namespace Parse
         {
             ParseObject player = new ParseObject("TournamentRoomPlayers");
             player["tournamentRoom"] = room;
-            if (user != null)
-            {
-                player["user"] = user;
-            }
+            player["user"] = user;
             player["playerName"] = name;
             player["progress"] = progress;
             player["prestigeLevel"] = prestigeLevel;

@@ -47,10 +47,6 @@ namespace Parse
             {
                 loadedPath = path;
                 Load(path);
-                if (!classes.ContainsKey("Promotions"))
-                {
-                    GameServer.SeedPromotions();
-                }
             }
             if (!classes.TryGetValue(className, out Dictionary<string, Entry> entries))
             {

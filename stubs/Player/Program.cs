@@ -56,6 +56,15 @@ public static class Program
             case "key":
                 if (arg.Length == 0) return "usage: key NAME";
                 return Driver.Key(arg) ?? "pressed " + arg;
+            case "type":
+                int cut = arg.IndexOf(' ');
+                string path = cut < 0 ? arg : arg.Substring(0, cut);
+                GameObject target = Driver.Find(path);
+                UnityEngine.UI.InputField field = target != null && target.activeInHierarchy ? target.GetComponent<UnityEngine.UI.InputField>() : null;
+                if (field == null) return arg.Length == 0 ? "usage: type PATH [TEXT]" : "no active input field at path: " + path;
+                field.text = cut < 0 ? "" : arg.Substring(cut + 1);
+                Driver.Frame();
+                return "typed into " + path;
             case "screen":
                 List<string> lines = Driver.Screen();
                 return lines.Count == 0 ? "(no text on screen)" : string.Join(Environment.NewLine, lines);

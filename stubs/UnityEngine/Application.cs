@@ -53,13 +53,18 @@ namespace UnityEngine
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static bool isMobilePlatform { get { return true; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+        // A test may set it off
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
 
         public static void OpenURL(string url) { Console.WriteLine("open url: " + url); }
         public static void Quit() { Driver.QuitRequested = true; }
 
-        internal static void ResetState() { m_PersistentDataPath = null; }
+        internal static void ResetState()
+        {
+            m_PersistentDataPath = null;
+            internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        }
     }
 }

@@ -1,4 +1,6 @@
-// Stand-in for Unity's AudioSource and AudioClip: playback state on the engine clock, no sound.
+// Stand-in for Unity's AudioSource and AudioClip: playback state on the engine clock, no sound; Played records the clips started.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -14,6 +16,13 @@ namespace UnityEngine
         bool playing;
         bool paused;
         float startedAt;
+
+        public static readonly List<string> Played = new List<string>();
+
+        static AudioSource()
+        {
+            Driver.OnReset += Played.Clear;
+        }
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
@@ -41,10 +50,11 @@ namespace UnityEngine
             playing = clip != null;
             paused = false;
             startedAt = Time.realtimeSinceStartup;
+            if (playing) Played.Add(clip.name);
         }
 
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
+        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) Played.Add(clip.name); }
         public void Stop() { playing = false; paused = false; }
         public void Pause() { paused = true; }
         public void UnPause() { paused = false; }

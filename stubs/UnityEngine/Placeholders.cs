@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     internal static class Placeholders
     {
-        public const int MaxDepth = 4;
+        public const int MaxDepth = 5;
         public const int ListCount = 3;
 
         static int depth;

@@ -34,7 +34,15 @@ public class AdManager : MonoSingleton<AdManager>, ISaveGameDataHandler
             showVideoAdCallback(VideoAdResult.NOADS);
             return;
         }
-        AdNetwork.ShowVideo(placementId, finished => showVideoAdCallback(finished ? VideoAdResult.SUCCESS : VideoAdResult.SKIPPED));
+        AdNetwork.ShowVideo(placementId, finished =>
+        {
+            // A watched video counts for the ads achievement and the idol quests' ad sub-missions
+            if (finished)
+            {
+                MonoSingleton<MissionManager>.Instance.AddProgress(MissionManager.Objective.AdsWatched, 1);
+            }
+            showVideoAdCallback(finished ? VideoAdResult.SUCCESS : VideoAdResult.SKIPPED);
+        });
     }
 
     public void ShowMoreGames()

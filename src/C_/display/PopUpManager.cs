@@ -113,6 +113,21 @@ public class PopUpManager : MonoSingleton<PopUpManager>
         SetMessage(cheaterPopUp, "ui_text_cheater_title", "ui_text_cheater_desc");
         SetMessage(restoreSuccessfulPopUp, "ui_text_restoresuccessful_title", "ui_text_restoresuccessful_desc");
         SetMessage(errorPopUp, "ui_text_genericerror_title", "ui_text_genericerror_desc");
+        SetCredits();
+    }
+
+    // The credits' logos and the people who made the game, under their localized titles
+    private void SetCredits()
+    {
+        creditsPopUp.logoPrefabPath = "UI/CreditsLogo";
+        creditsPopUp.endLogoPrefabPath = "UI/CreditsEndLogo";
+        creditsPopUp.creditData = new[]
+        {
+            new CreditsPopUp.CreditData { titleLocalizedId = "ui_text_credits_producer", names = new[] { "Evan Mah" } },
+            new CreditsPopUp.CreditData { titleLocalizedId = "ui_text_credits_programming", names = new[] { "Wei Lin Tan", "Marcus Koh" } },
+            new CreditsPopUp.CreditData { titleLocalizedId = "ui_text_credits_art", names = new[] { "Siti Rahman", "Daniel Ong" } },
+            new CreditsPopUp.CreditData { titleLocalizedId = "ui_text_credits_thanks", names = new[] { "All our players" } },
+        };
     }
 
     private void Start()

@@ -16,6 +16,7 @@ public class EventsManager : MonoSingleton<EventsManager>, ISaveGameDataHandler
 
     List<string> completedEvents = new List<string>();
     string activeEvents;
+    bool isButterflyEventButtonSet;
 
     public event Action OnEventLoaded;
 
@@ -34,11 +35,29 @@ public class EventsManager : MonoSingleton<EventsManager>, ISaveGameDataHandler
     void Start()
     {
         activeEvents = GetActiveEvents();
+        UpdateButterflyEventButton();
         if (OnEventLoaded != null)
         {
             OnEventLoaded();
         }
         InvokeRepeating("CheckEventsUpdated", 1f, 1f);
+    }
+
+    // The HUD's butterfly button is out (and opens the event popup) while the butterfly event runs
+    void UpdateButterflyEventButton()
+    {
+        UIManager ui = MonoSingleton<UIManager>.Instance;
+        if (!CheckIsEventActive(MonoSingleton<FairyManager>.Instance.eventCode, true))
+        {
+            ui.HideButterflyEventButton();
+            return;
+        }
+        if (!isButterflyEventButtonSet)
+        {
+            isButterflyEventButtonSet = true;
+            ui.SetEventButtonHandler();
+        }
+        ui.ShowButterflyEventButton(true);
     }
 
     void CheckEventsUpdated()
@@ -47,6 +66,7 @@ public class EventsManager : MonoSingleton<EventsManager>, ISaveGameDataHandler
         if (current != activeEvents)
         {
             activeEvents = current;
+            UpdateButterflyEventButton();
             if (OnEventUpdated != null)
             {
                 OnEventUpdated();

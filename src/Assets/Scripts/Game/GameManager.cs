@@ -55,6 +55,7 @@ public class GameManager : MonoSingleton<GameManager>
         Create<PopUpManager>();
         Create<UIManager>();
         Run(() => BuildMainScreen(MonoSingleton<UIManager>.Instance));
+        Run(WatchTournament);
     }
 
     // Settings first, then systems, then the screens. Each manager is added as a component, whose Awake runs
@@ -77,11 +78,7 @@ public class GameManager : MonoSingleton<GameManager>
         Create<CloudSaveManager>();
         Create<AnalyticsManager>();
         Create<ProfanityChecker>();
-        if (FindObjectOfType<AudioMapper>() == null)
-        {
-            new GameObject("AudioMapper", typeof(AudioMapper));
-        }
-        Create<AudioManager>();
+        CreateAudio();
         Create<EffectsManager>();
         Create<TutorialManager>();
         Create<AdManager>();
@@ -112,7 +109,7 @@ public class GameManager : MonoSingleton<GameManager>
         Create<ShopManager>();
         Create<RewardManager>();
         Create<PromotionManager>();
-        Create<TournamentManager>();
+        CreateTournamentManager();
         Create<CoopManager>();
         Create<CoopGameManager>();
         Create<SkillTreeManager>();
@@ -131,21 +128,85 @@ public class GameManager : MonoSingleton<GameManager>
         AddMissing<PowerUpUpgradeList>(ui.uiPowerUpList);
         PowerUpUpgradeListItem powerUpRow = ui.uiPowerUpList.GetComponent<PowerUpUpgradeList>().listItemTemplate;
         powerUpRow.uiLayout = OwnLayout(powerUpRow, powerUpRow.uiLayout);
+        // The upgrade button itself takes the long press and double click
+        Destroy(powerUpRow.upgradeButtonUiItemEx.gameObject);
+        powerUpRow.upgradeButtonUiItemEx = powerUpRow.upgradeButton.gameObject.AddComponent<tk2dUIItemEx>();
+        PrestigeListItem prestigeRow = new GameObject("prestigeListItem", typeof(tk2dUILayout), typeof(PrestigeListItem)).GetComponent<PrestigeListItem>();
+        prestigeRow.transform.SetParent(ui.uiPowerUpList.transform, false);
+        ToggleSpriteButton blankPrestigeButton = prestigeRow.prestigeButton;
+        prestigeRow.prestigeButton = blankPrestigeButton.gameObject.AddComponent<PrestigeButton>();
+        Destroy(blankPrestigeButton);
+        // The talent cards of the power-up details (Genetic Split has four), each a touchable card
+        PowerUpDetailsPopUp details = MonoSingleton<PopUpManager>.Instance.powerUpDetailsPopUp;
+        details.talentItems = Resize(details.talentItems, 4, details.transform, "talentItems");
+        foreach (PowerUpTalentChoiceItem card in details.talentItems)
+        {
+            AddMissing<tk2dUIItem>(card.gameObject);
+            AddMissing<BoxCollider>(card.gameObject);
+        }
         AddMissing<ArtifactUpgradeList>(ui.uiArtifactList);
+        ArtifactItem artifactRow = ui.uiArtifactList.GetComponent<ArtifactUpgradeList>().listItemTemplate;
+        Destroy(artifactRow.upgradeButtonUiItemEx.gameObject);
+        artifactRow.upgradeButtonUiItemEx = artifactRow.upgradeButton.gameObject.AddComponent<tk2dUIItemEx>();
+        new GameObject("artifactDamageListItem", typeof(ArtifactDamageListItem)).transform.SetParent(ui.uiArtifactList.transform, false);
         AddMissing<ShopMenuList>(ui.uiShop);
         AddMissing<CoopSideButton>(ui.coopButton.gameObject);
+        // The coop win popup copies its helper row from a prefab, which is not shown itself
+        GameObject helperRow = MonoSingleton<CoopGameManager>.Instance.battleWinPopUp.listItemPrefab;
+        AddMissing<CoopHelperListItem>(helperRow);
+        helperRow.SetActive(false);
         ui.idolQuestButton = AsButton<IdolQuestSpriteButton>(ui.idolQuestButton);
+        IdolQuestSpriteButton idolButton = (IdolQuestSpriteButton)ui.idolQuestButton;
+        idolButton.glowObject.SetActive(false);
+        for (IdolQuestManager.IdolQuests quest = IdolQuestManager.IdolQuests.GoldenRayIdol; quest <= IdolQuestManager.IdolQuests.MiniCrabIdol; quest++)
+        {
+            // Each idol's empty and full sprites follow one another in IdolQuest_SpriteCollection
+            int emptyId = ((int)quest - 1) * 2;
+            idolButton.idolQuestList.Add(new IdolQuestIconUI { currentIdolQuest = quest, emptySpriteId = emptyId, fullSpriteID = emptyId + 1 });
+        }
         ui.dailyDungeonButton = AsButton<DailyDungeonSideButton>(ui.dailyDungeonButton);
-        ui.monsterGoldBoostButton = AsButton<MonsterGoldBoostButton>(ui.monsterGoldBoostButton);
+        // The gold boost button follows the power-up of PowerUpManager: set before its Awake, which the inactive object defers
+        ui.monsterGoldBoostButton.gameObject.SetActive(false);
+        MonsterGoldBoostButton boostButton = AsButton<MonsterGoldBoostButton>(ui.monsterGoldBoostButton);
+        if (boostButton.powerUp != MonoSingleton<PowerUpManager>.Instance.monsterGoldBoostSpecialPowerUp)
+        {
+            Destroy(boostButton.powerUp.gameObject);
+            boostButton.powerUp = MonoSingleton<PowerUpManager>.Instance.monsterGoldBoostSpecialPowerUp;
+        }
+        boostButton.gameObject.SetActive(true);
+        ui.monsterGoldBoostButton = boostButton;
         ui.garnetGemsPackOfferButton = AsButton<RotateLoopParticleButton>(ui.garnetGemsPackOfferButton);
         ui.gemsPackOfferButton = AsButton<RotateLoopParticleButton>(ui.gemsPackOfferButton);
         ui.superBundleOfferButton = AsButton<RotateLoopParticleButton>(ui.superBundleOfferButton);
+        // The limited offer buttons start hidden: their promotions show them; the offer's skin thumbnails are sprites
+        ui.evmevanCrabOfferButton.gameObject.SetActive(false);
+        ui.pearlValuePackOfferButton.gameObject.SetActive(false);
+        AddMissing<tk2dSprite>(MonoSingleton<PopUpManager>.Instance.evmevanCrabOfferPopUp.skinSpritePrefab);
 
         ui.playerGemTextShowDuration = 3f;
+        ui.showFloatingText = true;
         ui.progressRuler.numberOfMetrics = 5;
         ui.progressRuler.normalColor = Color.white;
         ui.progressRuler.miniBossColor = Color.yellow;
         ui.progressRuler.bossColor = Color.red;
+        // The HUD banners (prefab UI/DisplayText) fade out over a second
+        Resources.Load<GameObject>("UI/DisplayText").GetComponent<DisplayTextWithTimer>().fadeOutTime = 1f;
+
+        // The name entry shows the typed name, and its warning for a name that is not allowed
+        WelcomeMessagePopUp welcome = MonoSingleton<PopUpManager>.Instance.welcomeMessagePopUp;
+        welcome.nameInputField.textComponent = welcome.nameInputField.gameObject.AddComponent<UnityEngine.UI.Text>();
+        welcome.messageTextObj.AddComponent<UnityEngine.UI.Text>().text = Evmevan.Language.Get("ui_popup_welcome_text_profanity", "Game");
+
+        // The custom crab screen: each tab's content sits in its container, and every crab portrait is built
+        CustomCreatureDetailsPopUp custom = MonoSingleton<PopUpManager>.Instance.customCreatureDetailsPopUp;
+        custom.avatarTabUI.transform.SetParent(custom.avatarCointainer.transform, false);
+        custom.collectionTabUI.transform.SetParent(custom.collectionCointainer.transform, false);
+        BuildCustomCreatureUI(ui.playerCustomCreatureUI);
+        BuildCustomCreatureUI(custom.avatarTabUI.customCreatureUI);
+        foreach (CollectionItemUI item in custom.collectionTabUI.items)
+        {
+            BuildCustomCreatureUI(item.creatureUI);
+        }
 
         ui.uiMenuTabButtons = Resize(ui.uiMenuTabButtons, 5, ui.transform, "uiMenuTabButtons");
 
@@ -213,6 +274,18 @@ public class GameManager : MonoSingleton<GameManager>
         }
     }
 
+    // A crab portrait: each part's sprite sits on the part's transform (placed at the family's anchor), inside the parts container
+    private static void BuildCustomCreatureUI(CustomCreatureUI crab)
+    {
+        Transform[] parts = { crab.bodyTransform, crab.leftClawTransform, crab.rightClawTransform, crab.leftLegTransform, crab.rightLegTransform };
+        tk2dBaseSprite[] sprites = { crab.bodySprite, crab.leftClawSprite, crab.rightClawSprite, crab.leftLegSprite, crab.rightLegSprite };
+        for (int i = 0; i < parts.Length; i++)
+        {
+            sprites[i].transform.SetParent(parts[i], false);
+            parts[i].SetParent(crab.partsContainerObject.transform, false);
+        }
+    }
+
     // A side button is its own kind of SpriteButton: it takes the blank button's place
     private static T AsButton<T>(SpriteButton button) where T : SpriteButton
     {
@@ -223,6 +296,29 @@ public class GameManager : MonoSingleton<GameManager>
             Destroy(button);
         }
         return typed;
+    }
+
+    // The scene's audio: the mapper lists every sound, music and loop with its file under StreamingAssets; the manager,
+    // set to stream its clips from there before it wakes, has a looping music source
+    private static void CreateAudio()
+    {
+        AudioMapper mapper = FindObjectOfType<AudioMapper>() ?? new GameObject("AudioMapper", typeof(AudioMapper)).GetComponent<AudioMapper>();
+        mapper.m_audioIds = (Audio[])Enum.GetValues(typeof(Audio));
+        mapper.m_audioPaths = Array.ConvertAll(mapper.m_audioIds, id => "Audio/" + id + ".ogg");
+        mapper.m_musicIds = (Music[])Enum.GetValues(typeof(Music));
+        mapper.m_musicPaths = Array.ConvertAll(mapper.m_musicIds, id => "Music/" + id + ".ogg");
+        mapper.m_loopAudioIds = (LoopAudio[])Enum.GetValues(typeof(LoopAudio));
+        mapper.m_loopAudioPaths = Array.ConvertAll(mapper.m_loopAudioIds, id => "Audio/" + id + ".ogg");
+        if (MonoSingleton<AudioManager>.isInstanceReady || FindObjectOfType<AudioManager>() != null)
+        {
+            return;
+        }
+        GameObject audio = new GameObject("AudioManager");
+        audio.SetActive(false);
+        AudioManager manager = audio.AddComponent<AudioManager>();
+        manager.m_isStreamingAssets = true;
+        manager.m_bgm.loop = true;
+        audio.SetActive(true);
     }
 
     private static void Create<T>() where T : MonoSingleton<T>
@@ -237,6 +333,9 @@ public class GameManager : MonoSingleton<GameManager>
     private void LoadSavedGame()
     {
         Run(() => MonoSingleton<ShopManager>.Instance.Load());
+        // A new game gets a new crab system and monster system (their static instances would keep the last game's)
+        Run(() => PlayerCreatureSystem.DestroyInstance());
+        Run(() => MonsterSystem.DestroyInstance());
         Run(() => PlayerCreatureSystem.Init());
         Run(() => MonoSingleton<SaveGameSystem>.Instance.LoadGame());
         Run(() =>
@@ -278,7 +377,7 @@ public class GameManager : MonoSingleton<GameManager>
         Run(() => uiManager.RefreshAllUI());
         Run(() => uiManager.HideAllGameModeButton());
         Run(ApplyPowerSaveMode);
-        Run(() => MonoSingleton<AudioManager>.Instance.startLoadData(() => MonoSingleton<AudioManager>.Instance.PlayBGM()));
+        Run(() => MonoSingleton<AudioManager>.Instance.startLoadData(() => MonoSingleton<AudioManager>.Instance.ChangeBGM(Music.MAIN_THEME)));
 
         Run(() =>
         {
@@ -290,6 +389,7 @@ public class GameManager : MonoSingleton<GameManager>
 
         Run(() => MonoSingleton<PromotionManager>.Instance.Load());
         Run(CheckEvmevanPackPromotion);
+        Run(CheckPearlValuePackPromotion);
         StartCoroutine(MonoSingleton<TournamentManager>.Instance.LoadAsyncCoroutine());
 
         if (PlayerSystem.Instance.UncollectedOfflineGold.ToBigNumber() > BigNumber.ZERO)
@@ -398,6 +498,7 @@ public class GameManager : MonoSingleton<GameManager>
         {
             PlayerSystem.Instance.Progress++;
             MonoSingleton<UIManager>.Instance.MoveProgressRuler(1, NEXT_MONSTER_DELAY);
+            UploadTournamentProgress();
         }
         RestartSpawn(NEXT_MONSTER_DELAY);
     }
@@ -445,11 +546,21 @@ public class GameManager : MonoSingleton<GameManager>
 
     private void RetreatActiveMonsterAndSpawn()
     {
+        if (spawnCoroutine != null)
+        {
+            StopCoroutine(spawnCoroutine);
+        }
+        spawnCoroutine = StartCoroutine(RetreatAndSpawnCoroutine());
+    }
+
+    // The next monster comes once the retreat is over (the retreat hides whichever monster is active at its end)
+    private IEnumerator RetreatAndSpawnCoroutine()
+    {
         if (MonsterSystem.Instance.ActiveMonster != null)
         {
-            StartCoroutine(MonsterSystem.Instance.RetreatActiveMonsterCoroutine(RETREAT_TARGET_Y, RETREAT_DURATION));
+            yield return StartCoroutine(MonsterSystem.Instance.RetreatActiveMonsterCoroutine(RETREAT_TARGET_Y, RETREAT_DURATION));
         }
-        RestartSpawn(RETREAT_DURATION);
+        yield return SpawnNextMonsterCoroutine(0f);
     }
 
     public void LeaveDailyDungeon()
@@ -535,8 +646,12 @@ public class GameManager : MonoSingleton<GameManager>
             Run(() => MonsterSystem.Instance.PrestigeReset());
             Run(() => PlayerSystem.Instance.PrestigeReset());
             Run(() => PlayerCreatureSystem.Instance.PrestigeReset());
+            Run(() => AutoCreatureSystem.Instance.PrestigeReset());
             Run(() => MonoSingleton<PowerUpManager>.Instance.PrestigeReset());
+            Run(KeepStatsAfterReset);
             Run(() => MonoSingleton<UIManager>.Instance.PrestigeReset());
+            Run(() => MonoSingleton<PromotionManager>.Instance.CreateFirstPearlOfferPackPromotion());
+            Run(CheckPearlValuePackPromotion);
             RestartSpawn(NEXT_MONSTER_DELAY);
         }
         else
@@ -544,6 +659,120 @@ public class GameManager : MonoSingleton<GameManager>
             CurrentGameMode = GameMode.Prestige_NoReset;
         }
         SaveGame(false);
+    }
+
+    // The scene's tier ladder, set before TournamentManager wakes (its init reads it): tier n (from 1) needs
+    // 50·n·(n-1) trophies; its prizes go to ranks 1, 2-3, 4-10 and 11 on: trophies, and n times as many pearls
+    private static readonly int[] TournamentPrizeRanks = { 1, 2, 4, 11 };
+    private static readonly int[] TournamentPrizeTrophies = { 100, 60, 30, 10 };
+    private static readonly int[] TournamentPrizeGems = { 50, 30, 20, 10 };
+
+    private static void CreateTournamentManager()
+    {
+        GameObject go = new GameObject(typeof(TournamentManager).Name);
+        go.SetActive(false);
+        TournamentManager tournament = go.AddComponent<TournamentManager>();
+        foreach (TournamentTierSettings[] ladder in new[] { tournament.tiers, tournament.allTiers })
+        {
+            for (int n = 1; n <= ladder.Length; n++)
+            {
+                ladder[n - 1].tier = n;
+                ladder[n - 1].minimumTrophies = 50 * n * (n - 1);
+                ladder[n - 1].prizes = new TournamentPrizeSettings[TournamentPrizeRanks.Length];
+                for (int i = 0; i < TournamentPrizeRanks.Length; i++)
+                {
+                    ladder[n - 1].prizes[i] = new TournamentPrizeSettings { rankLowerBound = TournamentPrizeRanks[i], trophies = TournamentPrizeTrophies[i], gems = n * TournamentPrizeGems[i] };
+                }
+            }
+        }
+        go.SetActive(true);
+    }
+
+    // The side button follows the tournament; when the player's time is up the prize of the tier and rank is given
+    private void WatchTournament()
+    {
+        TournamentManager tournament = MonoSingleton<TournamentManager>.Instance;
+        tournament.OnTournamentTimeUpdated += RefreshTournamentButton;
+        tournament.OnJoinTournament += RefreshTournamentButton;
+        tournament.OnLeaveTournament += RefreshTournamentButton;
+        tournament.OnPlayerTournamentEnded += TournamentEndedHandler;
+        tournament.OnTournamentEnded += TournamentEndedHandler;
+        RefreshTournamentButton();
+    }
+
+    private void RefreshTournamentButton()
+    {
+        TournamentManager tournament = MonoSingleton<TournamentManager>.Instance;
+        if (tournament.CurrentPlayerStatus == TournamentManager.PlayerStatus.Joined)
+        {
+            MonoSingleton<UIManager>.Instance.SetTournamentSideButtonInProgress();
+        }
+        else if (tournament.IsTournamentAvailableForJoin)
+        {
+            MonoSingleton<UIManager>.Instance.SetTournamentSideButtonAvailable();
+        }
+        else
+        {
+            MonoSingleton<UIManager>.Instance.SetTournamentSideButtonNotAvailable();
+        }
+    }
+
+    private void TournamentEndedHandler()
+    {
+        TournamentManager tournament = MonoSingleton<TournamentManager>.Instance;
+        if (tournament.CurrentPlayerStatus != TournamentManager.PlayerStatus.Joined)
+        {
+            return;
+        }
+        MonoSingleton<UIManager>.Instance.SetTournamentSideButtonEnded();
+        tournament.RetrieveTournamentRoomPlayersRanking(tournament.TournamentRoomId, result =>
+        {
+            if (result != TournamentManager.ServerResult.SUCCESS)
+            {
+                return;
+            }
+            TournamentPrizeSettings prize = tournament.GetPrizeSetting(tournament.PlayerTier, tournament.RankingsList[tournament.PlayerCurrentRankingIndex].rank);
+            PlayerSystem.Instance.AddGems(prize.gems);
+            if (tournament.AddTrophy(prize.trophies))
+            {
+                tournament.IncreaseTier();
+            }
+            tournament.ResetTournament();
+            MonoSingleton<UIManager>.Instance.ShowReceiveTournamentRewardEffect(prize.gems, 10, null, 0, prize.trophies);
+            SaveGame(false);
+        });
+    }
+
+    // Progress made in the tournament goes up to its room; with no connection it waits for Reconnect
+    private void UploadTournamentProgress()
+    {
+        TournamentManager tournament = MonoSingleton<TournamentManager>.Instance;
+        if (!tournament.IsPlayerTournamentActive)
+        {
+            return;
+        }
+        tournament.UpdateTournamentRoomPlayer(tournament.TournamentRoomId, PlayerSystem.Instance.Progress, PlayerSystem.Instance.Name, PlayerSystem.Instance.PrestigeCount, result =>
+        {
+            if (result == TournamentManager.ServerResult.NO_INTERNET && CurrentGameMode == GameMode.Normal)
+            {
+                CurrentGameMode = GameMode.Tournament_Disconnected;
+                MonoSingleton<UIManager>.Instance.ShowReconnectTournamentButton(true);
+            }
+        });
+    }
+
+    // The stats start over; the mutations, crystals and custom crab that the player keeps put theirs back
+    private static void KeepStatsAfterReset()
+    {
+        MonoSingleton<GlobalStatSystem>.Instance.PrestigeReset();
+        foreach (Artifact artifact in MonoSingleton<ArtifactManager>.Instance.Artifacts)
+        {
+            artifact.SetLevel(artifact.Level);
+        }
+        CrystalManager crystals = MonoSingleton<CrystalManager>.Instance;
+        crystals.LoadSaveGameData(0, crystals.GetSaveGameData());
+        CustomCreatureManager custom = MonoSingleton<CustomCreatureManager>.Instance;
+        custom.LoadSaveGameData(0, custom.GetSaveGameData());
     }
 
     public void ReconnectTournament()
@@ -592,6 +821,15 @@ public class GameManager : MonoSingleton<GameManager>
         else if (MonoSingleton<PromotionManager>.Instance.GetIsEvmevanPackPromoActive())
         {
             MonoSingleton<UIManager>.Instance.ShowEvmevanCrabOfferButton(true);
+        }
+    }
+
+    // The pearl value pack offer, made after the first prestige, shows until bought or expired
+    public void CheckPearlValuePackPromotion()
+    {
+        if (MonoSingleton<PromotionManager>.Instance.IsPromotionActive("PEARLOFFERPACK"))
+        {
+            MonoSingleton<UIManager>.Instance.ShowPearlValuePackOfferButton(true);
         }
     }
 
@@ -651,7 +889,12 @@ public class GameManager : MonoSingleton<GameManager>
     {
         bool isPowerSave = PlayerPrefs.GetInt("PowerSaveMode", 0) == 1;
         Application.targetFrameRate = isPowerSave ? 30 : 60;
-        MonoSingleton<UIManager>.Instance.ToggleEffects(!isPowerSave);
+        QualitySettings.vSyncCount = isPowerSave ? 0 : 1;
+        // The effects start on, and ToggleEffects switches the side buttons' glows over: only power save turns them off
+        if (isPowerSave)
+        {
+            MonoSingleton<UIManager>.Instance.ToggleEffects(false);
+        }
         MonoSingleton<CreatureSpawnManager>.Instance.hasEffect = !isPowerSave;
         TogglePowerSave(isPowerSave);
     }

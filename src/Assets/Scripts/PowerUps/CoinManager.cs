@@ -12,6 +12,8 @@ public class CoinManager : MonoSingleton<CoinManager>
     public float restDuration = 0.5f;
     public float collectDuration = 0.5f;
 
+    private int coinsInFlight;
+
     public void CreateCoinDrop(BigNumber coinsAmountFromTap, Vector3 coinCreateTransformPosition, Vector3 coinEndPosition)
     {
         GameObject coin = new GameObject("Coin", typeof(tk2dSprite));
@@ -19,13 +21,19 @@ public class CoinManager : MonoSingleton<CoinManager>
         coin.transform.position = coinCreateTransformPosition;
         coin.GetComponent<tk2dSprite>().SetSprite(coinSpriteName);
 
+        coinsInFlight++;
         DOTween.Sequence()
             .Append(coin.transform.DOMove(coinEndPosition, dropDuration).SetEase(Ease.OutQuad))
             .AppendInterval(restDuration)
             .Append(coin.transform.DOMove(MonoSingleton<UIManager>.Instance.goldIcon.transform.position, collectDuration).SetEase(Ease.InCubic))
             .OnComplete(() =>
             {
-                PlayerSystem.Instance.AddDisplayedGold(coinsAmountFromTap);
+                // The last coin in flight also adds what float rounding in the sums left below the real gold
+                coinsInFlight--;
+                BigNumber gold = PlayerSystem.Instance.Gold.ToBigNumber();
+                BigNumber remainder = gold - PlayerSystem.Instance.DisplayedGold - coinsAmountFromTap;
+                bool isRoundingLeft = coinsInFlight == 0 && remainder > BigNumber.ZERO && remainder * 100000d < gold;
+                PlayerSystem.Instance.AddDisplayedGold(isRoundingLeft ? coinsAmountFromTap + remainder : coinsAmountFromTap);
                 MonoSingleton<UIManager>.Instance.PlayGoldReceivedAnimation();
                 Destroy(coin);
             });

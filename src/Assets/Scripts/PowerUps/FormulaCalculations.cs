@@ -180,21 +180,28 @@ public class FormulaCalculations
         }
 
         GlobalStatSystem stats = Stats;
-        int bonus = stats.AllCreatureDamageIncrease + stats.ArtifactDamageIncrease + stats.AllCreatureArtifactDamageIncrease
+        // The slot's own bonus (a crab evolution's) adds to the global ones
+        int bonus = slot.DamageIncrease + stats.AllCreatureDamageIncrease + stats.ArtifactDamageIncrease + stats.AllCreatureArtifactDamageIncrease
             + stats.MemoryAllCreatureDmgUp + stats.AllCreatureSkillTreeDamageIncrease + stats.AllCreatureMonthlySkillDamageIncrease;
+        // The gem sets multiply: the family's set multiplier, then the full-set one (x1 while none)
+        int setMultiplier = 0;
         switch (slot.CreatureData.family)
         {
             case Creature.Family.Krill:
-                bonus += stats.AllKrillDamageIncrease + stats.AllKrillArtifactDamageIncrease;
+                bonus += stats.AllKrillDamageIncrease + stats.AllKrillArtifactDamageIncrease + stats.AllKrillCrystalBonusDamageIncrease;
+                setMultiplier = stats.AllKrillCrystalSetDamageMultiplierIncrease;
                 break;
             case Creature.Family.Crab:
-                bonus += stats.AllCrabDamageIncrease + stats.AllCrabArtifactDamageIncrease;
+                bonus += stats.AllCrabDamageIncrease + stats.AllCrabArtifactDamageIncrease + stats.AllCrabCrystalBonusDamageIncrease;
+                setMultiplier = stats.AllCrabCrystalSetDamageMultiplierIncrease;
                 break;
             case Creature.Family.Lobster:
-                bonus += stats.AllLobsterDamageIncrease + stats.AllLobsterArtifactDamageIncrease;
+                bonus += stats.AllLobsterDamageIncrease + stats.AllLobsterArtifactDamageIncrease + stats.AllLobsterCrystalBonusDamageIncrease;
+                setMultiplier = stats.AllLobsterCrystalSetDamageMultiplierIncrease;
                 break;
         }
 
+        damage = damage * Math.Max(setMultiplier, 1) * Math.Max(stats.AllCreatureCrystalFullSetDamageMultiplierIncrease, 1);
         if (isQueen)
         {
             bonus += stats.AllAutoCreatureDamageIncrease + stats.AllAutoCreatureArtifactDamageIncrease;

@@ -8,8 +8,7 @@ public class PowerUpDetailsPopUp : PopUp
     public tk2dTextMesh nameText;
     public tk2dTextMesh descriptionText;
     public tk2dTextMesh levelText;
-    public SpriteButton[] talentButtons;
-    public tk2dTextMesh[] talentTexts;
+    public PowerUpTalentChoiceItem[] talentItems;
 
     private PowerUp currentPowerUp;
 
@@ -17,10 +16,9 @@ public class PowerUpDetailsPopUp : PopUp
     {
         if (base.Init())
         {
-            for (int i = 0; i < talentButtons.Length; i++)
+            foreach (PowerUpTalentChoiceItem talentItem in talentItems)
             {
-                int talentIndex = i;
-                talentButtons[i].OnClick += () => TalentButtonClickHandler(talentIndex);
+                talentItem.UiItem.OnClickUIItem += TalentItemClickHandler;
             }
             return true;
         }
@@ -47,24 +45,27 @@ public class PowerUpDetailsPopUp : PopUp
             MonoSingleton<ColorSettingManager>.Instance.uiStatHighlightColor.ToTk2dTextColorCode(), Color.white.ToTk2dTextColorCode()));
 
         SelectedTalentData[] talents = currentPowerUp.powerUpData.talents;
-        for (int i = 0; i < talentButtons.Length; i++)
+        for (int i = 0; i < talentItems.Length; i++)
         {
-            bool hasTalent = i < talents.Length;
-            talentButtons[i].gameObject.SetActive(hasTalent);
-            talentTexts[i].gameObject.SetActive(hasTalent);
-            if (!hasTalent)
+            PowerUpTalentChoiceItem talentItem = talentItems[i];
+            talentItem.gameObject.SetActive(i < talents.Length);
+            if (i >= talents.Length)
                 continue;
 
-            talentTexts[i].SetText(Language.Get(talents[i].nameKey, "Game") + "\n" + Language.Get(talents[i].descriptionKey, "Game"));
-            talentButtons[i].IsEnabled = currentPowerUp.IsTalentRequirementMet || currentPowerUp.SelectedTalentIndex == i;
+            talentItem.talentId = i;
+            talentItem.UpdateNameText(Language.Get(talents[i].nameKey, "Game"));
+            talentItem.UpdateDescriptionText(Language.Get(talents[i].descriptionKey, "Game"));
+            talentItem.UpdateIconSprite(talents[i].iconSprite);
+            talentItem.IsEnabled = currentPowerUp.IsTalentRequirementMet || currentPowerUp.SelectedTalentIndex == i;
         }
     }
 
-    private void TalentButtonClickHandler(int talentIndex)
+    private void TalentItemClickHandler(tk2dUIItem uiItem)
     {
-        if (currentPowerUp != null && currentPowerUp.IsTalentRequirementMet)
+        PowerUpTalentChoiceItem talentItem = uiItem.GetComponent<PowerUpTalentChoiceItem>();
+        if (currentPowerUp != null && currentPowerUp.IsTalentRequirementMet && talentItem.IsEnabled)
         {
-            currentPowerUp.ChooseTalent(talentIndex);
+            currentPowerUp.ChooseTalent(talentItem.talentId);
             UpdateDisplay();
             MonoSingleton<GameManager>.Instance.SaveGame(false);
         }

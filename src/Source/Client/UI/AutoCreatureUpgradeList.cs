@@ -21,9 +21,11 @@ public class AutoCreatureUpgradeList : MonoBehaviour
         if (isInit)
             return;
 
-        // Scene data: a row's skill icon is a sprite, and a skill row of the queen details is a skill item.
+        // Scene data: a row's skill icon is a sprite, its +N buttons sit in their container, and a skill row of the queen details is a skill item.
         if (listItemTemplate.skillIconPrefab.GetComponent<tk2dBaseSprite>() == null)
             listItemTemplate.skillIconPrefab.AddComponent<tk2dSprite>();
+        foreach (UpgradeButton button in listItemTemplate.extraUpgradeButtons)
+            button.transform.SetParent(listItemTemplate.extraUpgradeButtonsContainer.transform, false);
         GameObject skillItemPrefab = ((AutoCreatureDetailsPopUp)MonoSingleton<PopUpManager>.Instance.GetPopUp(PopUpManager.PopUpType.AUTO_CREATURE_DETAILS)).skillItemPrefab;
         if (skillItemPrefab.GetComponent<AutoCreatureDetailsPopUpSkillItem>() == null)
             skillItemPrefab.AddComponent<AutoCreatureDetailsPopUpSkillItem>();

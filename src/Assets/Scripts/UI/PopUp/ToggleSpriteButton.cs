@@ -1,24 +1,21 @@
-using System;
 using UnityEngine;
 
-// A button that shows its state through the ToggleSprite on its object (if any); clicks pass only while it is enabled.
+// A SpriteButton that also shows its state through the ToggleSprite on its object (if any); clicks pass only while
+// it and its tk2dUIItem are enabled.
 [RequireComponent(typeof(tk2dUIItem))]
-public class ToggleSpriteButton : MonoBehaviour
+public class ToggleSpriteButton : SpriteButton
 {
-    private tk2dUIItem item;
-    private bool isEnabled = true;
-
     public tk2dUIItem uiItem
     {
         get { return GetUIItem(); }
     }
 
-    public virtual bool IsEnabled
+    public override bool IsEnabled
     {
-        get { return isEnabled; }
+        get { return base.IsEnabled; }
         set
         {
-            isEnabled = value;
+            base.IsEnabled = value;
             ToggleSprite toggleSprite = GetComponent<ToggleSprite>();
             if (toggleSprite != null)
             {
@@ -27,43 +24,16 @@ public class ToggleSpriteButton : MonoBehaviour
         }
     }
 
-    public event Action OnClick;
-
-    public event Action<tk2dUIItem> OnClickUIItem;
-
     public tk2dUIItem GetUIItem()
     {
-        if (item == null)
-        {
-            item = GetComponent<tk2dUIItem>() ?? gameObject.AddComponent<tk2dUIItem>();
-            item.OnClickUIItem += UIItemClickHandler;
-        }
-        return item;
+        return GetComponent<tk2dUIItem>() ?? gameObject.AddComponent<tk2dUIItem>();
     }
 
-    protected virtual void Awake()
+    protected override void UIItemClickHandler(tk2dUIItem clickedItem)
     {
-        GetUIItem();
-    }
-
-    protected virtual void Start()
-    {
-        GetUIItem();
-    }
-
-    private void UIItemClickHandler(tk2dUIItem clickedItem)
-    {
-        if (!IsEnabled || !clickedItem.enabled)
+        if (clickedItem.enabled)
         {
-            return;
-        }
-        if (OnClick != null)
-        {
-            OnClick();
-        }
-        if (OnClickUIItem != null)
-        {
-            OnClickUIItem(clickedItem);
+            base.UIItemClickHandler(clickedItem);
         }
     }
 }

@@ -1,5 +1,5 @@
 // The settings menu (the HUD's settings button): it opens the crystals, achievements, badges, custom crab and credits
-// screens and holds the music, sound and power-saving switches.
+// screens and holds the music, sound and power-saving switches, the game services sign-in button and the restore purchases row.
 public class MenuPopUp : PopUp
 {
     public AlertIcon crystalButtonAlertIcon;
@@ -12,6 +12,8 @@ public class MenuPopUp : PopUp
     public SpriteButton musicButton;
     public SpriteButton soundButton;
     public PowerSavingUI powerSavingUI;
+    public LoginButton loginButton;
+    public RestorePurchasesListItem restorePurchasesListItem;
 
     public override bool Init()
     {
@@ -26,10 +28,31 @@ public class MenuPopUp : PopUp
             musicButton.OnClick += () => AudioManager.Instance.ToggleBGM();
             soundButton.OnClick += () => AudioManager.Instance.ToggleSFX();
             powerSavingUI.Init();
+            loginButton.OnClick += LoginButtonClickHandler;
             // The crystals' "new" alerts hang under the crystal button's alert from the start.
             popUpManager.crystalsPopUp.Init();
             return true;
         }
         return false;
+    }
+
+    protected override void PrepareBeforeShowPopUp()
+    {
+        base.PrepareBeforeShowPopUp();
+        UpdateLoginButton();
+    }
+
+    // Signed out, the button asks the game services to connect
+    private void LoginButtonClickHandler()
+    {
+        if (!GameAgent.Instance.isLogined())
+        {
+            GameAgent.Instance.connect(isLoggedIn => UpdateLoginButton());
+        }
+    }
+
+    private void UpdateLoginButton()
+    {
+        loginButton.UpdateText(Evmevan.Language.Get(GameAgent.Instance.isLogined() ? "ui_text_signedin" : "ui_text_signin", "Game"));
     }
 }

@@ -1,0 +1,233 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class CrystalMissionTests
+{
+    static string Screen()
+    {
+        return Program.Execute("screen");
+    }
+
+    static void Reward(RewardItemData.RewardType type, int amount)
+    {
+        RewardManager.Instance.GiveReward(new RewardItemData { type = type, amount = amount });
+    }
+
+    [Fact]
+    public void AGainedCrystalLightsTheMenuAlertShowsInThePopUpAndRaisesTheDamage()
+    {
+        GameDriver.Start();
+        Program.Execute("wait 2");
+        GameObject menuAlert = Driver.Find("PopUpManager/menuPopUp/crystalButtonAlertIcon");
+        Assert.False(menuAlert.activeSelf);
+        Assert.Contains("UIManager/crabDamageText: Crab damage: 1", Screen());
+
+        Reward(RewardItemData.RewardType.AmethystCrystalSet, 1);
+        Program.Execute("wait 1");
+        Assert.Equal(3, CrystalManager.Instance.TotalCrystalCount);
+        Assert.True(menuAlert.activeSelf);
+        Assert.Equal(2, GlobalStatSystem.Instance.AllKrillCrystalSetDamageMultiplierIncrease);
+        Assert.Equal(30, GlobalStatSystem.Instance.AllKrillCrystalBonusDamageIncrease);
+
+        Program.Execute("click UIManager/settingsMenuButton");
+        Program.Execute("click PopUpManager/menuPopUp/crystalsButton");
+        string screen = Screen();
+        Assert.Contains("PopUpManager/crystalsPopUp/set1Items0/amountText: 1", screen);
+        Assert.Contains("PopUpManager/crystalsPopUp/set2Items0/amountText: 0", screen);
+        Assert.Contains("Krill^CFFFFFFFF sets: ^C73FF59FF1", screen);
+        Assert.Contains("Krill^CFFFFFFFF damage +^C73FF59FF30%", screen);
+        Assert.Contains("PopUpManager/crystalsPopUp/set1SetEffectText: Set damage x^CFF9933FF2^CFFFFFFFF (next set: x^CFF9933FF4", screen);
+        Assert.Contains("PopUpManager/crystalsPopUp/fullSetProgressText: Full sets: ^C73FF59FF0", screen);
+        CrystalsPopUp popUp = PopUpManager.Instance.crystalsPopUp;
+        Assert.True(popUp.set1Items[0].iconToggleSprite.IsEnabled);
+        Assert.False(popUp.set2Items[0].iconToggleSprite.IsEnabled);
+        Assert.True(popUp.set1Items[0].alertIcon.gameObject.activeSelf);
+
+        Program.Execute("key Escape");
+        Assert.False(popUp.gameObject.activeSelf);
+        Assert.False(menuAlert.activeSelf);
+        Assert.DoesNotContain(CrystalManager.Instance.GetCrystalDataByType(CrystalManager.CrystalType.Amethyst), c => c.isNewCrystal);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void SetMultipliersGrowWithCompleteSetsAndReachTheCrabDamage()
+    {
+        GameDriver.Start();
+        Program.Execute("wait 2");
+        CrystalManager crystals = CrystalManager.Instance;
+        Reward(RewardItemData.RewardType.GarnetCrystalSet, 2);
+        Reward(RewardItemData.RewardType.AmethystCrystalSet, 1);
+        Reward(RewardItemData.RewardType.EmeraldCrystalSet, 1);
+        Program.Execute("wait 1");
+        Assert.Contains("UIManager/crabDamageText: Crab damage: 8", Screen());
+        Assert.Equal(2, crystals.GetCrystalSetCount(CrystalManager.CrystalType.Garnet));
+        Assert.Equal(4, crystals.GetCrystalSetDamageMultiplier(CrystalManager.CrystalType.Garnet));
+        Assert.Equal(1, crystals.GetCrystalFullSetCount());
+        Assert.Equal(3, crystals.GetCrystalFullSetDamageMultiplier());
+        Assert.Equal(60, crystals.GetCrystalBonusDamageStatAmount(CrystalManager.CrystalType.Garnet));
+        Assert.Equal(3, GlobalStatSystem.Instance.AllCreatureCrystalFullSetDamageMultiplierIncrease);
+    }
+
+    // A butterfly flies by every 60 s; catching it and watching the video (ad stand-in: watched) gives its bonus
+    static void CatchButterflyAndWatchTheVideo()
+    {
+        for (int i = 0; i < 61 && Driver.Find("FairyManager/Fairy") == null; i++)
+        {
+            Program.Execute("wait 1");
+        }
+        Assert.Equal("clicked FairyManager/Fairy", Program.Execute("click FairyManager/Fairy"));
+        Program.Execute("click PopUpManager/fairyAdPopUp/yesButton");
+        Program.Execute("click PopUpManager/fairyAdPopUp/collectRewardButton");
+    }
+
+    [Fact]
+    public void TheHudIdolGlowsAtEachSubMissionAndTurnsFullAfterFive()
+    {
+        GameDriver.Start();
+        Program.Execute("wait 2");
+        IdolQuestSpriteButton idol = (IdolQuestSpriteButton)UIManager.Instance.idolQuestButton;
+        IdolQuest quest = MissionManager.Instance.goldenRayIdolQuest;
+        Assert.Equal(IdolQuestManager.IdolQuests.GoldenRayIdol, IdolQuestManager.Instance.CurrentIdolQuest);
+        Assert.Equal("IdolQuest_SpriteCollection", idol.buttonSprite.Collection.spriteCollectionName);
+        Assert.Equal(0, idol.buttonSprite.spriteId);
+        Assert.False(idol.glowObject.activeSelf);
+
+        Program.Execute("tap 100");
+        Assert.Equal(1, quest.SubMissionCompletionCount);
+        Assert.True(idol.oneGlowParticleSystem.isPlaying);
+        Assert.Equal(0, idol.buttonSprite.spriteId);
+
+        Program.Execute("tap 500");
+        CatchButterflyAndWatchTheVideo();
+        Assert.Equal(4, quest.SubMissionCompletionCount);
+        Assert.False(idol.glowObject.activeSelf);
+        CatchButterflyAndWatchTheVideo();
+        Assert.Equal(5, quest.SubMissionCompletionCount);
+        Assert.Equal(1, idol.buttonSprite.spriteId);
+        Assert.True(idol.glowObject.activeSelf);
+
+        Program.Execute("click UIManager/idolQuestButton");
+        Assert.Same(PopUpManager.Instance.idolQuestPopUp, PopUpManager.Instance.PeekStack());
+
+        // The quest is done: the next one comes with an empty icon and a punch
+        Assert.True(quest.MainMission.IsMissionComplete);
+        IdolQuestManager.Instance.ReceiveNextIdolQuest();
+        Assert.Equal(IdolQuestManager.IdolQuests.BurrowerCrabIdol, IdolQuestManager.Instance.CurrentIdolQuest);
+        Assert.Equal(2, idol.buttonSprite.spriteId);
+        Assert.False(idol.glowObject.activeSelf);
+        Program.Execute("wait 2");
+        Assert.True(idol.buttonSprite.transform.localScale.x > 1f);
+
+        // On a restart the button starts on the saved quest: the new one, empty
+        Driver.Quit();
+        GameDriver.Start(keepData: true);
+        Program.Execute("wait 2");
+        idol = (IdolQuestSpriteButton)UIManager.Instance.idolQuestButton;
+        Assert.Equal(IdolQuestManager.IdolQuests.BurrowerCrabIdol, IdolQuestManager.Instance.CurrentIdolQuest);
+        Assert.Equal(2, idol.buttonSprite.spriteId);
+        Assert.False(idol.glowObject.activeSelf);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void ASubMissionRowShowsItsTargetProgressAndReward()
+    {
+        GameDriver.Start();
+        Program.Execute("wait 2");
+        Program.Execute("tap 40");
+        IdolSubMissionUI row = new GameObject("row", typeof(IdolSubMissionUI)).GetComponent<IdolSubMissionUI>();
+        MissionManager.Mission taps = MissionManager.Instance.goldenRayIdolQuest.SubMissions[0];
+        row.UpdateMissionTitleText(taps);
+        row.UpdateProgress(taps);
+        row.UpdateRewardText(5);
+        string screen = Screen();
+        Assert.Contains("row/titleLocalizedText: 100", screen);
+        Assert.Contains("row/progressText: 40 / 100", screen);
+        Assert.Contains("row/rewardText: 5", screen);
+        Assert.Equal(0.4f, row.progressBar.Value, 3);
+
+        Program.Execute("tap 70");
+        row.UpdateProgress(taps);
+        Assert.Contains("row/progressText: 100 / 100", Screen());
+        Assert.Equal(1f, row.progressBar.Value);
+    }
+
+    [Fact]
+    public void TheAchievementsPopUpShowsProgressPearlsAndAsksToSignIn()
+    {
+        GameDriver.Start();
+        Program.Execute("wait 2");
+        CatchButterflyAndWatchTheVideo();
+        Program.Execute("click UIManager/settingsMenuButton");
+        Program.Execute("click PopUpManager/menuPopUp/achievementsButton");
+        string screen = Screen();
+        Assert.Contains("PopUpManager/achievementsPopUp/achievementList/titleTexts0: Collect 10 skill points", screen);
+        Assert.Contains("PopUpManager/achievementsPopUp/achievementList/progressTexts0: 0 / 10", screen);
+        Assert.Contains("PopUpManager/achievementsPopUp/adsAchievementListItem/titleText: Watch 5 videos", screen);
+        Assert.Contains("PopUpManager/achievementsPopUp/adsAchievementListItem/progressText: 1 / 5", screen);
+        Assert.Contains("PopUpManager/achievementsPopUp/achievementsPopUpGemText/textMesh: " + PlayerSystem.Instance.DisplayedGems, screen);
+        Assert.Same(PopUpManager.Instance.achievementsPopUp.achievementCollectGemEffect,
+            EffectsManager.Instance.GetSceneEffect(EffectsManager.Effects.Achievement_CollectGem));
+
+        System.IO.StringWriter output = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(output);
+        try
+        {
+            Program.Execute("click PopUpManager/achievementsPopUp/gameCenterButton");
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        Assert.Contains("game services: sign-in failed (not signed in)", output.ToString());
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void TheBadgesPopUpShowsNoPointsWithItsStatButtonsDisabled()
+    {
+        GameDriver.Start();
+        Program.Execute("wait 2");
+        Program.Execute("click UIManager/settingsMenuButton");
+        Program.Execute("click PopUpManager/menuPopUp/badgesButton");
+        string screen = Screen();
+        Assert.Contains("PopUpManager/badgesPopUp/nextUpgradePointText: ^C73FF59FFNext point^CFFFFFFFF at the next badge level", screen);
+        Assert.Contains("PopUpManager/badgesPopUp/totalUpgradePointsText: Points: ^C73FF59FF0^CFFFFFFFF", screen);
+        BadgesPopUp badges = PopUpManager.Instance.badgesPopUp;
+        Assert.False(badges.allDamageSpriteButton.IsEnabled);
+        Assert.False(badges.goldDroppedSpriteButton.IsEnabled);
+    }
+
+    [Fact]
+    public void CrystalsMissionsAndAchievementsSurviveARestart()
+    {
+        GameDriver.Start();
+        Program.Execute("wait 2");
+        Reward(RewardItemData.RewardType.EmeraldCrystalSet, 1);
+        Program.Execute("tap 150");
+        CatchButterflyAndWatchTheVideo();
+        Driver.Quit();
+
+        GameDriver.Start(keepData: true);
+        Program.Execute("wait 2");
+        Assert.Equal(1, CrystalManager.Instance.GetCrystalSetCount(CrystalManager.CrystalType.Emerald));
+        Assert.True(CrystalManager.Instance.GetCrystalDataByType(CrystalManager.CrystalType.Emerald)[0].isNewCrystal);
+        IdolQuest quest = MissionManager.Instance.goldenRayIdolQuest;
+        Assert.Equal(150, quest.SubMissions[1].CurrentProgress);
+        Assert.Equal(2, quest.SubMissionCompletionCount);
+        Assert.Equal(2, quest.MainMission.CurrentProgress);
+        Assert.Equal(1, MissionManager.Instance.WatchAdMission.CurrentProgress);
+        Assert.Equal(IdolQuestManager.IdolQuests.GoldenRayIdol, IdolQuestManager.Instance.CurrentIdolQuest);
+
+        Program.Execute("click UIManager/settingsMenuButton");
+        Program.Execute("click PopUpManager/menuPopUp/achievementsButton");
+        Assert.Contains("PopUpManager/achievementsPopUp/adsAchievementListItem/progressText: 1 / 5", Screen());
+        Program.Execute("key Escape");
+        Program.Execute("click PopUpManager/menuPopUp/crystalsButton");
+        Assert.Contains("PopUpManager/crystalsPopUp/set2Items0/amountText: 1", Screen());
+        Assert.Empty(Driver.Exceptions);
+    }
+}

@@ -1,0 +1,350 @@
+using System;
+using Newtonsoft.Json;
+using UnityEngine;
+using Xunit;
+
+public class EventTests
+{
+    static string Screen()
+    {
+        return Program.Execute("screen");
+    }
+
+    // The server's event data puts the butterfly event around today
+    static void RunButterflyEventNow()
+    {
+        EventData butterfly = EventsManager.Instance.GetEventByEventCode("CNY2019_BFLY");
+        butterfly.startDate = DateTime.UtcNow.AddDays(-1);
+        butterfly.endDate = DateTime.UtcNow.AddDays(1);
+    }
+
+    // What a saved game holds for the handler
+    static void Load(ISaveGameDataHandler handler, object saveData)
+    {
+        handler.LoadSaveGameData(0, JsonConvert.SerializeObject(saveData));
+    }
+
+    static string MonthlyEventId()
+    {
+        return EventsManager.Instance.GetEventByEventCode("MONTHLY").GetEventId(TimeManager.Instance.ServerUtcTime);
+    }
+
+    static void WaitForButterfly()
+    {
+        for (int i = 0; i < 95 && Driver.Find("FairyManager/Fairy") == null; i++)
+        {
+            Program.Execute("wait 1");
+        }
+    }
+
+    [Fact]
+    public void TheButterflyEventButtonOpensTheEventAndPearlsLevelTheEventButterfly()
+    {
+        GameDriver.Start();
+        Program.Execute("wait 2");
+        UIManager ui = UIManager.Instance;
+        Assert.False(ui.butterflyEventButton.IsEnabled);
+        RunButterflyEventNow();
+        Program.Execute("wait 2");
+        Assert.True(ui.butterflyEventButton.IsEnabled);
+        Assert.Contains("UIManager/butterflyEventButton/alertText: 0", Screen());
+        Assert.False(ui.butterflyEventButton.alertIcon.gameObject.activeSelf);
+        Program.Execute("click UIManager/butterflyEventButton");
+        Assert.Same(PopUpManager.Instance.milestoneEventPopUp, PopUpManager.Instance.PeekStack());
+
+        // The event popup's butterfly panel
+        EventButterflyPanel panel = new GameObject("butterflyPanel", typeof(EventButterflyPanel)).GetComponent<EventButterflyPanel>();
+        panel.Init();
+        panel.OnShowPopUp();
+        panel.OnPrepareBeforeShow();
+        string screen = Screen();
+        Assert.Contains("butterflyPanel/descIconText/textMesh: x1", screen);
+        Assert.Contains("butterflyPanel/yesButton/pearlText/textMesh: 50", screen);
+
+        Program.Execute("click butterflyPanel/yesButton");
+        Program.Execute("click butterflyPanel/confirmButton");
+        Assert.Same(PopUpManager.Instance.notEnoughGemPopUp, PopUpManager.Instance.PeekStack());
+        Assert.Equal(1, FairyManager.Instance.EventFairyLevel);
+        Program.Execute("key Escape");
+        Program.Execute("key Escape");
+
+        IAPAgent.Instance.MarkPaid("com.evmevan.crabwar.gems1");
+        Program.Execute("click UIManager/upgradeMenuButton");
+        Program.Execute("click UIManager/uiMenuTabButtons4");
+        Program.Execute("click UIManager/uiShop/scrollableArea/contentLayoutContainer/pearlPackListItemTemplate0/buyWithRealMoneyButton");
+        Program.Execute("wait 3");
+        Assert.Equal(180, (int)PlayerSystem.Instance.Gems);
+
+        Program.Execute("click butterflyPanel/yesButton");
+        Program.Execute("click butterflyPanel/confirmButton");
+        Program.Execute("wait 1");
+        Assert.Equal(130, (int)PlayerSystem.Instance.Gems);
+        Assert.Equal(2, FairyManager.Instance.EventFairyLevel);
+        screen = Screen();
+        Assert.Contains("butterflyPanel/descIconText/textMesh: x2", screen);
+        Assert.Contains("butterflyPanel/yesButton/pearlText/textMesh: 100", screen);
+        Assert.Contains("butterflyPanel/currentPearlIconText/textMesh: 130", screen);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void AButterflyOffersItsBonusForAVideoAndCollectPaysOnce()
+    {
+        GameDriver.Start();
+        Program.Execute("wait 2");
+        WaitForButterfly();
+        BigNumber gold = PlayerSystem.Instance.Gold.ToBigNumber();
+        int gems = PlayerSystem.Instance.Gems;
+        Program.Execute("click FairyManager/Fairy");
+        string screen = Screen();
+        Assert.Contains("PopUpManager/fairyAdPopUp/titleText: Butterfly!", screen);
+        Assert.Contains("PopUpManager/fairyAdPopUp/descriptionText: Watch a video to get", screen);
+
+        Program.Execute("click PopUpManager/fairyAdPopUp/yesButton");
+        FairyAdPopUp popUp = PopUpManager.Instance.fairyAdPopUp;
+        Assert.False(popUp.yesButton.gameObject.activeSelf);
+        Assert.Equal(1, MissionManager.Instance.WatchAdMission.CurrentProgress);
+
+        Program.Execute("click PopUpManager/fairyAdPopUp/collectRewardButton");
+        Assert.False(popUp.gameObject.activeSelf);
+        Assert.True(PlayerSystem.Instance.Gold.ToBigNumber() > gold || PlayerSystem.Instance.Gems > gems);
+        Assert.Equal(1, MissionManager.Instance.goldenRayIdolQuest.SubMissions[2].CurrentProgress);
+        Assert.Equal("object not active: PopUpManager/fairyAdPopUp/collectRewardButton", Program.Execute("click PopUpManager/fairyAdPopUp/collectRewardButton"));
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    static DailyDungeonSideButton DungeonButton()
+    {
+        return (DailyDungeonSideButton)UIManager.Instance.dailyDungeonButton;
+    }
+
+    static void AssertDungeonButton(bool incomplete, bool glow, bool completed)
+    {
+        DailyDungeonSideButton button = DungeonButton();
+        Assert.Equal(incomplete, button.incompleteObject.activeSelf);
+        Assert.Equal(glow, button.availableEffectObject.activeSelf);
+        Assert.Equal(completed, button.completedObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheDailyDungeonButtonShowsItIsAvailableOpensItsPopUpAndLeaveDungeonReturnsToTheGame()
+    {
+        GameDriver.Start();
+        Program.Execute("wait 2");
+        AssertDungeonButton(true, true, false);
+        Program.Execute("click UIManager/settingsMenuButton");
+        Program.Execute("click PopUpManager/menuPopUp/powerSavingUI/button");
+        Program.Execute("wait 1");
+        AssertDungeonButton(true, false, false);
+        Program.Execute("key Escape");
+        Program.Execute("click UIManager/dailyDungeonButton");
+        Assert.Same(PopUpManager.Instance.dailyDungeonPopUp, PopUpManager.Instance.PeekStack());
+        Program.Execute("key Escape");
+
+        // In the dungeon (as its popup's fight starts it), Leave dungeon on the HUD returns to the normal game
+        GameManager.Instance.CurrentGameMode = GameManager.GameMode.Special_DailyDungeon;
+        UIManager.Instance.ShowLeaveDungeonButton(true);
+        Program.Execute("wait 1");
+        Program.Execute("click UIManager/leaveDungeonButton");
+        Assert.Equal(GameManager.GameMode.Normal, GameManager.Instance.CurrentGameMode);
+        Assert.False(UIManager.Instance.leaveDungeonButton.IsEnabled);
+        Program.Execute("wait 2");
+        Assert.NotNull(MonsterSystem.Instance.ActiveMonster);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void TheDungeonButtonIsCompletedOnceTodaysBossIsBeatenAndNotAvailableWithoutServerTime()
+    {
+        GameDriver.Start();
+        Program.Execute("wait 2");
+        // A saved game where today's boss was beaten; yesterday's doesn't count
+        DailyDungeonSaveData beaten = new DailyDungeonSaveData { Migrate = true, BossHp = BigNumber.ZERO, LastFight = DateTime.UtcNow };
+        Load(DailyDungeonManager.Instance, beaten);
+        Program.Execute("wait 1");
+        Assert.False(DungeonButton().incompleteObject.activeSelf);
+        Assert.True(DungeonButton().completedObject.activeSelf);
+        beaten.LastFight = DateTime.UtcNow.AddDays(-1);
+        Load(DailyDungeonManager.Instance, beaten);
+        Program.Execute("wait 1");
+        AssertDungeonButton(true, true, false);
+        Driver.Quit();
+
+        // Offline at the start: no server time, so neither available nor completed
+        Driver.Reset();
+        Application.internetReachability = NetworkReachability.NotReachable;
+        new GameObject("GameManager", typeof(GameManager));
+        Program.Execute("wait 2");
+        Assert.False(TimeManager.Instance.IsServerTimeSync);
+        AssertDungeonButton(true, false, false);
+    }
+
+    [Fact]
+    public void TheAncientScarabShowsTheMonthlyEventAndPointsAndItsBannerWaitsForThePopUps()
+    {
+        GameDriver.Start();
+        Program.Execute("wait 2");
+        AncientScarabButton scarab = UIManager.Instance.ancientScarabButton;
+        bool isGene = DateTime.UtcNow.Day <= 2;
+        Assert.Equal(isGene, scarab.prepareUI.activeSelf);
+        Assert.Equal(!isGene, scarab.awakenUI.activeSelf);
+        Assert.Contains("UIManager/ancientScarabButton/alertText: 0", Screen());
+        Assert.False(scarab.alertIcon.gameObject.activeSelf);
+
+        // A saved game of this month with 2 skill points
+        Load(MonthlySkillManager.Instance, new MonthlySkillManagerSaveData { EventId = MonthlyEventId(), Points = 2 });
+        Driver.Quit();
+        GameDriver.Start(keepData: true);
+        Program.Execute("wait 2");
+        scarab = UIManager.Instance.ancientScarabButton;
+        Assert.Contains("UIManager/ancientScarabButton/alertText: 2", Screen());
+        Assert.True(scarab.alertIcon.gameObject.activeSelf);
+
+        // The King Mount can be awakened: the banner waits until no popup is open
+        Program.Execute("click UIManager/settingsMenuButton");
+        scarab.OnStatChangedHandler(Stat.Type.KingMountCreature);
+        Program.Execute("wait 1");
+        Assert.False(scarab.awakenMsgContainer.activeSelf);
+        Program.Execute("key Escape");
+        Program.Execute("wait 1");
+        Assert.True(scarab.awakenMsgContainer.activeSelf);
+        Program.Execute("click UIManager/ancientScarabButton");
+        Program.Execute("wait 1");
+        Assert.False(scarab.awakenMsgContainer.activeSelf);
+        Assert.Same(PopUpManager.Instance.ancientScarabPopUp, PopUpManager.Instance.PeekStack());
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void TheKingMountCanBeAwakenedWithPointsOnlyWhileNoneIsOwned()
+    {
+        GameDriver.Start();
+        Program.Execute("wait 2");
+        AncientScarabButton scarab = UIManager.Instance.ancientScarabButton;
+        string eventId = MonthlyEventId();
+        scarab.OnStatChangedHandler(Stat.Type.KingMountCreature);
+        Program.Execute("wait 1");
+        Assert.False(scarab.awakenMsgContainer.activeSelf);
+
+        Load(MonthlySkillManager.Instance, new MonthlySkillManagerSaveData { EventId = eventId, Activated = 1 });
+        Load(KingMountManager.Instance, new KingMountManagerSaveData { EventId = eventId, KingMount = true });
+        scarab.OnStatChangedHandler(Stat.Type.KingMountCreature);
+        Program.Execute("wait 1");
+        Assert.False(scarab.awakenMsgContainer.activeSelf);
+
+        // Last month's King Mount is gone
+        Load(KingMountManager.Instance, new KingMountManagerSaveData { EventId = "MONTHLY_200001", KingMount = true });
+        scarab.OnStatChangedHandler(Stat.Type.KingMountCreature);
+        Program.Execute("wait 1");
+        Assert.True(scarab.awakenMsgContainer.activeSelf);
+    }
+
+    [Fact]
+    public void TheMemoryPopUpShowsTheSkillsStatsAndTriggerFactors()
+    {
+        GameDriver.Start();
+        Program.Execute("wait 2");
+        MemoryPopup memory = new GameObject("memory", typeof(MemoryPopup)).GetComponent<MemoryPopup>();
+        memory.gameObject.SetActive(true);
+        memory.UpdateUI(MonthlySkillManager.Instance.GetMemorySkill());
+        string screen = Screen();
+        Assert.Contains("memory/factor1/amountText: x1", screen);
+        Assert.Contains("memory/factor2/amountText: x1", screen);
+        Assert.Contains("memory/attributeList0/title: All creature monthly skill damage ^CFFD659FF+10%^CFFFFFFFF", screen);
+        Assert.Contains("memory/attributeList1/number: ^CFFFFFFFF+5%^CFFFFFFFF Monthly skill gold dropped", screen);
+        Assert.False(memory.attributeList[2].gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheBingoEffectsPlayAndCompleteTheirCallbacks()
+    {
+        GameDriver.Start();
+        Program.Execute("wait 2");
+        int lineDone = 0;
+        BingoLineCompleteEffect line = new GameObject("line", typeof(BingoLineCompleteEffect)).GetComponent<BingoLineCompleteEffect>();
+        line.PlayEffect(() => lineDone++, null);
+        Program.Execute("wait 1");
+        Assert.Equal(0, lineDone);
+        Program.Execute("wait 1.1");
+        Assert.Equal(1, lineDone);
+        Assert.False(line.gameObject.activeSelf);
+
+        // The chest's particles fly (after half a second, for a second), then the reward shows until a tap closes it
+        int flyDone = 0, flyTriggered = 0;
+        BingoChestParticleFlyEffect fly = new GameObject("fly", typeof(BingoChestParticleFlyEffect)).GetComponent<BingoChestParticleFlyEffect>();
+        BingoChestRewardItemEffect reward = new GameObject("reward", typeof(BingoChestRewardItemEffect)).GetComponent<BingoChestRewardItemEffect>();
+        reward.gameObject.SetActive(false);
+        reward.SetParams(Vector3.zero, default(tk2dSpriteData), reward.GetMultiplyFormat(3));
+        fly.SetNextEffect(reward);
+        fly.SetParams(new Vector3(0f, 300f, 0f), Vector3.zero);
+        fly.PlayEffect(() => flyDone++, () => flyTriggered++);
+        Assert.Equal(1, flyTriggered);
+        Program.Execute("wait 1.6");
+        Assert.True(reward.gameObject.activeSelf);
+        Assert.Contains("reward/multiplyNo: x3", Screen());
+        Assert.False(UIManager.Instance.IsBackButtonEnabled);
+        Program.Execute("wait 1");
+        Program.Execute("click reward/overlay");
+        Program.Execute("wait 0.5");
+        Assert.Equal(1, flyDone);
+        Assert.False(reward.gameObject.activeSelf);
+        Assert.False(fly.gameObject.activeSelf);
+        Assert.True(UIManager.Instance.IsBackButtonEnabled);
+
+        // Skip: the flight and the reveal complete at once
+        fly.PlayEffect(() => flyDone++, null);
+        Program.Execute("wait 0.6");
+        Program.Execute("click fly/skipButton");
+        Assert.True(reward.gameObject.activeSelf);
+        Assert.Equal(1f, reward.iconContainer.localScale.x, 3);
+        Program.Execute("wait 0.6");
+        Program.Execute("click reward/overlay");
+        Program.Execute("wait 0.5");
+        Assert.Equal(2, flyDone);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void EventDatesDecideWhichEventsRun()
+    {
+        EventData butterfly = new EventData { eventCode = "CNY2019_BFLY", startDate = new DateTime(2019, 2, 1), endDate = new DateTime(2019, 2, 20) };
+        Assert.False(butterfly.IsActive(new DateTime(2019, 1, 31, 23, 59, 0)));
+        Assert.True(butterfly.IsActive(new DateTime(2019, 2, 1)));
+        Assert.False(butterfly.IsActive(new DateTime(2019, 2, 20)));
+
+        EventData gene = new EventData { eventCode = "MONTHLY_GENE", monthlyStartDay = 1, monthlyEndDay = 2 };
+        EventData monthly = new EventData { eventCode = "MONTHLY", monthlyStartDay = 3, monthlyEndDay = 31 };
+        Assert.True(gene.IsActive(new DateTime(2026, 12, 2)));
+        Assert.False(monthly.IsActive(new DateTime(2026, 12, 2)));
+        Assert.True(monthly.IsActive(new DateTime(2026, 12, 3)));
+        Assert.Equal("MONTHLY_202701", monthly.GetEventId(new DateTime(2027, 1, 3)));
+    }
+
+    [Fact]
+    public void EventProgressButterflyDatesDungeonAndMonthlyDataSurviveARestart()
+    {
+        GameDriver.Start();
+        Program.Execute("wait 2");
+        RunButterflyEventNow();
+        WaitForButterfly();
+        Assert.True(Driver.Find("FairyManager/Fairy").GetComponent<Fairy>().isEventFairy);
+        Program.Execute("click FairyManager/Fairy");
+        Assert.Equal(1, MissionManager.Instance.FairyEventMission.CurrentProgress);
+        FairyManager.Instance.UpgradeEventFairyLevel(1);
+        string eventId = MonthlyEventId();
+        Load(MonthlySkillManager.Instance, new MonthlySkillManagerSaveData { EventId = eventId, Points = 3, Memory = new[] { 2, 4 } });
+        Load(DailyDungeonManager.Instance, new DailyDungeonSaveData { Migrate = true, BossHp = BigNumber.ZERO, LastFight = DateTime.UtcNow });
+        Driver.Quit();
+
+        GameDriver.Start(keepData: true);
+        Program.Execute("wait 2");
+        Assert.Equal(1, MissionManager.Instance.FairyEventMission.CurrentProgress);
+        Assert.Equal(DateTime.UtcNow.Date, JsonConvert.DeserializeObject<FairyManagerSaveData>(FairyManager.Instance.GetSaveGameData()).EventFairy.Date);
+        Assert.Equal(2, FairyManager.Instance.EventFairyLevel);
+        Assert.Equal(3, MonthlySkillManager.Instance.SkillPoints);
+        Assert.Equal(new[] { 2, 4 }, MonthlySkillManager.Instance.MemoryTriggersCount);
+        Assert.True(DailyDungeonManager.Instance.IsBossDefeated);
+        Assert.True(DungeonButton().completedObject.activeSelf);
+        Assert.Empty(Driver.Exceptions);
+    }
+}

@@ -1,0 +1,295 @@
+using System;
+using Parse;
+using UnityEngine;
+using Xunit;
+
+public class PromotionTests
+{
+    const string EvmevanCrab = "com.evmevan.crabwar.bundle.evmevancrab";
+    const string PearlPack = "com.evmevan.crabwar.bundle.pearlvaluepack";
+
+    static string Run(string line)
+    {
+        return Program.Execute(line);
+    }
+
+    static PromotionManager Promotions
+    {
+        get { return MonoSingleton<PromotionManager>.Instance; }
+    }
+
+    // A promotion as the server's operator puts it into the Parse stand-in
+    static void PutPromotion(string productId, int maxCompleteCount = 1, bool isActive = true, int startDays = -1, int endDays = 30, int minVersion = 1)
+    {
+        ParseObject promo = new ParseObject("Promotions");
+        promo["productId"] = productId;
+        promo["maxCompleteCount"] = maxCompleteCount;
+        promo["isActive"] = isActive;
+        promo["startDate"] = DateTime.UtcNow.AddDays(startDays);
+        promo["endDate"] = DateTime.UtcNow.AddDays(endDays);
+        promo["minVersion"] = minVersion;
+        promo.SaveAsync().Wait();
+    }
+
+    // The game starts with these promotions on the server (they are put in before it asks, a second after start)
+    static void StartWith(params string[] productIds)
+    {
+        GameDriver.Start();
+        foreach (string id in productIds)
+        {
+            PutPromotion(id);
+        }
+        Run("wait 2");
+    }
+
+    static void Prestige()
+    {
+        MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.PRESTIGE);
+        Run("click PopUpManager/prestigePopUp/yesButton");
+        Run("wait 1");
+    }
+
+    [Fact]
+    public void LoadsActiveInDateVersionedPromotionsAndUsesTheCacheOffline()
+    {
+        GameDriver.Start();
+        PutPromotion(EvmevanCrab);
+        PutPromotion("com.evmevan.crabwar.bundle.cny", isActive: false);
+        PutPromotion("com.evmevan.crabwar.bundle.xmas", startDays: -60, endDays: -30);
+        PutPromotion("com.evmevan.crabwar.subscription.vip", minVersion: 9999);
+        PutPromotion("com.evmevan.crabwar.eventchest", startDays: 2);
+        Run("wait 2");
+        Assert.NotNull(Promotions.GetPromotionByProductId(EvmevanCrab));
+        Assert.True(Promotions.GetIsEvmevanPackPromoActive());
+        Assert.Null(Promotions.GetPromotionByProductId("com.evmevan.crabwar.bundle.cny"));
+        Assert.Null(Promotions.GetPromotionByProductId("com.evmevan.crabwar.bundle.xmas"));
+        Assert.Null(Promotions.GetPromotionByProductId("com.evmevan.crabwar.subscription.vip"));
+        Assert.Null(Promotions.GetPromotionByProductId("com.evmevan.crabwar.eventchest"));
+        Assert.Null(Promotions.GetPromotionByProductId(PearlPack));
+        Driver.Quit();
+
+        // Offline the cache stands in; back online, the retry after 120 s finds the server's new promotion
+        GameDriver.Start(keepData: true);
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Run("wait 2");
+        Assert.True(Promotions.GetIsEvmevanPackPromoActive());
+        PutPromotion("com.evmevan.crabwar.eventchest", maxCompleteCount: 3);
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Run("wait 60");
+        Assert.Null(Promotions.GetPromotionByProductId("com.evmevan.crabwar.eventchest"));
+        Run("wait 62");
+        Assert.Equal(3, Promotions.GetPromotionByProductId("com.evmevan.crabwar.eventchest").maxCompleteCount);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void PearlValuePackOfferAfterAPrestigeCountsDownAndIsBoughtOnlyWhenPaid()
+    {
+        StartWith();
+        Assert.False(Driver.Find("UIManager/pearlValuePackOfferButton").activeInHierarchy);
+        Prestige();
+        Assert.Equal(1, PlayerSystem.Instance.PrestigeCount);
+        Assert.True(Promotions.IsPromotionActive("PEARLOFFERPACK"));
+        Assert.True(Driver.Find("UIManager/pearlValuePackOfferButton").activeInHierarchy);
+
+        Run("click UIManager/pearlValuePackOfferButton");
+        string screen = Run("screen");
+        Assert.Contains("PopUpManager/pearlValuePackOfferPopUp/timeText: 72:00:00", screen);
+        Assert.Contains("PopUpManager/pearlValuePackOfferPopUp/pearlsAmountText: 2500 Pearls", screen);
+        float remaining = Promotions.GetPromotionRemainingTime("PEARLOFFERPACK");
+        Assert.InRange(remaining, 72 * 3600 - 10, 72 * 3600);
+        Run("wait 20");
+        Assert.Contains("PopUpManager/pearlValuePackOfferPopUp/timeText: 71:59:4", Run("screen"));
+
+        Run("click PopUpManager/pearlValuePackOfferPopUp/buyButton");
+        Assert.Contains("PopUpManager/errorCodePopUp/titleText: Oops!", Run("screen"));
+        Assert.Equal(0, PlayerSystem.Instance.Gems);
+        Run("key Escape");
+
+        int crystals = MonoSingleton<CrystalManager>.Instance.TotalCrystalCount;
+        IAPAgent.Instance.MarkPaid(PearlPack);
+        Run("click PopUpManager/pearlValuePackOfferPopUp/buyButton");
+        Assert.Equal(2500, PlayerSystem.Instance.Gems);
+        Assert.Equal(crystals + 5, MonoSingleton<CrystalManager>.Instance.TotalCrystalCount);
+        Assert.True(Promotions.IsPromotionCompletedOrExpired("PEARLOFFERPACK"));
+        Assert.False(Driver.Find("PopUpManager/pearlValuePackOfferPopUp").activeInHierarchy);
+        Run("wait 2");
+        Assert.False(Driver.Find("UIManager/pearlValuePackOfferButton").activeInHierarchy);
+
+        // Saved on purchase: after a restart the offer stays done
+        GameDriver.Start(keepData: true);
+        Run("wait 2");
+        Assert.Equal(2500, PlayerSystem.Instance.Gems);
+        Assert.True(Promotions.IsPromotionCompletedOrExpired("PEARLOFFERPACK"));
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void EvmevanCrabOfferCountsDownAndAPaidPurchaseUnlocksTheCrab()
+    {
+        StartWith(EvmevanCrab);
+        Assert.True(Driver.Find("UIManager/evmevanCrabOfferButton").activeInHierarchy);
+        Run("click UIManager/evmevanCrabOfferButton");
+        string screen = Run("screen");
+        Assert.Contains("PopUpManager/evmevanCrabOfferPopUp/timeText: 72:00:00", screen);
+        Assert.Contains("PopUpManager/evmevanCrabOfferPopUp/pearlsAmountText: 180 Pearls", screen);
+        Run("wait 20");
+        Assert.Contains("PopUpManager/evmevanCrabOfferPopUp/timeText: 71:59:4", Run("screen"));
+
+        SpecialCreatureSlot slot = SpecialCreatureSystem.Instance.GetCreatureSlotByCreatureType(SpecialCreatureSystem.CreatureType.EvmevanCrab);
+        Run("click PopUpManager/evmevanCrabOfferPopUp/buyButton");
+        Assert.True(slot.IsLocked);
+        Run("key Escape");
+
+        IAPAgent.Instance.MarkPaid(EvmevanCrab);
+        Run("click PopUpManager/evmevanCrabOfferPopUp/buyButton");
+        Assert.False(slot.IsLocked);
+        Assert.Equal(180, PlayerSystem.Instance.Gems);
+        Assert.True(SpecialCreatureSystem.Instance.HasSpecialSkins("HLWN2017"));
+        Run("wait 5");
+        Assert.False(Driver.Find("UIManager/evmevanCrabOfferButton").activeInHierarchy);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void EvmevanCrabOfferShowsOwnedSkinsAndItsButtonHidesWhenTimeRunsOut()
+    {
+        StartWith();
+        Assert.False(Driver.Find("UIManager/evmevanCrabOfferButton").activeInHierarchy);
+        // A season skin reward while the crab is locked brings the offer
+        MonoSingleton<RewardManager>.Instance.GiveReward(new RewardItemData { type = RewardItemData.RewardType.SeasonSkin, amount = 1 });
+        Run("wait 1");
+        Assert.True(Driver.Find("UIManager/evmevanCrabOfferButton").activeInHierarchy);
+        Run("click UIManager/evmevanCrabOfferButton");
+        Assert.True(Driver.Find("PopUpManager/evmevanCrabOfferPopUp/hasSkinCollectedObject").activeInHierarchy);
+        Assert.False(Driver.Find("PopUpManager/evmevanCrabOfferPopUp/noSkinCollectedObject").activeInHierarchy);
+        Assert.Equal(1, Driver.Find("PopUpManager/evmevanCrabOfferPopUp/skinSpriteContainer").transform.childCount);
+        Assert.Contains("PopUpManager/evmevanCrabOfferPopUp/timeText: 72:00:00", Run("screen"));
+        Run("key Escape");
+
+        // Two seconds before its 72 h end, the button counts down and hides
+        PlayerSystem.Instance.SetEvmevanCrabOfferDate(MonoSingleton<TimeManager>.Instance.ServerUtcTime.AddHours(-72).AddSeconds(2));
+        MonoSingleton<UIManager>.Instance.evmevanCrabOfferButton.CheckRemainingTime();
+        Run("wait 1");
+        Assert.True(Driver.Find("UIManager/evmevanCrabOfferButton").activeInHierarchy);
+        Run("wait 3");
+        Assert.False(Driver.Find("UIManager/evmevanCrabOfferButton").activeInHierarchy);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    // The event's combo popup (not in this repository) holds three tiered packs: they are made here as it makes them
+    [Fact]
+    public void EventChestPacksFollowTheCompletedCountAndAPaidOneGivesChestsAndSkillPoints()
+    {
+        GameDriver.Start();
+        PutPromotion("com.evmevan.crabwar.eventchest", maxCompleteCount: 3);
+        Run("wait 2");
+        EventChestIAPItem[] packs = new EventChestIAPItem[3];
+        for (int i = 0; i < packs.Length; i++)
+        {
+            packs[i] = new GameObject("eventChestPack" + i, typeof(EventChestIAPItem)).GetComponent<EventChestIAPItem>();
+            packs[i].promoIndex = i;
+            packs[i].skillPointBonus = 5 * (i + 1);
+            packs[i].Init();
+            packs[i].UpdateDisplayInfo();
+        }
+        Assert.Contains("eventChestPack1/buttonText: Pack 2", Run("screen"));
+        Assert.True(packs[0].buyButton.IsEnabled && packs[0].buyButtonObject.activeSelf);
+        Assert.False(packs[1].buyButton.IsEnabled);
+
+        Run("click eventChestPack0/buyButton");
+        Run("key Escape");
+        Assert.Equal(0, MonoSingleton<CoopManager>.Instance.EventChestCount);
+
+        IAPAgent.Instance.MarkPaid("com.evmevan.crabwar.eventchest");
+        Run("click eventChestPack0/buyButton");
+        Assert.Equal(2, MonoSingleton<CoopManager>.Instance.EventChestCount);
+        Assert.Equal(5, MonoSingleton<SkillManager>.Instance.SkillPoints);
+        Assert.Equal(1, Promotions.GetPromotionByProductId("com.evmevan.crabwar.eventchest").completedCount);
+        foreach (EventChestIAPItem pack in packs)
+        {
+            pack.UpdateDisplayInfo();
+        }
+        Assert.True(packs[0].purchasedObject.activeSelf && !packs[0].buyButtonObject.activeSelf);
+        Assert.True(packs[1].buyButton.IsEnabled && packs[1].buyButtonObject.activeSelf);
+        Assert.False(packs[2].buyButton.IsEnabled);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void RewardsChangeTheRightBalanceAndFollowRewardsAreGivenOnce()
+    {
+        StartWith();
+        RewardManager rewards = MonoSingleton<RewardManager>.Instance;
+        Func<RewardItemData.RewardType, int, RewardData> give = (type, amount) => rewards.GiveReward(new RewardItemData { type = type, amount = amount });
+
+        GoldRewardData gold = (GoldRewardData)give(RewardItemData.RewardType.GoldByMonster, 1);
+        Assert.Equal(BigNumber.ONE, gold.goldAmount);
+        Assert.Equal(BigNumber.ONE, PlayerSystem.Instance.Gold.ToBigNumber());
+        gold = (GoldRewardData)give(RewardItemData.RewardType.GoldByMonster, 1000);
+        Assert.Equal(BigNumber.Round(PlayerSystem.Instance.GetCurrentLevelMonsterGold() * 10), gold.goldAmount);
+
+        Assert.Equal(7, give(RewardItemData.RewardType.Gem, 7).amount);
+        Assert.Equal(7, PlayerSystem.Instance.Gems);
+        give(RewardItemData.RewardType.Relic, 4);
+        Assert.Equal(4, PlayerSystem.Instance.Relics);
+        CrystalManager crystals = MonoSingleton<CrystalManager>.Instance;
+        Assert.Equal(3, ((CrystalRewardData)give(RewardItemData.RewardType.Crystal, 3)).crystalDataList.Length);
+        Assert.Equal(3, crystals.TotalCrystalCount);
+        give(RewardItemData.RewardType.GarnetCrystalSet, 2);
+        Assert.Equal(2, crystals.GetCrystalSetCount(CrystalManager.CrystalType.Garnet));
+        give(RewardItemData.RewardType.SkillPoint, 2);
+        Assert.Equal(2, MonoSingleton<SkillManager>.Instance.SkillPoints);
+        int chests = MonoSingleton<CoopManager>.Instance.ChestCount;
+        give(RewardItemData.RewardType.Chest, 2);
+        Assert.Equal(chests + 2, MonoSingleton<CoopManager>.Instance.ChestCount);
+        give(RewardItemData.RewardType.EventChest, 1);
+        Assert.Equal(1, MonoSingleton<CoopManager>.Instance.EventChestCount);
+        give(RewardItemData.RewardType.BurrowerCrab, 1);
+        Assert.Equal(1, PlayerSystem.Instance.BurrowCrabCount);
+
+        Assert.True(rewards.GiveFacebookReward());
+        Assert.False(rewards.GiveFacebookReward());
+        rewards.GiveRateAppReward();
+        Assert.Equal(7 + 10 + 20, PlayerSystem.Instance.Gems);
+        Driver.Quit();
+
+        GameDriver.Start(keepData: true);
+        Run("wait 2");
+        Assert.False(MonoSingleton<RewardManager>.Instance.GiveFacebookReward());
+        Assert.Equal(37, PlayerSystem.Instance.Gems);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void PromotionsExpireByServerTimeAndCompleteUpToTheirCount()
+    {
+        StartWith("com.evmevan.crabwar.eventchest");
+        PromotionManager.Promotion chest = Promotions.GetPromotionByProductId("com.evmevan.crabwar.eventchest");
+        chest.maxCompleteCount = 2;
+        Promotions.CompletePromotion(chest.id);
+        Assert.Equal(1, chest.completedCount);
+        Assert.True(Promotions.IsPromotionActive(chest.id));
+        Promotions.CompletePromotion(chest);
+        Promotions.CompletePromotion(chest);
+        Assert.Equal(2, chest.completedCount);
+        Assert.Equal(PromotionManager.Promotion.Status.Completed, chest.status);
+        Assert.False(Promotions.IsPromotionActive(chest.id));
+
+        Prestige();
+        PromotionManager.Promotion pack = Promotions.GetPromotionByPromotionId("PEARLOFFERPACK");
+        Promotions.SetPromotionExpireDate(pack, MonoSingleton<TimeManager>.Instance.ServerUtcTime.AddSeconds(-1));
+        Promotions.SetPromotionExpireDate(pack, DateTime.MaxValue);
+        Assert.False(Promotions.IsPromotionActive("PEARLOFFERPACK"));
+        Assert.Equal(PromotionManager.Promotion.Status.Expired, pack.status);
+        Assert.True(Promotions.IsPromotionCompletedOrExpired("PEARLOFFERPACK"));
+        Assert.Equal(0f, Promotions.GetPromotionRemainingTime("PEARLOFFERPACK"));
+        Driver.Quit();
+
+        GameDriver.Start(keepData: true);
+        Run("wait 2");
+        Assert.True(Promotions.IsPromotionCompletedOrExpired(chest.id));
+        Assert.True(Promotions.IsPromotionCompletedOrExpired("PEARLOFFERPACK"));
+        Assert.Empty(Driver.Exceptions);
+    }
+}
