@@ -54,8 +54,8 @@ public class GameManager : MonoSingleton<GameManager>
         LoadSavedGame();
         Create<PopUpManager>();
         Create<UIManager>();
-        Run(() => BuildMainScreen(MonoSingleton<UIManager>.Instance));
-        Run(WatchTournament);
+        BuildMainScreen(MonoSingleton<UIManager>.Instance);
+        WatchTournament();
     }
 
     // Settings first, then systems, then the screens. Each manager is added as a component, whose Awake runs
@@ -332,19 +332,16 @@ public class GameManager : MonoSingleton<GameManager>
     // Every handler registers with SaveGameSystem (most in their init), then the file is read into them
     private void LoadSavedGame()
     {
-        Run(() => MonoSingleton<ShopManager>.Instance.Load());
+        MonoSingleton<ShopManager>.Instance.Load();
         // A new game gets a new crab system and monster system (their static instances would keep the last game's)
-        Run(() => PlayerCreatureSystem.DestroyInstance());
-        Run(() => MonsterSystem.DestroyInstance());
-        Run(() => PlayerCreatureSystem.Init());
-        Run(() => MonoSingleton<SaveGameSystem>.Instance.LoadGame());
-        Run(() =>
-        {
-            // A charge or a daily dungeon doesn't outlive the session
-            GameMode savedMode = PlayerSystem.Instance.GameMode;
-            CurrentGameMode = savedMode == GameMode.Special_Charge || savedMode == GameMode.Special_DailyDungeon ? GameMode.Normal : savedMode;
-        });
-        Run(() => PlayerSystem.Instance.CalculateOfflineGold());
+        PlayerCreatureSystem.DestroyInstance();
+        MonsterSystem.DestroyInstance();
+        PlayerCreatureSystem.Init();
+        MonoSingleton<SaveGameSystem>.Instance.LoadGame();
+        // A charge or a daily dungeon doesn't outlive the session
+        GameMode savedMode = PlayerSystem.Instance.GameMode;
+        CurrentGameMode = savedMode == GameMode.Special_Charge || savedMode == GameMode.Special_DailyDungeon ? GameMode.Normal : savedMode;
+        PlayerSystem.Instance.CalculateOfflineGold();
     }
 
     // The screens' shared pools of texts, prefabs UI/<name>; floating numbers leave after a second
@@ -366,7 +363,7 @@ public class GameManager : MonoSingleton<GameManager>
         {
             onCreate = copy => copy.AddComponent<PooledObject>().autoReturnTime = lifeTime;
         }
-        Run(() => MonoSingleton<ObjectPoolManager>.Instance.CreatePool(name, Resources.Load<GameObject>("UI/" + name), parent, size, ObjectPool.GrowMode.AutoGrow, true, onCreate, false, true));
+        MonoSingleton<ObjectPoolManager>.Instance.CreatePool(name, Resources.Load<GameObject>("UI/" + name), parent, size, ObjectPool.GrowMode.AutoGrow, true, onCreate, false, true);
     }
 
     private IEnumerator Start()
@@ -374,45 +371,30 @@ public class GameManager : MonoSingleton<GameManager>
         UIManager uiManager = MonoSingleton<UIManager>.Instance;
         CreateUIPools(uiManager);
         yield return StartCoroutine(uiManager.LoadAsyncCoroutine());
-        Run(() => uiManager.RefreshAllUI());
-        Run(() => uiManager.HideAllGameModeButton());
-        Run(ApplyPowerSaveMode);
-        Run(() => MonoSingleton<AudioManager>.Instance.startLoadData(() => MonoSingleton<AudioManager>.Instance.ChangeBGM(Music.MAIN_THEME)));
+        uiManager.RefreshAllUI();
+        uiManager.HideAllGameModeButton();
+        ApplyPowerSaveMode();
+        MonoSingleton<AudioManager>.Instance.startLoadData(() => MonoSingleton<AudioManager>.Instance.ChangeBGM(Music.MAIN_THEME));
 
-        Run(() =>
-        {
-            MonsterSystem.Instance.OnMonsterDied += MonsterDiedHandler;
-            MonsterSystem.Instance.OnMonsterSpawned += MonsterSpawnedHandler;
-        });
+        MonsterSystem.Instance.OnMonsterDied += MonsterDiedHandler;
+        MonsterSystem.Instance.OnMonsterSpawned += MonsterSpawnedHandler;
         yield return StartCoroutine(LoadAreaCoroutine());
-        Run(SpawnNextMonster);
+        SpawnNextMonster();
 
-        Run(() => MonoSingleton<PromotionManager>.Instance.Load());
-        Run(CheckEvmevanPackPromotion);
-        Run(CheckPearlValuePackPromotion);
+        MonoSingleton<PromotionManager>.Instance.Load();
+        CheckEvmevanPackPromotion();
+        CheckPearlValuePackPromotion();
         StartCoroutine(MonoSingleton<TournamentManager>.Instance.LoadAsyncCoroutine());
 
         if (PlayerSystem.Instance.UncollectedOfflineGold.ToBigNumber() > BigNumber.ZERO)
         {
-            Run(() => MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.OFFLINE_GOLD));
+            MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.OFFLINE_GOLD);
         }
         if (CurrentGameMode == GameMode.Tournament_Disconnected)
         {
-            Run(() => uiManager.ShowReconnectTournamentButton(true));
+            uiManager.ShowReconnectTournamentButton(true);
         }
-        Run(TriggerTutorial);
-    }
-
-    private static void Run(Action step)
-    {
-        try
-        {
-            step();
-        }
-        catch (Exception e)
-        {
-            Debug.LogException(e);
-        }
+        TriggerTutorial();
     }
 
     #region Stages
@@ -643,15 +625,15 @@ public class GameManager : MonoSingleton<GameManager>
                 StopCoroutine(spawnCoroutine);
                 spawnCoroutine = null;
             }
-            Run(() => MonsterSystem.Instance.PrestigeReset());
-            Run(() => PlayerSystem.Instance.PrestigeReset());
-            Run(() => PlayerCreatureSystem.Instance.PrestigeReset());
-            Run(() => AutoCreatureSystem.Instance.PrestigeReset());
-            Run(() => MonoSingleton<PowerUpManager>.Instance.PrestigeReset());
-            Run(KeepStatsAfterReset);
-            Run(() => MonoSingleton<UIManager>.Instance.PrestigeReset());
-            Run(() => MonoSingleton<PromotionManager>.Instance.CreateFirstPearlOfferPackPromotion());
-            Run(CheckPearlValuePackPromotion);
+            MonsterSystem.Instance.PrestigeReset();
+            PlayerSystem.Instance.PrestigeReset();
+            PlayerCreatureSystem.Instance.PrestigeReset();
+            AutoCreatureSystem.Instance.PrestigeReset();
+            MonoSingleton<PowerUpManager>.Instance.PrestigeReset();
+            KeepStatsAfterReset();
+            MonoSingleton<UIManager>.Instance.PrestigeReset();
+            MonoSingleton<PromotionManager>.Instance.CreateFirstPearlOfferPackPromotion();
+            CheckPearlValuePackPromotion();
             RestartSpawn(NEXT_MONSTER_DELAY);
         }
         else

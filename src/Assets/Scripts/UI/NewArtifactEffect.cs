@@ -11,6 +11,12 @@ public class NewArtifactEffect : MonoBehaviour
     public tk2dTextMesh titleText;
     public float displayDuration = 2f;
 
+    // The reveal waits hidden until a mutation is bought
+    private void Awake()
+    {
+        gameObject.SetActive(false);
+    }
+
     public void AssignArtifact(Artifact newArtifact)
     {
         artifactIcon.SetSprite(newArtifact.Icon);
