@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text.Json;
 
 namespace Parse
@@ -14,7 +13,6 @@ namespace Parse
         private const string MIN_VERSION = "1.0";
         private const int HELPER_COUNT = 4;
 
-        [ModuleInitializer]
         internal static void Register()
         {
             ParseCloud.Define("enterCoopBattle", EnterCoopBattle);

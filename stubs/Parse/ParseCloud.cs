@@ -12,6 +12,7 @@ namespace Parse
         static ParseCloud()
         {
             GameServer.Register();
+            CoopCloud.Register();
         }
 
         public static void Define(string name, Func<IDictionary<string, object>, object> fn)
