@@ -230,6 +230,10 @@ public class ShopTests
         shop.GiveItem(new ShopItem.ItemData { itemType = ShopItem.ItemType.MassiveGold, quantity = 1 });
         Run("wait 1");
         Assert.True(PlayerSystem.Instance.Gold.ToBigNumber() > BigNumber.ZERO);
+        int progress = PlayerSystem.Instance.Progress;
+        shop.GiveItem(new ShopItem.ItemData { itemType = ShopItem.ItemType.Charge, quantity = 1 });
+        Run("wait 15");
+        Assert.Equal(progress + 50, PlayerSystem.Instance.Progress);
         Assert.Empty(Driver.Exceptions);
     }
 }
