@@ -60,7 +60,7 @@ public class CreatureTests
 
     static void LongPress()
     {
-        Driver.Find(Queen0 + "upgradeButtonUiItemEx").GetComponent<tk2dUIItemEx>().SimulateLongPress();
+        Program.Execute("hold " + Queen0 + "upgradeButton 1");
     }
 
     static void LearnSkill()
@@ -209,7 +209,9 @@ public class CreatureTests
         PlayerSystem.Instance.AddDisplayedGold(-PlayerSystem.Instance.DisplayedGold + new BigNumber(1e6));
         Program.Execute("wait 3.5");
         Assert.False(IsShown(Extra + "0"));
-        Driver.Find(Queen0 + "upgradeButtonUiItemEx").GetComponent<tk2dUIItemEx>().SimulateDoubleClick();
+        LearnSkill();
+        Program.Execute("click " + Queen0 + "upgradeButton");
+        Program.Execute("click " + Queen0 + "upgradeButton");
         Program.Execute("wait 0.1");
         Assert.Contains(Extra + "1/buttonText2: MAX +", Program.Execute("screen"));
         Assert.Empty(Driver.Exceptions);

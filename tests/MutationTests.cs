@@ -95,8 +95,7 @@ public class MutationTests
 
         // A long press offers the most levels the relics buy; that button spends their summed cost
         ArtifactItem item = row.GetComponent<ArtifactItem>();
-        item.upgradeButtonUiItemEx.SimulateLongPress();
-        Driver.Frame();
+        Run("hold " + PowerUpTests.PathIn(row, "upgradeButton") + " 1");
         int levels = item.extraUpgradeButtons[0].upgradeLevels;
         Assert.True(levels >= 2);
         Assert.Contains("+" + levels, item.extraUpgradeButtons[0].buttonText1.text);

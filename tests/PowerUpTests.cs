@@ -69,10 +69,16 @@ public class PowerUpTests
             .Select(t => t.gameObject).Where(go => go.GetComponent<PowerUpUpgradeListItem>() != null).ElementAt(index);
     }
 
+    // The rows share one name: the Player's path picks the row's place among them (NAME#N)
+    internal static string PathIn(GameObject row, string child)
+    {
+        int nth = row.transform.parent.Cast<Transform>().Where(t => t.name == row.name).ToList().IndexOf(row.transform);
+        return Driver.PathOf(row) + "#" + nth + "/" + child;
+    }
+
     internal static void ClickIn(GameObject row, string child)
     {
-        row.transform.Find(child).GetComponent<tk2dUIItem>().SimulateClick();
-        Driver.Frame();
+        Run("click " + PathIn(row, child));
     }
 
     internal static string RowText(GameObject row, string child)
@@ -108,8 +114,7 @@ public class PowerUpTests
         // A long press offers +10 (or the most the gold buys: "MAX +n"); that button buys its levels for their summed cost
         PlayTo(0, 1);
         row = Row(0);
-        row.GetComponent<PowerUpUpgradeListItem>().upgradeButtonUiItemEx.SimulateLongPress();
-        Driver.Frame();
+        Run("hold " + PathIn(row, "upgradeButton") + " 1");
         int levels = row.GetComponent<PowerUpUpgradeListItem>().extraUpgradeButtons[0].upgradeLevels;
         Assert.True(levels > 1);
         Assert.Equal(levels == 10 ? "+10" : "MAX +" + levels, RowText(row, "extraUpgradeButtons0/buttonText2"));
@@ -118,6 +123,7 @@ public class PowerUpTests
         {
             cost = BigNumber.Round(cost + FormulaCalculations.CalculatePowerUpUpgradeCost(GeneticSplit, level));
         }
+        Assert.Equal(cost.ToGameDisplayString(), RowText(row, "extraUpgradeButtons0/goldText/textMesh"));
         gold = PlayerSystem.Instance.Gold.ToBigNumber();
         ClickIn(row, "extraUpgradeButtons0");
         Assert.Equal(1 + levels, GeneticSplit.level);

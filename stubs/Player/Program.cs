@@ -43,6 +43,11 @@ public static class Program
             case "click":
                 if (arg.Length == 0) return "usage: click PATH";
                 return Driver.Click(arg) ?? "clicked " + arg;
+            case "hold":
+                int gap = arg.LastIndexOf(' ');
+                float held;
+                if (gap < 0 || !float.TryParse(arg.Substring(gap + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out held) || held < 0f) return "usage: hold PATH SECONDS";
+                return Driver.Hold(arg.Substring(0, gap), held) ?? "held " + arg + " s";
             case "tap":
                 int n = 1;
                 if (arg.Length > 0 && (!int.TryParse(arg, out n) || n < 0)) return "usage: tap [N]";

@@ -137,6 +137,12 @@ namespace UnityEngine
 
         public static string Click(string path)
         {
+            return Hold(path, 0f);
+        }
+
+        // A press on the item at path, held for the given seconds of game time (0: a click in one frame)
+        public static string Hold(string path, float seconds)
+        {
             GameObject go = Find(path);
             if (go == null) return "no object at path: " + path;
             if (!go.activeInHierarchy) return "object not active: " + path;
@@ -145,7 +151,12 @@ namespace UnityEngine
             if (item == null && button == null) return "no tk2dUIItem at path: " + path;
             try
             {
-                if (item != null) item.SimulateClick();
+                if (item != null)
+                {
+                    item.SimulateDown();
+                    Wait(seconds);
+                    item.SimulateUp();
+                }
                 else if (button.interactable) button.onClick.Invoke();
             }
             catch (Exception e)
@@ -185,25 +196,27 @@ namespace UnityEngine
             PlayerPrefs.Save();
         }
 
+        // Names from the root joined by '/'; NAME#N is the Nth (from 0) of the children of that name
         public static GameObject Find(string path)
         {
             string[] parts = path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length == 0) return null;
-            foreach (GameObject root in roots.ToArray())
-            {
-                GameObject found = FindPath(root, parts, 0);
-                if (found != null) return found;
-            }
-            return null;
+            return FindPath(roots.ToArray(), parts, 0);
         }
 
-        static GameObject FindPath(GameObject go, string[] parts, int index)
+        static GameObject FindPath(IEnumerable<GameObject> candidates, string[] parts, int index)
         {
-            if (go.destroyed || go.name != parts[index]) return null;
-            if (index == parts.Length - 1) return go;
-            foreach (Transform child in go.transform.children.ToArray())
+            string name = parts[index];
+            int hash = name.LastIndexOf('#');
+            int nth = -1;
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash);
+            else nth = -1;
+            int seen = 0;
+            foreach (GameObject go in candidates)
             {
-                GameObject found = FindPath(child.m_GameObject, parts, index + 1);
+                if (go.destroyed || go.name != name || (nth >= 0 && seen++ != nth)) continue;
+                if (index == parts.Length - 1) return go;
+                GameObject found = FindPath(go.transform.children.ConvertAll(child => child.m_GameObject), parts, index + 1);
                 if (found != null) return found;
             }
             return null;

@@ -1,4 +1,4 @@
-// Stands in for 2D Toolkit's tk2dUIItem: raises its events when SimulateClick touches it
+// Stands in for 2D Toolkit's tk2dUIItem: raises its events when the Player or a test touches it
 using System;
 using UnityEngine;
 
@@ -14,15 +14,34 @@ public class tk2dUIItem : MonoBehaviour
     public event Action<tk2dUIItem> OnReleaseUIItem;
 
     // A finger pressing the item and lifting over it: down, then up and click, then release.
-    public virtual void SimulateClick()
+    public void SimulateClick()
+    {
+        SimulateDown();
+        SimulateUp();
+    }
+
+    public virtual void SimulateDown()
     {
         OnDown?.Invoke();
         OnDownUIItem?.Invoke(this);
+    }
+
+    // The finger lifts over the item: a click unless the item took the press as something else
+    public virtual void SimulateUp()
+    {
         OnUp?.Invoke();
         OnUpUIItem?.Invoke(this);
-        OnClick?.Invoke();
-        OnClickUIItem?.Invoke(this);
+        if (TakesClick())
+        {
+            OnClick?.Invoke();
+            OnClickUIItem?.Invoke(this);
+        }
         OnRelease?.Invoke();
         OnReleaseUIItem?.Invoke(this);
+    }
+
+    protected virtual bool TakesClick()
+    {
+        return true;
     }
 }

@@ -128,9 +128,7 @@ public class GameManager : MonoSingleton<GameManager>
         AddMissing<PowerUpUpgradeList>(ui.uiPowerUpList);
         PowerUpUpgradeListItem powerUpRow = ui.uiPowerUpList.GetComponent<PowerUpUpgradeList>().listItemTemplate;
         powerUpRow.uiLayout = OwnLayout(powerUpRow, powerUpRow.uiLayout);
-        // The upgrade button itself takes the long press and double click
-        Destroy(powerUpRow.upgradeButtonUiItemEx.gameObject);
-        powerUpRow.upgradeButtonUiItemEx = powerUpRow.upgradeButton.gameObject.AddComponent<tk2dUIItemEx>();
+        powerUpRow.upgradeButtonUiItemEx = ItemEx(powerUpRow.upgradeButton, powerUpRow.upgradeButtonUiItemEx);
         PrestigeListItem prestigeRow = new GameObject("prestigeListItem", typeof(tk2dUILayout), typeof(PrestigeListItem)).GetComponent<PrestigeListItem>();
         prestigeRow.transform.SetParent(ui.uiPowerUpList.transform, false);
         ToggleSpriteButton blankPrestigeButton = prestigeRow.prestigeButton;
@@ -146,8 +144,7 @@ public class GameManager : MonoSingleton<GameManager>
         }
         AddMissing<ArtifactUpgradeList>(ui.uiArtifactList);
         ArtifactItem artifactRow = ui.uiArtifactList.GetComponent<ArtifactUpgradeList>().listItemTemplate;
-        Destroy(artifactRow.upgradeButtonUiItemEx.gameObject);
-        artifactRow.upgradeButtonUiItemEx = artifactRow.upgradeButton.gameObject.AddComponent<tk2dUIItemEx>();
+        artifactRow.upgradeButtonUiItemEx = ItemEx(artifactRow.upgradeButton, artifactRow.upgradeButtonUiItemEx);
         new GameObject("artifactDamageListItem", typeof(ArtifactDamageListItem)).transform.SetParent(ui.uiArtifactList.transform, false);
         AddMissing<ShopMenuList>(ui.uiShop);
         AddMissing<CoopSideButton>(ui.coopButton.gameObject);
@@ -284,6 +281,14 @@ public class GameManager : MonoSingleton<GameManager>
             sprites[i].transform.SetParent(parts[i], false);
             parts[i].SetParent(crab.partsContainerObject.transform, false);
         }
+    }
+
+    // A row's upgrade button takes the long press and double click itself: its one item is the tk2dUIItemEx
+    internal static tk2dUIItemEx ItemEx(SpriteButton button, tk2dUIItemEx blank)
+    {
+        Destroy(blank.gameObject);
+        DestroyImmediate(button.GetComponent<tk2dUIItem>());
+        return button.gameObject.AddComponent<tk2dUIItemEx>();
     }
 
     // A side button is its own kind of SpriteButton: it takes the blank button's place

@@ -26,6 +26,7 @@ public class AutoCreatureUpgradeList : MonoBehaviour
             listItemTemplate.skillIconPrefab.AddComponent<tk2dSprite>();
         foreach (UpgradeButton button in listItemTemplate.extraUpgradeButtons)
             button.transform.SetParent(listItemTemplate.extraUpgradeButtonsContainer.transform, false);
+        listItemTemplate.upgradeButtonUiItemEx = GameManager.ItemEx(listItemTemplate.upgradeButton, listItemTemplate.upgradeButtonUiItemEx);
         GameObject skillItemPrefab = ((AutoCreatureDetailsPopUp)MonoSingleton<PopUpManager>.Instance.GetPopUp(PopUpManager.PopUpType.AUTO_CREATURE_DETAILS)).skillItemPrefab;
         if (skillItemPrefab.GetComponent<AutoCreatureDetailsPopUpSkillItem>() == null)
             skillItemPrefab.AddComponent<AutoCreatureDetailsPopUpSkillItem>();

@@ -271,14 +271,14 @@ public class PowerUpUpgradeListItem : MonoBehaviour
 
         for (int i = 0; i < upgradeLevels[EXTRA_BUTTON_COUNT - 1]; i++)
         {
-            totalCost = BigNumber.Round(totalCost + FormulaCalculations.CalculatePowerUpUpgradeCost(power, power.level + i));
+            totalCost = BigNumber.Round(totalCost + FormulaCalculations.CalculatePowerUpUpgradeCost(power, power.level + i + 1));
 
             if (PlayerSystem.Instance.DisplayedGold < totalCost)
             {
                 if (i >= Mathf.RoundToInt(upgradeLevels[count] * 0.5f) || (i > 1 && i < 5))
                 {
                     upgradeLevels[count] = i;
-                    cost[count] = BigNumber.Round(totalCost - FormulaCalculations.CalculatePowerUpUpgradeCost(power, power.level + i));
+                    cost[count] = BigNumber.Round(totalCost - FormulaCalculations.CalculatePowerUpUpgradeCost(power, power.level + i + 1));
                     finalIndex = count;
                 }
                 break;
