@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Parse;
 using UnityEngine;
@@ -12,20 +12,22 @@ public class TournamentTests
         get { return TournamentManager.Instance; }
     }
 
-    // Joins as the tournament popup would (no file of the game calls JoinTournament) and returns the server's answer
-    private static TournamentManager.ServerResult Join()
+    // Opens the tournament screen from the HUD button (closing it first) and returns its ranking rows
+    private static string[] Rows()
     {
-        TournamentManager.ServerResult result = TournamentManager.ServerResult.NONE;
-        Tournament.JoinTournament(PlayerSystem.Instance.PrestigeCount, "Me", PlayerSystem.Instance.Progress, new List<string>(), r =>
-        {
-            result = r;
-            if (r == TournamentManager.ServerResult.SUCCESS)
-            {
-                Tournament.SetJoinedTournament();
-            }
-        });
+        Program.Execute("click PopUpManager/tournamentPopUp/closeButton");
+        Program.Execute("click UIManager/joinTournamentButton");
         Program.Execute("wait 1");
-        return result;
+        return Program.Execute("screen").Split('\n').Where(l => l.Contains("tournamentPopUp/rowText")).Select(l => l.Substring(l.IndexOf(": ") + 2)).ToArray();
+    }
+
+    // Joins through the screen's Join button and closes the screen
+    private static void Join()
+    {
+        Rows();
+        Program.Execute("click PopUpManager/tournamentPopUp/joinButton");
+        Program.Execute("wait 1");
+        Program.Execute("click PopUpManager/tournamentPopUp/closeButton");
     }
 
     // The server data a test puts in: a room of today and players in it
@@ -84,6 +86,7 @@ public class TournamentTests
         Start();
         Assert.True(Tournament.IsTournamentAvailableForJoin);
         Assert.Contains("UIManager/joinTournamentButton/statusText: Join!", Program.Execute("screen"));
+        Assert.True(UIManager.Instance.joinTournamentButton.IsEnabled);
 
         // Offline at the start, no join window comes from the server
         GameDriver.Start();
@@ -91,6 +94,7 @@ public class TournamentTests
         Program.Execute("wait 2");
         Assert.False(Tournament.IsTournamentAvailableForJoin);
         Assert.Contains("UIManager/joinTournamentButton/statusText: Tournament", Program.Execute("screen"));
+        Assert.False(UIManager.Instance.joinTournamentButton.IsEnabled);
         Assert.Empty(Driver.Exceptions);
     }
 
@@ -99,7 +103,12 @@ public class TournamentTests
     {
         Start();
         Assert.Equal(TournamentManager.TournamentStatus.NotStarted, Tournament.CurrentTournamentStatus);
-        Assert.Equal(TournamentManager.ServerResult.SUCCESS, Join());
+        Rows();
+        Program.Execute("click PopUpManager/tournamentPopUp/joinButton");
+        Assert.StartsWith("object not active", Program.Execute("click PopUpManager/tournamentPopUp/joinButton"));
+        Program.Execute("wait 1");
+        Assert.Single(ParseObject.GetQuery("TournamentRoomPlayers").FindAsync().Result);
+        Assert.Equal(new[] { "1.   1 m" }, Rows());
         Assert.Contains("UIManager/joinTournamentButton/statusText: In progress", Program.Execute("screen"));
         Assert.Equal(TournamentManager.TournamentStatus.InProgress, Tournament.CurrentTournamentStatus);
         Assert.True(Tournament.IsPlayerTournamentActive);
@@ -110,15 +119,11 @@ public class TournamentTests
         PutPlayer(room, "Pinchy", 30);
         PutPlayer(room, "Shelly", PlayerSystem.Instance.Progress);
         PutPlayer(room, "Krill", 0);
-        TournamentManager.ServerResult result = TournamentManager.ServerResult.NONE;
-        Tournament.RetrieveTournamentRoomPlayersRanking(Tournament.TournamentRoomId, r => result = r);
-        Program.Execute("wait 1");
 
-        Assert.Equal(TournamentManager.ServerResult.SUCCESS, result);
-        Assert.Equal(new[] { "Pinchy 1", "Me 2", "Shelly 2", "Krill 4" }, Tournament.RankingsList.Select(r => r.playerName + " " + r.rank));
+        Assert.Equal(new[] { "1. Pinchy  30 m", "2.   1 m", "2. Shelly  1 m", "4. Krill  0 m" }, Rows());
         Assert.Equal(1, Tournament.PlayerCurrentRankingIndex);
         Assert.True(Tournament.RankingsList[1].isSamePlayer);
-        Assert.Equal(new[] { "Pinchy", "Me", "Shelly" }, Tournament.AdjacentRankingList.Select(r => r.playerName));
+        Assert.Equal(new[] { "Pinchy", "", "Shelly" }, Tournament.AdjacentRankingList.Select(r => r.playerName));
         Assert.Empty(Driver.Exceptions);
     }
 
@@ -132,6 +137,8 @@ public class TournamentTests
         Assert.True(progress > 1, "progress " + progress + " " + GameManager.Instance.CurrentGameMode + " " + Tournament.IsPlayerTournamentActive);
         Assert.Equal(progress, ServerProgress());
         Assert.Equal(progress, Tournament.HighestUploadedProgress);
+        Assert.Equal(new[] { "1.   " + progress + " m" }, Rows());
+        Program.Execute("click PopUpManager/tournamentPopUp/closeButton");
 
         Application.internetReachability = NetworkReachability.NotReachable;
         ClearStage();
@@ -158,6 +165,9 @@ public class TournamentTests
         ClearStage();
         int progress = PlayerSystem.Instance.Progress;
         Driver.Quit();
+        // The save of an older version, whose player is of the old tier 0
+        string save = Path.Combine(Application.persistentDataPath, "savegame.txt");
+        File.WriteAllText(save, File.ReadAllText(save).Replace("\\\"Tier\\\":1", "\\\"Tier\\\":0"));
 
         GameDriver.Start(keepData: true);
         Program.Execute("wait 2");
@@ -175,6 +185,13 @@ public class TournamentTests
         Assert.False(Tournament.HasPendingUploadProgress);
         Assert.Equal(GameManager.GameMode.Normal, GameManager.Instance.CurrentGameMode);
         Assert.False(UIManager.Instance.reconnectTournamentButton.IsEnabled);
+
+        // The HUD button opens the claim of the old tier first: the trophies and tier come anew, then the tournament
+        Program.Execute("click UIManager/joinTournamentButton");
+        Assert.Contains("PopUpManager/tournamentClaimOldPopUp/messageText", Program.Execute("screen"));
+        Program.Execute("click PopUpManager/tournamentClaimOldPopUp/claimButton");
+        Assert.Equal(1, Tournament.PlayerTier);
+        Assert.Contains("PopUpManager/tournamentPopUp/timeText: Ends in", Program.Execute("screen"));
         Assert.Empty(Driver.Exceptions);
     }
 
@@ -189,18 +206,19 @@ public class TournamentTests
         int ended = 0;
         Tournament.OnPlayerTournamentEnded += () => ended++;
 
-        Assert.Equal(TournamentManager.ServerResult.SUCCESS, Join());
-        Program.Execute("wait 0.5");
+        Join();
 
         Assert.Equal(1, ended);
         Assert.Equal(1 * 50, (int)PlayerSystem.Instance.Gems);
         Assert.Equal(100, Tournament.PlayerTrophies);
         Assert.Equal(2, Tournament.PlayerTier);
-        Assert.Equal(TournamentManager.PlayerStatus.NotJoined, Tournament.CurrentPlayerStatus);
+        Assert.Equal(TournamentManager.PlayerStatus.Left, Tournament.CurrentPlayerStatus);
         string screen = Program.Execute("screen");
         Assert.Contains("UIManager/receiveTournamentRewardEffect/trophyAmountText: +100", screen);
         Assert.Contains("UIManager/receiveTournamentRewardEffect/gemAmountText: +50", screen);
         Assert.Contains("UIManager/joinTournamentButton/statusText: Join!", screen);
+        Assert.Equal(new[] { "1. Me  20 m", "2. Pinchy  10 m" }, Rows());
+        Assert.Contains("PopUpManager/tournamentPopUp/timeText: The tournament is over", Program.Execute("screen"));
         Assert.Empty(Driver.Exceptions);
     }
 
@@ -223,7 +241,7 @@ public class TournamentTests
         Assert.Equal(60, Tournament.PlayerTrophies);
         Assert.Equal(30, (int)PlayerSystem.Instance.Gems);
         Assert.Equal(1, Tournament.PlayerTier);
-        Assert.Equal(TournamentManager.TournamentStatus.NotStarted, Tournament.CurrentTournamentStatus);
+        Assert.Equal(TournamentManager.PlayerStatus.Left, Tournament.CurrentPlayerStatus);
     }
 
     [Fact]

@@ -75,8 +75,8 @@ public class PopUpManager : MonoSingleton<PopUpManager>
     public ChangeAccountPopUp changeAccountPopUp;
     public PopUp ancientScarabPopUp;
     public GeneralMessagePopUp tournamentInternetRequiredPopUp;
-    public PopUp tournamentClaimOldPopUp;
-    public PopUp tournamentPopUp;
+    public TournamentClaimOldPopUp tournamentClaimOldPopUp;
+    public TournamentPopUp tournamentPopUp;
     public ErrorCodePopUp errorCodePopUp;
     public PopUp vipPackOfferPopUp;
     public CoopReptilePopUp coopMainPopUp;

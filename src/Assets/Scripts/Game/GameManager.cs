@@ -644,7 +644,8 @@ public class GameManager : MonoSingleton<GameManager>
     }
 
     // The scene's tier ladder, set before TournamentManager wakes (its init reads it): tier n (from 1) needs
-    // 50·n·(n-1) trophies; its prizes go to ranks 1, 2-3, 4-10 and 11 on: trophies, and n times as many pearls
+    // 50·n·(n-1) trophies; its prizes go to ranks 1, 2-3, 4-10 and 11 on: trophies, and n times as many pearls.
+    // All the tiers also hold the old ladder's tier 0 (tier 1's prizes), whose players claim theirs anew (TOURNAMENT_CLAIM_OLD)
     private static readonly int[] TournamentPrizeRanks = { 1, 2, 4, 11 };
     private static readonly int[] TournamentPrizeTrophies = { 100, 60, 30, 10 };
     private static readonly int[] TournamentPrizeGems = { 50, 30, 20, 10 };
@@ -667,10 +668,16 @@ public class GameManager : MonoSingleton<GameManager>
                 }
             }
         }
+        TournamentTierSettings oldTier = tournament.allTiers[0];
+        oldTier.tier = 0;
+        tournament.allTiers = new TournamentTierSettings[tournament.tiers.Length + 1];
+        tournament.allTiers[0] = oldTier;
+        tournament.tiers.CopyTo(tournament.allTiers, 1);
         go.SetActive(true);
     }
 
-    // The side button follows the tournament; when the player's time is up the prize of the tier and rank is given
+    // The side button follows the tournament, shown while it can be joined or is joined; when the player's time is up
+    // the prize of the tier and rank is given and the player leaves the room (its final ranking stays for the screen)
     private void WatchTournament()
     {
         TournamentManager tournament = MonoSingleton<TournamentManager>.Instance;
@@ -688,14 +695,17 @@ public class GameManager : MonoSingleton<GameManager>
         if (tournament.CurrentPlayerStatus == TournamentManager.PlayerStatus.Joined)
         {
             MonoSingleton<UIManager>.Instance.SetTournamentSideButtonInProgress();
+            MonoSingleton<UIManager>.Instance.ShowTournamentButton(true);
         }
         else if (tournament.IsTournamentAvailableForJoin)
         {
             MonoSingleton<UIManager>.Instance.SetTournamentSideButtonAvailable();
+            MonoSingleton<UIManager>.Instance.ShowTournamentButton(true);
         }
         else
         {
             MonoSingleton<UIManager>.Instance.SetTournamentSideButtonNotAvailable();
+            MonoSingleton<UIManager>.Instance.HideTournamentButton(true);
         }
     }
 
@@ -719,7 +729,7 @@ public class GameManager : MonoSingleton<GameManager>
             {
                 tournament.IncreaseTier();
             }
-            tournament.ResetTournament();
+            tournament.LeaveTournament();
             MonoSingleton<UIManager>.Instance.ShowReceiveTournamentRewardEffect(prize.gems, 10, null, 0, prize.trophies);
             SaveGame(false);
         });

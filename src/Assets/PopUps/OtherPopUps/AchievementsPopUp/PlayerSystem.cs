@@ -61,6 +61,11 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
 
     public bool IsCheater { get; private set; }
 
+    public List<string> CheatAttempts
+    {
+        get { return cheatAttempts; }
+    }
+
     public DateTime LastEvmevanCrabOfferDate { get; private set; }
 
     public float EvmevanCrabOfferRemainingTime
