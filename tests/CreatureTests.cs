@@ -294,17 +294,16 @@ public class CreatureTests
     }
 
     [Fact]
-    public void AGainedBurrowerCrabShowsItsEffectAndTheLaunchCount()
+    public void TheBurrowerCrabIdolGivesCrabsWithTheirEffectAndTheLaunchCount()
     {
-        StartGame();
+        GameDriver.StartWithIdolsDone(IdolQuestManager.IdolQuests.BurrowerCrabIdol);
         Assert.False(IsShown("UIManager/launchBurrowCrabButton"));
-        MonoSingleton<RewardManager>.Instance.GiveReward(new RewardItemData { type = RewardItemData.RewardType.BurrowerCrab, amount = 2 });
-        Assert.Equal(2, PlayerSystem.Instance.BurrowCrabCount);
-        Assert.Contains("UIManager/launchBurrowCrabButton/countText: x2", Program.Execute("screen"));
+        Program.Execute("click UIManager/idolQuestButton");
+        Program.Execute("click PopUpManager/idolQuestPopUp/claimButton");
+        Assert.Equal(5, PlayerSystem.Instance.BurrowCrabCount);
+        Assert.Contains("UIManager/launchBurrowCrabButton/countText: x5", Program.Execute("screen"));
 
-        BurrowCrabBuyEffect effect = new GameObject("burrowCrabBuyEffect", typeof(BurrowCrabBuyEffect)).GetComponent<BurrowCrabBuyEffect>();
-        effect.gameObject.SetActive(false);
-        effect.PlayEffect(null, null);
+        BurrowCrabBuyEffect effect = PopUpManager.Instance.idolQuestPopUp.burrowCrabBuyEffect;
         Assert.True(effect.gameObject.activeSelf);
         Program.Execute("wait 0.5");
         Assert.Equal(Vector3.one, effect.iconContainer.localScale);

@@ -83,7 +83,7 @@ public class CrystalMissionTests
     }
 
     [Fact]
-    public void TheHudIdolGlowsAtEachSubMissionAndTurnsFullAfterFive()
+    public void TheHudIdolTurnsFullAfterFiveSubMissionsAndItsScreenClaimsTheIdolForTheNext()
     {
         GameDriver.Start();
         Program.Execute("wait 2");
@@ -99,7 +99,21 @@ public class CrystalMissionTests
         Assert.True(idol.oneGlowParticleSystem.isPlaying);
         Assert.Equal(0, idol.buttonSprite.spriteId);
 
+        // The screen's rows: the taps at their targets, the butterflies and the video to do; the claim is refused
         Program.Execute("tap 500");
+        Program.Execute("click UIManager/idolQuestButton");
+        string rows = "PopUpManager/idolQuestPopUp/subMissionItems";
+        string screen = Screen();
+        Assert.Contains(rows + "1/progressText: 300 / 300", screen);
+        Assert.Contains(rows + "2/titleLocalizedText: Catch 2 butterflies", screen);
+        Assert.Contains(rows + "2/progressText: 0 / 2", screen);
+        Assert.Contains(rows + "4/rewardText: 50000", screen);
+        BigNumber gold = PlayerSystem.Instance.Gold + PlayerSystem.Instance.GetCurrentLevelMonsterGold() * 400;
+        Program.Execute("click PopUpManager/idolQuestPopUp/claimButton");
+        Assert.True(PlayerSystem.Instance.Gold < gold);
+        Assert.Equal(IdolQuestManager.IdolQuests.GoldenRayIdol, IdolQuestManager.Instance.CurrentIdolQuest);
+        Program.Execute("key Escape");
+
         CatchButterflyAndWatchTheVideo();
         Assert.Equal(4, quest.SubMissionCompletionCount);
         Assert.False(idol.glowObject.activeSelf);
@@ -108,12 +122,12 @@ public class CrystalMissionTests
         Assert.Equal(1, idol.buttonSprite.spriteId);
         Assert.True(idol.glowObject.activeSelf);
 
+        // The claim gives a golden ray's gold and the next idol at once: its rows from zero, an empty icon and a punch
         Program.Execute("click UIManager/idolQuestButton");
-        Assert.Same(PopUpManager.Instance.idolQuestPopUp, PopUpManager.Instance.PeekStack());
-
-        // The quest is done: the next one comes with an empty icon and a punch
-        Assert.True(quest.MainMission.IsMissionComplete);
-        IdolQuestManager.Instance.ReceiveNextIdolQuest();
+        gold = PlayerSystem.Instance.Gold + PlayerSystem.Instance.GetCurrentLevelMonsterGold() * 400;
+        Program.Execute("click PopUpManager/idolQuestPopUp/claimButton");
+        Assert.True(PlayerSystem.Instance.Gold > gold);
+        Assert.Contains(rows + "5/progressText: 0 / 1000", Screen());
         Assert.Equal(IdolQuestManager.IdolQuests.BurrowerCrabIdol, IdolQuestManager.Instance.CurrentIdolQuest);
         Assert.Equal(2, idol.buttonSprite.spriteId);
         Assert.False(idol.glowObject.activeSelf);
@@ -132,26 +146,18 @@ public class CrystalMissionTests
     }
 
     [Fact]
-    public void ASubMissionRowShowsItsTargetProgressAndReward()
+    public void TheLastIdolsClaimHidesTheHudIdolForGood()
     {
-        GameDriver.Start();
+        GameDriver.StartWithIdolsDone(IdolQuestManager.IdolQuests.MiniCrabIdol);
+        Program.Execute("click UIManager/idolQuestButton");
+        Program.Execute("click PopUpManager/idolQuestPopUp/claimButton");
+        Assert.Contains("CNY2019", SpecialCreatureSystem.Instance.GetCreatureSlotByCreatureType(SpecialCreatureSystem.CreatureType.EvmevanCrab).UnlockedSkins);
+        Assert.False(PopUpManager.Instance.idolQuestPopUp.gameObject.activeSelf);
+        Assert.False(UIManager.Instance.idolQuestButton.IsEnabled);
+        Driver.Quit();
+        GameDriver.Start(keepData: true);
         Program.Execute("wait 2");
-        Program.Execute("tap 40");
-        IdolSubMissionUI row = new GameObject("row", typeof(IdolSubMissionUI)).GetComponent<IdolSubMissionUI>();
-        MissionManager.Mission taps = MissionManager.Instance.goldenRayIdolQuest.SubMissions[0];
-        row.UpdateMissionTitleText(taps);
-        row.UpdateProgress(taps);
-        row.UpdateRewardText(5);
-        string screen = Screen();
-        Assert.Contains("row/titleLocalizedText: 100", screen);
-        Assert.Contains("row/progressText: 40 / 100", screen);
-        Assert.Contains("row/rewardText: 5", screen);
-        Assert.Equal(0.4f, row.progressBar.Value, 3);
-
-        Program.Execute("tap 70");
-        row.UpdateProgress(taps);
-        Assert.Contains("row/progressText: 100 / 100", Screen());
-        Assert.Equal(1f, row.progressBar.Value);
+        Assert.False(UIManager.Instance.idolQuestButton.IsEnabled);
     }
 
     [Fact]

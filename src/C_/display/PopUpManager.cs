@@ -54,7 +54,7 @@ public class PopUpManager : MonoSingleton<PopUpManager>
     public MonsterGoldBoostPopUp monsterGoldBoostPopUp;
     public PopUp garnetGemsPackOfferPopUp;
     public PopUp gemsPackOfferPopUp;
-    public PopUp idolQuestPopUp;
+    public IdolQuestPopUp idolQuestPopUp;
     public PopUp superBundleOfferPopUp;
     public PopUp eventNoticePopUp;
     public PopUp milestoneEventPopUp;

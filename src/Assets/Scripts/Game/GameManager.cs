@@ -164,6 +164,16 @@ public class GameManager : MonoSingleton<GameManager>
             int emptyId = ((int)quest - 1) * 2;
             idolButton.idolQuestList.Add(new IdolQuestIconUI { currentIdolQuest = quest, emptySpriteId = emptyId, fullSpriteID = emptyId + 1 });
         }
+        // The idol quest screen holds every idol's sub-mission rows in idol order; a row's title is its objective's text
+        IdolQuestPopUp idolPopUp = MonoSingleton<PopUpManager>.Instance.idolQuestPopUp;
+        MissionManager.Objective[] idolObjectives = MonoSingleton<MissionManager>.Instance.idolSubMissionObjectives;
+        idolPopUp.subMissionItems = Resize(idolPopUp.subMissionItems, (int)IdolQuestManager.IdolQuests.MiniCrabIdol * idolObjectives.Length, idolPopUp.transform, "subMissionItems");
+        for (int i = 0; i < idolPopUp.subMissionItems.Length; i++)
+        {
+            IdolSubMissionUI row = idolPopUp.subMissionItems[i];
+            row.objective = idolObjectives[i % idolObjectives.Length];
+            row.titleLocalizedText.gameObject.AddComponent<tk2dTextMesh>().text = Evmevan.Language.Get("ui_idol_mission_" + row.objective.ToString().ToLowerInvariant(), "Game");
+        }
         ui.dailyDungeonButton = AsButton<DailyDungeonSideButton>(ui.dailyDungeonButton);
         // The gold boost button follows the power-up of PowerUpManager: set before its Awake, which the inactive object defers
         ui.monsterGoldBoostButton.gameObject.SetActive(false);

@@ -30,11 +30,26 @@ public class IdolQuestManager : MonoSingleton<IdolQuestManager>
         get { return MonoSingleton<MissionManager>.Instance.evmevanMiniCrabIdolQuest.MainMission.IsMissionComplete; }
     }
 
-    // The quests come in order; the next one is given when the game starts after the active one is complete.
+    // The active idol's reward waits for its claim once its main mission is complete
+    public bool CanClaimReward
+    {
+        get { return ActiveMainMission != null && ActiveMainMission.RewardsLeftCount > 0; }
+    }
+
+    void Start()
+    {
+        // After the last idol's reward the HUD has no idol button
+        if (IsLastIdolQuestCompleted && !CanClaimReward)
+        {
+            MonoSingleton<UIManager>.Instance.HideIdolQuestButton();
+        }
+    }
+
+    // The quests come in order; the next one is given once the active one's reward is claimed.
     public void ReceiveNextIdolQuest()
     {
         ActiveMainMission active = ActiveMainMission;
-        if (active != null && !active.IsMissionComplete)
+        if (active != null && (!active.IsMissionComplete || CanClaimReward))
         {
             return;
         }

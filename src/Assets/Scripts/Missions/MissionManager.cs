@@ -118,6 +118,13 @@ public class MissionManager : MonoSingleton<MissionManager>, ISaveGameDataHandle
     public int[] goldenRayIdolTargets = { 100, 300, 2, 1, 600 };
     public int[] burrowerCrabIdolTargets = { 1000, 2000, 5, 3, 4000 };
     public int[] miniCrabIdolTargets = { 5000, 8000, 10, 5, 12000 };
+    // Each idol's reward, in idol order: a golden ray's gold (500 monsters' worth), burrower crabs, the Evmevan crab's season skins
+    public RewardItemData[] idolRewards =
+    {
+        new RewardItemData { type = RewardItemData.RewardType.GoldByMonster, amount = 50000 },
+        new RewardItemData { type = RewardItemData.RewardType.BurrowerCrab, amount = 5 },
+        new RewardItemData { type = RewardItemData.RewardType.SeasonSkin, amount = 1 },
+    };
 
     public Mission WatchAdMission { get; private set; }
     public Mission FairyEventMission { get; private set; }
