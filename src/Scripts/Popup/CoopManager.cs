@@ -155,6 +155,17 @@ public class CoopManager : MonoSingleton<CoopManager>, ISaveGameDataHandler
         }
     }
 
+    // Takes one chest to open; false when there is none
+    public bool UseChest()
+    {
+        if (ChestCount <= 0)
+        {
+            return false;
+        }
+        ChestCount--;
+        return true;
+    }
+
     public void AddEventChest(int quantity)
     {
         if (quantity > 0)

@@ -197,8 +197,10 @@ public class GameManager : MonoSingleton<GameManager>
         welcome.nameInputField.textComponent = welcome.nameInputField.gameObject.AddComponent<UnityEngine.UI.Text>();
         welcome.messageTextObj.AddComponent<UnityEngine.UI.Text>().text = Evmevan.Language.Get("ui_popup_welcome_text_profanity", "Game");
 
-        // The custom crab screen: each tab's content sits in its container, and every crab portrait is built
+        // The custom crab screen: each tab's content sits in its container, the avatar has a button per part slot, and
+        // every crab portrait is built
         CustomCreatureDetailsPopUp custom = MonoSingleton<PopUpManager>.Instance.customCreatureDetailsPopUp;
+        custom.avatarTabUI.partButtons = Resize(custom.avatarTabUI.partButtons, 4, custom.avatarTabUI.transform, "partButtons");
         custom.avatarTabUI.transform.SetParent(custom.avatarCointainer.transform, false);
         custom.collectionTabUI.transform.SetParent(custom.collectionCointainer.transform, false);
         BuildCustomCreatureUI(ui.playerCustomCreatureUI);

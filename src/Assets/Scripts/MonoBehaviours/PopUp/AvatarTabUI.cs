@@ -1,15 +1,39 @@
+using System.Linq;
 using UnityEngine;
 
-// The Avatar tab of the custom crab screen: the player's custom crab, assembled from its parts.
+// The Avatar tab of the custom crab screen: the player's custom crab, assembled from its parts, its stats and the
+// buttons that put another owned part on it; and the chests: their count, Open (a part revealed) and the chest packs.
 public class AvatarTabUI : MonoBehaviour
 {
     public CustomCreatureUI customCreatureUI;
+    public tk2dTextMesh statText;
+    // Body, left claw, right claw, legs
+    public SpriteButton[] partButtons;
+
+    public tk2dTextMesh chestAmountText;
+    public SpriteButton openChestButton;
+    public ChestCustomCreaturePartUI chestPartUI;
+    public ChestIAPItem[] chestIAPItems;
 
     public bool HasTabOpen { get; set; }
 
     public void Init()
     {
         HasTabOpen = false;
+        CustomCreatureManager.Instance.PlayerCustomCreatureUpdated += PrepareBeforeShowPopUp;
+        for (int i = 0; i < partButtons.Length; i++)
+        {
+            int slot = i;
+            partButtons[i].OnClick += () => CustomCreatureManager.Instance.PutNextOwnedPart(slot);
+        }
+        openChestButton.OnClick += OpenChestButtonClickHandler;
+        chestPartUI.gameObject.SetActive(false);
+        for (int i = 0; i < chestIAPItems.Length; i++)
+        {
+            chestIAPItems[i].Init();
+            chestIAPItems[i].AssignShopItem(ShopManager.Instance.ChestItems[i]);
+            chestIAPItems[i].OnChestPurchased += (item, shopItem) => PrepareBeforeShowPopUp();
+        }
     }
 
     public void PrepareBeforeShowPopUp()
@@ -19,11 +43,35 @@ public class AvatarTabUI : MonoBehaviour
         if (data != null)
         {
             customCreatureUI.AssembleCustomCreatureUI(data);
+            statText.SetText(string.Join("\n", data.Parts.SelectMany(part => part.statBonus).Select(bonus => bonus.GetDescription(true, true))));
         }
+        // The screen's lock follows the crab
+        MonoSingleton<PopUpManager>.Instance.customCreatureDetailsPopUp.lockedOverlay.SetActiveWithCheck(data == null);
+
+        int chests = CoopManager.Instance.ChestCount;
+        chestAmountText.SetLanguageFormatText("ui_custom_chests", "Game", chests);
+        openChestButton.IsEnabled = chests > 0;
     }
 
     public void HidePopUp()
     {
         HasTabOpen = false;
+    }
+
+    private void OpenChestButtonClickHandler()
+    {
+        PartSettings part = CustomCreatureManager.Instance.OpenChest();
+        if (part == null)
+        {
+            return;
+        }
+        chestPartUI.gameObject.SetActive(true);
+        chestPartUI.UpdateItem(part);
+        chestPartUI.HideItem();
+        chestPartUI.SetTextAlpha(0f);
+        chestPartUI.RevealItem(0.5f);
+        chestPartUI.FadeInText(0.5f, 0.3f);
+        PrepareBeforeShowPopUp();
+        GameManager.Instance.SaveGame();
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 using UnityEngine;
 using R = CustomCreaturePartSettings.Rarity;
@@ -38,7 +40,22 @@ public class CustomCreatureManager : MonoSingleton<CustomCreatureManager>, ISave
         new PartSettings("legs_sturdy", R.Rare, new StatBonus(Stat.Type.CustomCreatureDodgeChanceIncrease, 5)),
     };
 
-    private CustomCreatureManagerSaveData savedData = new CustomCreatureManagerSaveData();
+    // The collection's sets: one crab each, named by its body
+    public CustomCreatureSaveData[] creatureSets =
+    {
+        new CustomCreatureSaveData { Body = "body_amethyst", LClaw = "claw_pincer", RClaw = "claw_pincer", Legs = "legs_swift" },
+        new CustomCreatureSaveData { Body = "body_emerald", LClaw = "claw_pincer", RClaw = "claw_hammer", Legs = "legs_swift" },
+        new CustomCreatureSaveData { Body = "body_garnet", LClaw = "claw_hammer", RClaw = "claw_hammer", Legs = "legs_sturdy" },
+    };
+
+    // A chest's rarity weights, and the owned parts
+    private CustomCreatureManagerSaveData savedData = new CustomCreatureManagerSaveData
+    {
+        ComWeight = 70,
+        RareWeight = 25,
+        LegWeight = 5,
+        Parts = new List<CustomCreaturePartSaveData>(),
+    };
 
     public CustomCreatureData PlayerCustomCreatureData { get; private set; }
     public bool HasUnlockedCustomCreature { get; private set; }
@@ -86,29 +103,104 @@ public class CustomCreatureManager : MonoSingleton<CustomCreatureManager>, ISave
         }
     }
 
-    // Builds the crab from part keys (the avatar tab, or a load); false if a key is unknown.
-    public bool AssembleCustomCreature(string bodyKey, string leftClawKey, string rightClawKey, string legsKey)
+    // The parts named by a crab's keys; null if a key is unknown
+    public CustomCreatureData GetCustomCreatureData(CustomCreatureSaveData keys)
     {
         CustomCreatureData data = new CustomCreatureData
         {
-            bodyPartSettings = Array.Find(bodyParts, part => part.key == bodyKey),
-            leftClawPartSettings = Array.Find(clawParts, part => part.key == leftClawKey),
-            rightClawPartSettings = Array.Find(clawParts, part => part.key == rightClawKey),
-            legsPartSettings = Array.Find(legParts, part => part.key == legsKey),
+            bodyPartSettings = Array.Find(bodyParts, part => part.key == keys.Body),
+            leftClawPartSettings = Array.Find(clawParts, part => part.key == keys.LClaw),
+            rightClawPartSettings = Array.Find(clawParts, part => part.key == keys.RClaw),
+            legsPartSettings = Array.Find(legParts, part => part.key == keys.Legs),
         };
-        if (Array.Exists(data.Parts, part => part == null))
+        return Array.Exists(data.Parts, part => part == null) ? null : data;
+    }
+
+    // Builds the crab from part keys (the avatar tab, or a load); false if a key is unknown.
+    public bool AssembleCustomCreature(string bodyKey, string leftClawKey, string rightClawKey, string legsKey)
+    {
+        CustomCreatureSaveData keys = new CustomCreatureSaveData { Body = bodyKey, LClaw = leftClawKey, RClaw = rightClawKey, Legs = legsKey };
+        CustomCreatureData data = GetCustomCreatureData(keys);
+        if (data == null)
             return false;
 
         SetPartStats(PlayerCustomCreatureData, false);
         PlayerCustomCreatureData = data;
         SetPartStats(data, true);
         HasUnlockedCustomCreature = true;
-        savedData.Creature = new CustomCreatureSaveData { Body = bodyKey, LClaw = leftClawKey, RClaw = rightClawKey, Legs = legsKey };
+        savedData.Creature = keys;
 
         if (PlayerCustomCreatureUpdated != null)
             PlayerCustomCreatureUpdated();
 
         return true;
+    }
+
+    // An owned part, null when not owned
+    public CustomCreaturePartSaveData GetOwnedPart(string key)
+    {
+        return savedData.Parts.Find(part => part.Key == key);
+    }
+
+    // An owned part's level (0 when not owned)
+    public int GetPartLevel(string key)
+    {
+        CustomCreaturePartSaveData part = GetOwnedPart(key);
+        return part != null ? part.Lvl : 0;
+    }
+
+    // The parts are seen: none is new any more
+    public void SeeParts()
+    {
+        savedData.Parts.ForEach(part => part.New = false);
+    }
+
+    // Opens one of the player's chests: a part drawn by the rarity weights joins the owned parts (an owned one rises a
+    // level), marked new; the first body, claws and legs held build the crab. Null when there is no chest.
+    public PartSettings OpenChest()
+    {
+        if (!MonoSingleton<CoopManager>.Instance.UseChest())
+            return null;
+
+        int roll = UnityEngine.Random.Range(0, savedData.ComWeight + savedData.RareWeight + savedData.LegWeight);
+        R rarity = roll < savedData.ComWeight ? R.Common : roll < savedData.ComWeight + savedData.RareWeight ? R.Rare : R.Legendary;
+        PartSettings[] drawn = bodyParts.Concat<PartSettings>(clawParts).Concat(legParts).Where(part => part.rarity == rarity).ToArray();
+        PartSettings partSettings = drawn[UnityEngine.Random.Range(0, drawn.Length)];
+
+        CustomCreaturePartSaveData owned = GetOwnedPart(partSettings.key);
+        if (owned == null)
+        {
+            owned = new CustomCreaturePartSaveData { Key = partSettings.key };
+            savedData.Parts.Add(owned);
+        }
+        owned.Lvl++;
+        owned.New = true;
+
+        if (PlayerCustomCreatureData == null)
+        {
+            string claw = FirstOwnedKey(clawParts);
+            AssembleCustomCreature(FirstOwnedKey(bodyParts), claw, claw, FirstOwnedKey(legParts));
+        }
+        return partSettings;
+    }
+
+    // Puts the next owned part of a slot (0 body, 1 left claw, 2 right claw, 3 legs) on the crab
+    public void PutNextOwnedPart(int slot)
+    {
+        CustomCreatureSaveData crab = savedData.Creature;
+        if (crab == null)
+            return;
+
+        string[] keys = { crab.Body, crab.LClaw, crab.RClaw, crab.Legs };
+        PartSettings[] owned = Array.FindAll(slot == 0 ? bodyParts : slot == 3 ? legParts : clawParts, part => GetOwnedPart(part.key) != null);
+        keys[slot] = owned[(Array.FindIndex(owned, part => part.key == keys[slot]) + 1) % owned.Length].key;
+        AssembleCustomCreature(keys[0], keys[1], keys[2], keys[3]);
+    }
+
+    private string FirstOwnedKey(PartSettings[] parts)
+    {
+        PartSettings owned = Array.Find(parts, part => GetOwnedPart(part.key) != null);
+        return owned != null ? owned.key : null;
     }
 
     private static void SetPartStats(CustomCreatureData data, bool isAdd)
