@@ -1,15 +1,26 @@
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 15: the custom crab on the HUD, its details screen with the Avatar and Collection tabs, and its part views
+// Issues 15 and 25: the custom crab on the HUD, built from the parts that chests opened on its screen give; the
+// screen's Avatar and Collection tabs, and its chest packs
 public class CustomCrabTests
 {
     const string PopUp = "PopUpManager/customCreatureDetailsPopUp/";
+    const string Avatar = PopUp + "avatarCointainer/avatarTabUI/";
+    const string Items = PopUp + "collectionCointainer/collectionTabUI/items";
 
     static CustomCreatureManager Manager
     {
         get { return MonoSingleton<CustomCreatureManager>.Instance; }
+    }
+
+    static GlobalStatSystem Stats
+    {
+        get { return MonoSingleton<GlobalStatSystem>.Instance; }
     }
 
     static GameObject Find(string path)
@@ -22,9 +33,21 @@ public class CustomCrabTests
         return sprite.CurrentSprite.name;
     }
 
-    static void StartGame()
+    // A prepared save: the coop's chests, and the parts owned, with chests that draw only legendary parts (the garnet body)
+    static void StartWith(int chests, params string[] parts)
     {
         GameDriver.Start();
+        Driver.Quit();
+        string path = Path.Combine(Application.persistentDataPath, "savegame.txt");
+        JObject file = JObject.Parse(File.ReadAllText(path));
+        file["Data"]["Coop"] = JsonConvert.SerializeObject(new CoopManagerSaveData { Chest = chests });
+        file["Data"]["CustomCreature"] = JsonConvert.SerializeObject(new CustomCreatureManagerSaveData
+        {
+            LegWeight = 1,
+            Parts = parts.Select(key => new CustomCreaturePartSaveData { Key = key, Lvl = 1 }).ToList(),
+        });
+        File.WriteAllText(path, file.ToString());
+        GameDriver.Start(keepData: true);
         Program.Execute("wait 2");
     }
 
@@ -36,158 +59,106 @@ public class CustomCrabTests
     }
 
     [Fact]
-    public void TheHudPortraitIsBuiltFromTheCrabsParts()
+    public void ChestsOpenedOnTheScreenRevealPartsAndBuildTheCrab()
     {
-        StartGame();
+        StartWith(2, "claw_pincer", "legs_swift");
         CustomCreatureUI portrait = MonoSingleton<UIManager>.Instance.playerCustomCreatureUI;
         Assert.False(portrait.bodySprite.gameObject.activeInHierarchy);
+        OpenDetails();
+        Assert.True(Find(PopUp + "lockedOverlay").activeInHierarchy);
+        Assert.Contains(Avatar + "chestAmountText: Chests: 2", Program.Execute("screen"));
 
-        Assert.True(Manager.AssembleCustomCreature("body_emerald", "claw_pincer", "claw_hammer", "legs_swift"));
-        Assert.True(portrait.bodySprite.gameObject.activeInHierarchy && portrait.rightLegSprite.gameObject.activeInHierarchy);
-        Assert.Equal("part_body_emerald", SpriteName(portrait.bodySprite));
-        Assert.Equal("part_claw_pincer", SpriteName(portrait.leftClawSprite));
-        Assert.Equal("part_claw_hammer", SpriteName(portrait.rightClawSprite));
-        Assert.Equal("part_legs_swift", SpriteName(portrait.leftLegSprite));
-        Assert.Equal("part_legs_swift", SpriteName(portrait.rightLegSprite));
-        // The emerald (crab family) anchors, the right side mirrored
-        Assert.Equal(new Vector3(70f, 25f, 0f), portrait.leftClawTransform.localPosition);
-        Assert.Equal(new Vector3(-70f, 25f, 0f), portrait.rightClawTransform.localPosition);
-        Assert.Equal(new Vector3(45f, -35f, 0f), portrait.leftLegTransform.localPosition);
-        Assert.Equal(new Vector3(-45f, -35f, 0f), portrait.rightLegTransform.localPosition);
-        Assert.Equal(new Vector3(-70f, 25f, 0f), portrait.rightClawSprite.transform.parent.localPosition);
-        Assert.Equal(20, MonoSingleton<GlobalStatSystem>.Instance.CustomCreatureDamageIncrease);
-        Assert.Equal(2, MonoSingleton<GlobalStatSystem>.Instance.CustomCreatureCriticalChanceIncrease);
+        // The part is revealed: hidden with its rarity's particles, then it grows in and its stat fades in
+        Program.Execute("click " + Avatar + "openChestButton");
+        ChestCustomCreaturePartUI part = MonoSingleton<PopUpManager>.Instance.customCreatureDetailsPopUp.avatarTabUI.chestPartUI;
+        Assert.Equal("icon_part_body_garnet", SpriteName(part.partSprite));
+        Assert.True(part.legendaryGlow.activeSelf && !part.commonGlow.activeSelf && !part.rareGlow.activeSelf);
+        Assert.True(part.legendaryParticleSystem.isPlaying);
+        Assert.Equal(Vector3.zero, part.itemContainerTransform.localScale);
+        Program.Execute("wait 1.5");
+        Assert.Equal(Vector3.one, part.itemContainerTransform.localScale);
+        Assert.False(part.legendaryParticleSystem.isPlaying);
+        Assert.Equal(1f, part.statTexts[0].color.a);
+        string screen = Program.Execute("screen");
+        Assert.Contains(Avatar + "chestPartUI/statTexts0: ^C73FF59FF+40%^CFFFFFFFF Custom crab damage", screen);
+        Assert.Contains(Avatar + "chestAmountText: Chests: 1", screen);
 
-        // A new body refreshes the portrait (PlayerCustomCreatureUpdated) with its family's anchors; the old parts' stats go
-        Assert.True(Manager.AssembleCustomCreature("body_garnet", "claw_hammer", "claw_hammer", "legs_sturdy"));
-        Assert.Equal("part_body_garnet", SpriteName(portrait.bodySprite));
-        Assert.Equal("part_claw_hammer", SpriteName(portrait.leftClawSprite));
+        // Body, claws and legs held: the crab is built, the screen unlocks and the HUD shows it at the garnet anchors
+        Assert.False(Find(PopUp + "lockedOverlay").activeInHierarchy);
+        Assert.True(portrait.bodySprite.gameObject.activeInHierarchy);
+        tk2dBaseSprite[] sprites = { portrait.bodySprite, portrait.leftClawSprite, portrait.rightClawSprite, portrait.leftLegSprite };
+        Assert.Equal(new[] { "part_body_garnet", "part_claw_pincer", "part_claw_pincer", "part_legs_swift" }, sprites.Select(SpriteName));
         Assert.Equal(new Vector3(80f, 30f, 0f), portrait.leftClawTransform.localPosition);
         Assert.Equal(new Vector3(-50f, -40f, 0f), portrait.rightLegTransform.localPosition);
-        Assert.Equal(40, MonoSingleton<GlobalStatSystem>.Instance.CustomCreatureDamageIncrease);
-        Assert.Equal(0, MonoSingleton<GlobalStatSystem>.Instance.CustomCreatureCriticalChanceIncrease);
-        Assert.Equal(5, MonoSingleton<GlobalStatSystem>.Instance.CustomCreatureDodgeChanceIncrease);
 
-        Assert.False(Manager.AssembleCustomCreature("body_garnet", "claw_none", "claw_hammer", "legs_sturdy"));
-        Assert.Equal("part_body_garnet", SpriteName(portrait.bodySprite));
+        // An owned part rises a level; with no chest left, Open is refused
+        Program.Execute("click " + Avatar + "openChestButton");
+        Program.Execute("click " + Avatar + "openChestButton");
+        Assert.Contains(Avatar + "chestAmountText: Chests: 0", Program.Execute("screen"));
+        Driver.Quit();
+
+        // The parts and the crab are saved; its stats come back once
+        GameDriver.Start(keepData: true);
+        Program.Execute("wait 2");
+        Assert.Equal(new[] { 2, 1, 1 }, new[] { "body_garnet", "claw_pincer", "legs_swift" }.Select(Manager.GetPartLevel));
+        Assert.Equal(0, MonoSingleton<CoopManager>.Instance.ChestCount);
+        Assert.Equal(new[] { "body_garnet", "claw_pincer", "claw_pincer", "legs_swift" }, Manager.PlayerCustomCreatureData.Parts.Select(p => p.key));
+        Assert.Equal(40, Stats.CustomCreatureDamageIncrease);
+        Assert.Equal(2, Stats.CustomCreatureCriticalChanceIncrease);
+        Assert.True(MonoSingleton<UIManager>.Instance.playerCustomCreatureUI.bodySprite.gameObject.activeInHierarchy);
         Assert.Empty(Driver.Exceptions);
     }
 
     [Fact]
-    public void TheDetailsAreLockedUntilTheCrabExistsThenTheTabsSwitch()
+    public void TheCollectionListsTheSetsTheAvatarSwapsPartsAndAPackNeedsPayment()
     {
-        StartGame();
+        StartWith(1, "body_emerald", "claw_pincer", "claw_hammer", "legs_swift");
         OpenDetails();
-        Assert.True(Find(PopUp + "lockedOverlay").activeInHierarchy);
-        Program.Execute("click " + PopUp + "closeButton");
-        Program.Execute("wait 0.5");
-        Assert.False(Find(PopUp).activeInHierarchy);
-
-        Manager.AssembleCustomCreature("body_amethyst", "claw_pincer", "claw_pincer", "legs_sturdy");
-        OpenDetails();
+        Program.Execute("click " + Avatar + "openChestButton");
         CustomCreatureDetailsPopUp details = MonoSingleton<PopUpManager>.Instance.customCreatureDetailsPopUp;
-        Assert.False(Find(PopUp + "lockedOverlay").activeInHierarchy);
-        Assert.True(details.avatarTabUI.HasTabOpen);
-        Assert.True(details.avatarTabUI.gameObject.activeInHierarchy);
+        CollectionItemUI[] items = details.collectionTabUI.items;
+        Assert.True(details.avatarTabUI.HasTabOpen && details.avatarTabUI.gameObject.activeInHierarchy);
         Assert.False(details.collectionTabUI.gameObject.activeInHierarchy);
-        CustomCreatureUI avatar = details.avatarTabUI.customCreatureUI;
-        Assert.True(avatar.bodySprite.gameObject.activeInHierarchy);
-        Assert.Equal("part_body_amethyst", SpriteName(avatar.bodySprite));
-        Assert.Equal(new Vector3(-60f, 20f, 0f), avatar.rightClawTransform.localPosition);
 
+        // The emerald set (emerald body, pincer and hammer claws, swift legs) is whole; the garnet one has the new body
         Program.Execute("click " + PopUp + "collectionButton");
-        Assert.True(details.collectionTabUI.HasTabOpen);
-        Assert.True(details.collectionTabUI.gameObject.activeInHierarchy);
         Assert.False(details.avatarTabUI.gameObject.activeInHierarchy);
+        string screen = Program.Execute("screen");
+        Assert.Contains(Items + "1/titleText: Emerald crab", screen);
+        Assert.Contains(Items + "1/setAmountText: x1", screen);
+        Assert.Contains(Items + "0/setAmountText: x0", screen);
+        Assert.Contains(Items + "2/coreAmountText: x1", screen);
+        Assert.Contains(Items + "2/legsAmountText: x0", screen);
+        Assert.Equal(new[] { false, false, true }, items.Select(i => i.itemAlertIcon.gameObject.activeSelf));
+        Assert.Equal("part_claw_hammer", SpriteName(items[1].creatureUI.rightClawSprite));
+        Assert.Equal(new Vector3(-70f, 25f, 0f), items[1].creatureUI.rightClawTransform.localPosition);
+        Assert.Equal(MonoSingleton<ColorSettingManager>.Instance.uiStatHighlightColor, items[0].coreAmountText.color);
+        Program.Execute("click " + Items + "1/button");
+        Assert.Equal(new[] { false, true, false }, items.Select(i => i.selectedUIContainer.activeSelf));
 
-        // An entry touched is the selected one
-        Program.Execute("click " + PopUp + "collectionCointainer/collectionTabUI/items1/button");
-        Assert.Equal(new[] { false, true, false }, details.collectionTabUI.items.Select(i => i.selectedUIContainer.activeSelf));
-
-        Program.Execute("click " + PopUp + "avatarButton");
-        Assert.True(details.avatarTabUI.gameObject.activeInHierarchy);
-        Assert.False(details.collectionTabUI.gameObject.activeInHierarchy);
-
-        // Hiding reaches both tabs: none stays open, and the selection is cleared
+        // Hiding reaches both tabs; shown again, the parts seen are no longer new
         Program.Execute("click " + PopUp + "closeButton");
         Program.Execute("wait 0.5");
         Assert.False(details.avatarTabUI.HasTabOpen || details.collectionTabUI.HasTabOpen);
-        Assert.All(details.collectionTabUI.items, i => Assert.False(i.selectedUIContainer.activeSelf));
-        Assert.Empty(Driver.Exceptions);
-    }
+        Assert.All(items, i => Assert.False(i.selectedUIContainer.activeSelf));
+        OpenDetails();
+        Assert.All(items, i => Assert.False(i.itemAlertIcon.gameObject.activeSelf));
 
-    [Fact]
-    public void AChestPartShowsItsIconRarityAndStatsAndIsRevealed()
-    {
-        StartGame();
-        ChestCustomCreaturePartUI part = new GameObject("chestPart", typeof(ChestCustomCreaturePartUI)).GetComponent<ChestCustomCreaturePartUI>();
-        part.UpdateItem(Manager.bodyParts[2]);
-        Assert.Equal("icon_part_body_garnet", SpriteName(part.partSprite));
-        Assert.True(part.legendaryGlow.activeSelf);
-        Assert.False(part.commonGlow.activeSelf || part.rareGlow.activeSelf);
-        Assert.Equal("^C73FF59FF+40%^CFFFFFFFF Custom crab damage", part.statTexts[0].text);
-        Assert.True(part.statTexts[0].gameObject.activeSelf);
-        Assert.All(part.statTexts.Skip(1), t => Assert.False(t.gameObject.activeSelf));
+        // The Avatar tab puts the next owned part on: the hammer as left claw, then the garnet body; the stats follow
+        Program.Execute("click " + PopUp + "avatarButton");
+        Program.Execute("click " + Avatar + "partButtons1");
+        Program.Execute("click " + Avatar + "partButtons0");
+        Assert.Equal("part_body_garnet", SpriteName(details.avatarTabUI.customCreatureUI.bodySprite));
+        Assert.Equal(new Vector3(-80f, 30f, 0f), details.avatarTabUI.customCreatureUI.rightClawTransform.localPosition);
+        Assert.Equal(new[] { 40, 25, 2 }, new[] { Stats.CustomCreatureDamageIncrease, Stats.CustomCreatureCriticalDamageIncrease, Stats.CustomCreatureCriticalChanceIncrease });
+        screen = Program.Execute("screen");
+        Assert.Contains(Avatar + "statText: ^C73FF59FF+40%^CFFFFFFFF Custom crab damage\n^C73FF59FF+25%", screen);
 
-        part.UpdateItem(Manager.clawParts[1]);
-        Assert.True(part.rareGlow.activeSelf);
-        Assert.False(part.legendaryGlow.activeSelf);
-        Assert.Equal("icon_part_claw_hammer", SpriteName(part.partSprite));
-
-        // The reveal: hidden with its rarity's particles, then it grows in and its texts fade in
-        part.HideItem();
-        part.SetTextAlpha(0f);
-        Assert.Equal(Vector3.zero, part.itemContainerTransform.localScale);
-        Assert.True(part.rareParticleSystem.isPlaying);
-        part.RevealItem(0.5f);
-        part.FadeInText(0.2f, 0.3f);
-        Program.Execute("wait 1");
-        Assert.Equal(Vector3.one, part.itemContainerTransform.localScale);
-        Assert.False(part.rareParticleSystem.isPlaying);
-        Assert.Equal(1f, part.statTexts[0].color.a);
-        Assert.Empty(Driver.Exceptions);
-    }
-
-    [Fact]
-    public void ACollectionEntryShowsItsAmountsHighlightedAndItsSelection()
-    {
-        StartGame();
-        CollectionItemUI item = new GameObject("collectionItem", typeof(CollectionItemUI)).GetComponent<CollectionItemUI>();
-        item.ShowSelectedUI(true);
-        item.Init();
-        Color highlight = MonoSingleton<ColorSettingManager>.Instance.uiStatHighlightColor;
-        Assert.False(item.selectedUIContainer.activeSelf);
-        Assert.All(new[] { item.coreAmountText, item.leftAmountText, item.rightAmountText, item.legsAmountText }, t => Assert.Equal(highlight, t.color));
-        item.ShowSelectedUI(true);
-        Assert.True(item.selectedUIContainer.activeSelf);
-
-        // An entry shows its crab as the portrait does
-        Manager.AssembleCustomCreature("body_garnet", "claw_pincer", "claw_hammer", "legs_swift");
-        item.creatureUI.AssembleCustomCreatureUI(Manager.PlayerCustomCreatureData);
-        Assert.Equal("part_body_garnet", SpriteName(item.creatureUI.bodySprite));
-        Assert.Equal(new Vector3(-80f, 30f, 0f), item.creatureUI.rightClawTransform.localPosition);
-        Assert.Empty(Driver.Exceptions);
-    }
-
-    [Fact]
-    public void TheCustomCrabSurvivesARestart()
-    {
-        StartGame();
-        Manager.AssembleCustomCreature("body_emerald", "claw_hammer", "claw_pincer", "legs_sturdy");
-        Driver.Quit();
-
-        GameDriver.Start(keepData: true);
-        Program.Execute("wait 2");
-        CustomCreatureData crab = Manager.PlayerCustomCreatureData;
-        Assert.True(Manager.HasUnlockedCustomCreature);
-        Assert.Equal(new[] { "body_emerald", "claw_hammer", "claw_pincer", "legs_sturdy" }, crab.Parts.Select(p => p.key));
-        // Its parts' stats are back once
-        Assert.Equal(20, MonoSingleton<GlobalStatSystem>.Instance.CustomCreatureDamageIncrease);
-        Assert.Equal(25, MonoSingleton<GlobalStatSystem>.Instance.CustomCreatureCriticalDamageIncrease);
-        CustomCreatureUI portrait = MonoSingleton<UIManager>.Instance.playerCustomCreatureUI;
-        Assert.True(portrait.bodySprite.gameObject.activeInHierarchy);
-        Assert.Equal("part_body_emerald", SpriteName(portrait.bodySprite));
-        Assert.Equal(new Vector3(70f, 25f, 0f), portrait.leftClawTransform.localPosition);
+        // A chest pack: billing answers unpaid, the error shows and no chest is added
+        Assert.Contains(Avatar + "chestIAPItems1/nameText: 5 Chests", screen);
+        Program.Execute("click " + Avatar + "chestIAPItems1/buyButton");
+        Assert.True(Find("PopUpManager/errorCodePopUp").activeInHierarchy);
+        Assert.Equal(0, MonoSingleton<CoopManager>.Instance.ChestCount);
         Assert.Empty(Driver.Exceptions);
     }
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using DG.Tweening;
 using UnityEngine;
 
 // The Avatar tab of the custom crab screen: the player's custom crab, assembled from its parts, its stats and the
@@ -43,7 +44,8 @@ public class AvatarTabUI : MonoBehaviour
         if (data != null)
         {
             customCreatureUI.AssembleCustomCreatureUI(data);
-            statText.SetText(string.Join("\n", data.Parts.SelectMany(part => part.statBonus).Select(bonus => bonus.GetDescription(true, true))));
+            // A part on both sides counts once, as the stat system adds it once
+            statText.SetText(string.Join("\n", data.Parts.Distinct().SelectMany(part => part.statBonus).Select(bonus => bonus.GetDescription(true, true))));
         }
         // The screen's lock follows the crab
         MonoSingleton<PopUpManager>.Instance.customCreatureDetailsPopUp.lockedOverlay.SetActiveWithCheck(data == null);
@@ -69,8 +71,9 @@ public class AvatarTabUI : MonoBehaviour
         chestPartUI.UpdateItem(part);
         chestPartUI.HideItem();
         chestPartUI.SetTextAlpha(0f);
-        chestPartUI.RevealItem(0.5f);
-        chestPartUI.FadeInText(0.5f, 0.3f);
+        // The particles play a moment before the part grows in
+        chestPartUI.RevealItem(0.5f).SetDelay(0.5f);
+        chestPartUI.FadeInText(1f, 0.3f);
         PrepareBeforeShowPopUp();
         GameManager.Instance.SaveGame();
     }
