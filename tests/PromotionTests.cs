@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Parse;
 using UnityEngine;
 using Xunit;
@@ -91,6 +92,7 @@ public class PromotionTests
         Assert.Equal(1, PlayerSystem.Instance.PrestigeCount);
         Assert.True(Promotions.IsPromotionActive("PEARLOFFERPACK"));
         Assert.True(Driver.Find("UIManager/pearlValuePackOfferButton").activeInHierarchy);
+        Assert.Contains("UIManager/pearlValuePackOfferButton/timeText: --:--:--", Run("screen"));
 
         Run("click UIManager/pearlValuePackOfferButton");
         string screen = Run("screen");
@@ -248,16 +250,72 @@ public class PromotionTests
         give(RewardItemData.RewardType.BurrowerCrab, 1);
         Assert.Equal(1, PlayerSystem.Instance.BurrowCrabCount);
 
-        Assert.True(rewards.GiveFacebookReward());
-        Assert.False(rewards.GiveFacebookReward());
-        rewards.GiveRateAppReward();
+        string[] follow = { "click UIManager/settingsMenuButton", "click PopUpManager/menuPopUp/facebookButton", "click PopUpManager/menuPopUp/rateButton" };
+        Array.ForEach(follow, line => Run(line));
+        Run(follow[1]);
         Assert.Equal(7 + 10 + 20, PlayerSystem.Instance.Gems);
+        Assert.Equal(37, PlayerSystem.Instance.DisplayedGems);
         Driver.Quit();
 
         GameDriver.Start(keepData: true);
         Run("wait 2");
-        Assert.False(MonoSingleton<RewardManager>.Instance.GiveFacebookReward());
+        Array.ForEach(follow, line => Run(line));
         Assert.Equal(37, PlayerSystem.Instance.Gems);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void LimitedOffersShowWhileTheirPromotionRunsAndSellOnlyWhenPaid()
+    {
+        StartWith("com.evmevan.crabwar.bundle.garnetgemspack", "com.evmevan.crabwar.subscription.vip");
+        Assert.False(Driver.Find("UIManager/gemsPackOfferButton").activeInHierarchy);
+        Run("click UIManager/vipSubscriptionOfferButton");
+        Run("click PopUpManager/vipPackOfferPopUp/buyButton");
+        Assert.Contains("PopUpManager/errorCodePopUp/titleText: Oops!", Run("screen"));
+        Assert.False(ShopManager.Instance.VipPackShopItem.IsActive);
+        Run("key Escape");
+        Run("key Escape");
+
+        Run("click UIManager/garnetGemsPackOfferButton");
+        Assert.Contains("PopUpManager/garnetGemsPackOfferPopUp/nameText: Garnet Gems Pack", Run("screen"));
+        Run("click PopUpManager/garnetGemsPackOfferPopUp/buyButton");
+        Assert.Equal(0, PlayerSystem.Instance.Gems);
+        Run("key Escape");
+        IAPAgent.Instance.MarkPaid("com.evmevan.crabwar.bundle.garnetgemspack");
+        Run("click PopUpManager/garnetGemsPackOfferPopUp/buyButton");
+        Run("wait 1");
+        Assert.Equal(2500, PlayerSystem.Instance.DisplayedGems);
+        Assert.Equal(1, MonoSingleton<CrystalManager>.Instance.GetCrystalSetCount(CrystalManager.CrystalType.Garnet));
+        Assert.False(Driver.Find("UIManager/garnetGemsPackOfferButton").activeInHierarchy);
+        Assert.True(Driver.Find("UIManager/vipSubscriptionOfferButton").activeInHierarchy);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    // The server's operator sends gifts (the Parse stand-in's "Gifts"): each is given once, with its message
+    [Fact]
+    public void ServerGiftsAreGivenOnceAtTheStart()
+    {
+        GameDriver.Start();
+        int chests = MonoSingleton<CoopManager>.Instance.ChestCount;
+        foreach (GiftData.GiftType type in new[] { GiftData.GiftType.Pearl, GiftData.GiftType.Chest })
+        {
+            ParseObject gift = new ParseObject("Gifts");
+            gift["user"] = ParseUser.CurrentUser.ObjectId;
+            gift["giftDataList"] = new[] { new Dictionary<string, object> { { "type", (int)type }, { "amount", type == GiftData.GiftType.Pearl ? 50 : 1 } } };
+            gift["giftDate"] = DateTime.UtcNow;
+            gift["message"] = "Thanks " + type;
+            gift.SaveAsync().Wait();
+        }
+        Run("wait 2");
+        Assert.Contains("PopUpManager/generalMessagePopUp/messageText: Thanks Pearl\nThanks Chest", Run("screen"));
+        Assert.Equal(50, PlayerSystem.Instance.DisplayedGems);
+        Assert.Equal(chests + 1, MonoSingleton<CoopManager>.Instance.ChestCount);
+        Driver.Quit();
+
+        GameDriver.Start(keepData: true);
+        Run("wait 2");
+        Assert.Equal(50, PlayerSystem.Instance.Gems);
+        Assert.Equal(chests + 1, MonoSingleton<CoopManager>.Instance.ChestCount);
         Assert.Empty(Driver.Exceptions);
     }
 

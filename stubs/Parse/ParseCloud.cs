@@ -13,6 +13,7 @@ namespace Parse
         {
             GameServer.Register();
             CoopCloud.Register();
+            GiftCloud.Register();
         }
 
         public static void Define(string name, Func<IDictionary<string, object>, object> fn)

@@ -51,10 +51,12 @@ public class PearlValuePackOfferButton : SpriteButton
         particleSystemContainer.DOKill();
     }
 
+    // The countdown runs once the offer's 72 h are fixed (its screen's first show)
     public void CheckRemainingTime()
     {
-        isCountingDown = MonoSingleton<TimeManager>.Instance.IsServerTimeSync && MonoSingleton<PromotionManager>.Instance.IsPromotionActive(PROMOTION_ID);
-        timeRemaining = isCountingDown ? MonoSingleton<PromotionManager>.Instance.GetPromotionRemainingTime(PROMOTION_ID) : 0f;
+        PromotionManager promotions = MonoSingleton<PromotionManager>.Instance;
+        isCountingDown = MonoSingleton<TimeManager>.Instance.IsServerTimeSync && promotions.IsPromotionActive(PROMOTION_ID) && promotions.GetPromotionByPromotionId(PROMOTION_ID).expireDate.HasValue;
+        timeRemaining = isCountingDown ? promotions.GetPromotionRemainingTime(PROMOTION_ID) : 0f;
         timeText.SetText(isCountingDown ? DateTimeEx.SecondsToHourMinutesString(timeRemaining) : "--:--:--");
     }
 }

@@ -52,10 +52,10 @@ public class PopUpManager : MonoSingleton<PopUpManager>
     public OptionPopUp prestigePopUp;
     public NotEnoughGemPopUp notEnoughGemPopUp;
     public MonsterGoldBoostPopUp monsterGoldBoostPopUp;
-    public PopUp garnetGemsPackOfferPopUp;
-    public PopUp gemsPackOfferPopUp;
+    public LimitedOfferPopUp garnetGemsPackOfferPopUp;
+    public LimitedOfferPopUp gemsPackOfferPopUp;
     public PopUp idolQuestPopUp;
-    public PopUp superBundleOfferPopUp;
+    public LimitedOfferPopUp superBundleOfferPopUp;
     public PopUp eventNoticePopUp;
     public PopUp milestoneEventPopUp;
     public GeneralMessagePopUp restoreSuccessfulPopUp;
@@ -78,7 +78,7 @@ public class PopUpManager : MonoSingleton<PopUpManager>
     public PopUp tournamentClaimOldPopUp;
     public PopUp tournamentPopUp;
     public ErrorCodePopUp errorCodePopUp;
-    public PopUp vipPackOfferPopUp;
+    public LimitedOfferPopUp vipPackOfferPopUp;
     public CoopReptilePopUp coopMainPopUp;
     public EventInstantChestPopUp eventInstantChestPopUp;
     public DynamicRewardPopUp dynamicRewardPopUp;

@@ -78,6 +78,12 @@ public class MonthlySkillManager : MonoSingleton<MonthlySkillManager>, ISaveGame
         }
     }
 
+    // Monthly points given by a server gift
+    public void AddPoints(int amount)
+    {
+        saveData.Points += amount;
+    }
+
     public MonthlyMultiLevelSkill GetMemorySkill()
     {
         MonthlyMultiLevelSkill skill = new MonthlyMultiLevelSkill { SkillType = MonthlySkillSettings.SkillType.Memory, Level = Math.Max(saveData.Activated, 1) };

@@ -181,6 +181,16 @@ public class GameManager : MonoSingleton<GameManager>
         // The limited offer buttons start hidden: their promotions show them; the offer's skin thumbnails are sprites
         ui.evmevanCrabOfferButton.gameObject.SetActive(false);
         ui.pearlValuePackOfferButton.gameObject.SetActive(false);
+        // The four limited offers: hidden buttons; each screen sells the first of its packs whose promotion runs
+        foreach (SpriteButton button in new SpriteButton[] { ui.garnetGemsPackOfferButton, ui.gemsPackOfferButton, ui.superBundleOfferButton, ui.vipSubscriptionOfferButton })
+        {
+            button.gameObject.SetActive(false);
+        }
+        PopUpManager popUps = MonoSingleton<PopUpManager>.Instance;
+        popUps.garnetGemsPackOfferPopUp.productIds = new[] { "com.evmevan.crabwar.bundle.garnetgemspack" };
+        popUps.gemsPackOfferPopUp.productIds = new[] { "com.evmevan.crabwar.amethystgemset", "com.evmevan.crabwar.emeraldgemset", "com.evmevan.crabwar.garnetgemset" };
+        popUps.superBundleOfferPopUp.productIds = new[] { "com.evmevan.crabwar.bundle.xmas", "com.evmevan.crabwar.bundle.cny" };
+        popUps.vipPackOfferPopUp.productIds = new[] { "com.evmevan.crabwar.subscription.vip" };
         AddMissing<tk2dSprite>(MonoSingleton<PopUpManager>.Instance.evmevanCrabOfferPopUp.skinSpritePrefab);
 
         ui.playerGemTextShowDuration = 3f;
@@ -384,6 +394,8 @@ public class GameManager : MonoSingleton<GameManager>
         MonoSingleton<PromotionManager>.Instance.Load();
         CheckEvmevanPackPromotion();
         CheckPearlValuePackPromotion();
+        InvokeRepeating("CheckLimitedOfferPromotions", 0f, 60f);
+        StartCoroutine(PlayerSystem.Instance.CheckGiftsCoroutine());
         StartCoroutine(MonoSingleton<TournamentManager>.Instance.LoadAsyncCoroutine());
 
         if (PlayerSystem.Instance.UncollectedOfflineGold.ToBigNumber() > BigNumber.ZERO)
@@ -812,6 +824,26 @@ public class GameManager : MonoSingleton<GameManager>
         if (MonoSingleton<PromotionManager>.Instance.IsPromotionActive("PEARLOFFERPACK"))
         {
             MonoSingleton<UIManager>.Instance.ShowPearlValuePackOfferButton(true);
+        }
+    }
+
+    // Each limited offer's HUD button shows while a promotion of its screen runs (checked every minute and on purchase)
+    public void CheckLimitedOfferPromotions()
+    {
+        UIManager ui = MonoSingleton<UIManager>.Instance;
+        PopUpManager popUps = MonoSingleton<PopUpManager>.Instance;
+        ShowOfferButton(popUps.garnetGemsPackOfferPopUp, ui.garnetGemsPackOfferButton, ui.ShowGarnetGemsPackOfferButton, ui.HideGarnetGemsPackOfferButton);
+        ShowOfferButton(popUps.gemsPackOfferPopUp, ui.gemsPackOfferButton, ui.ShowGemsPackOfferButton, ui.HideGemsPackOfferButton);
+        ShowOfferButton(popUps.superBundleOfferPopUp, ui.superBundleOfferButton, ui.ShowSuperBundleOfferButton, ui.HideSuperBundleOfferButton);
+        ShowOfferButton(popUps.vipPackOfferPopUp, ui.vipSubscriptionOfferButton, ui.ShowVipSubscriptionOfferButton, ui.HideVipSubscriptionOfferButton);
+    }
+
+    private static void ShowOfferButton(LimitedOfferPopUp offer, SpriteButton button, Action<bool> show, Action<bool> hide)
+    {
+        bool isActive = offer.ActivePromotion != null;
+        if (isActive != button.gameObject.activeSelf)
+        {
+            (isActive ? show : hide)(true);
         }
     }
 

@@ -1,8 +1,12 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Parse;
+using UnityEngine;
 
 // The player's balances and progress. Each balance has a real value (changed by AddX when it is earned or spent)
 // and a displayed value (changed by AddDisplayedX when the HUD shows it, e.g. when a coin reaches the counter).
@@ -214,6 +218,79 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
     public void ResetEvmevanCrabOfferDate()
     {
         LastEvmevanCrabOfferDate = default(DateTime);
+    }
+
+    #endregion
+
+    #region Gifts
+
+    private static readonly Dictionary<GiftData.GiftType, RewardItemData.RewardType> GiftRewardTypes = new Dictionary<GiftData.GiftType, RewardItemData.RewardType>
+    {
+        { GiftData.GiftType.Pearl, RewardItemData.RewardType.Gem },
+        { GiftData.GiftType.Gem, RewardItemData.RewardType.Crystal },
+        { GiftData.GiftType.GarnetGemFullSet, RewardItemData.RewardType.GarnetCrystalSet },
+        { GiftData.GiftType.Chest, RewardItemData.RewardType.Chest },
+        { GiftData.GiftType.EventChest, RewardItemData.RewardType.EventChest },
+    };
+
+    private static readonly Dictionary<GiftData.GiftType, string> GiftProductIds = new Dictionary<GiftData.GiftType, string>
+    {
+        { GiftData.GiftType.EvmevanPack, "com.evmevan.crabwar.bundle.evmevancrab" },
+        { GiftData.GiftType.PearlsValuePack, "com.evmevan.crabwar.bundle.pearlvaluepack" },
+        { GiftData.GiftType.GarnetGemsPack, "com.evmevan.crabwar.bundle.garnetgemspack" },
+        { GiftData.GiftType.VipPack, "com.evmevan.crabwar.subscription.vip" },
+        { GiftData.GiftType.AmethystGemSet, "com.evmevan.crabwar.amethystgemset" },
+        { GiftData.GiftType.EmeraldGemSet, "com.evmevan.crabwar.emeraldgemset" },
+        { GiftData.GiftType.GarnetGemSet, "com.evmevan.crabwar.garnetgemset" },
+        { GiftData.GiftType.EventChestPack, "com.evmevan.crabwar.eventchest" },
+    };
+
+    // Asks the server for the player's gifts (it hands each out once): they are saved as pending, then given with their messages
+    public IEnumerator CheckGiftsCoroutine()
+    {
+        Task<string> task = ParseCloud.CallFunctionAsync<string>("getGifts", new Dictionary<string, object>());
+        yield return new WaitUntil(() => task.IsCompleted);
+        List<string> messages = new List<string>();
+        if (task.Status == TaskStatus.RanToCompletion)
+        {
+            foreach (ServerGiftData gift in JsonConvert.DeserializeObject<List<ServerGiftData>>(task.Result))
+            {
+                pendingGift.AddRange(gift.giftDataList);
+                messages.Add(gift.message);
+            }
+            MonoSingleton<GameManager>.Instance.SaveGame(false);
+        }
+        foreach (GiftData gift in pendingGift)
+        {
+            GiveGift(gift);
+        }
+        pendingGift.Clear();
+        SyncDisplayedGems();
+        MonoSingleton<GameManager>.Instance.SaveGame(false);
+        if (messages.Count > 0)
+        {
+            MonoSingleton<UIManager>.Instance.DisplayGeneralMessagePopUp(Evmevan.Language.Get("ui_text_gift_title", "Game"), string.Join("\n", messages), default(tk2dSpriteData));
+        }
+    }
+
+    private static void GiveGift(GiftData gift)
+    {
+        RewardItemData.RewardType rewardType;
+        if (gift.type == GiftData.GiftType.MonthlyEventPoint)
+        {
+            MonoSingleton<MonthlySkillManager>.Instance.AddPoints(gift.amount);
+        }
+        else if (GiftRewardTypes.TryGetValue(gift.type, out rewardType))
+        {
+            MonoSingleton<RewardManager>.Instance.GiveReward(new RewardItemData { type = rewardType, amount = gift.amount });
+        }
+        else if (GiftProductIds.ContainsKey(gift.type))
+        {
+            for (int i = 0; i < gift.amount; i++)
+            {
+                MonoSingleton<ShopManager>.Instance.GiveItem(MonoSingleton<ShopManager>.Instance.FindItem(GiftProductIds[gift.type]));
+            }
+        }
     }
 
     #endregion

@@ -1,5 +1,8 @@
+using System;
+
 // The settings menu (the HUD's settings button): it opens the crystals, achievements, badges, custom crab and credits
-// screens and holds the music, sound and power-saving switches, the game services sign-in button and the restore purchases row.
+// screens and holds the music, sound and power-saving switches, the game services sign-in button, the restore purchases
+// row and the follow and rate buttons.
 public class MenuPopUp : PopUp
 {
     public AlertIcon crystalButtonAlertIcon;
@@ -14,6 +17,11 @@ public class MenuPopUp : PopUp
     public PowerSavingUI powerSavingUI;
     public LoginButton loginButton;
     public RestorePurchasesListItem restorePurchasesListItem;
+    public SpriteButton facebookButton;
+    public SpriteButton twitterButton;
+    public SpriteButton instagramButton;
+    public SpriteButton youtubeButton;
+    public SpriteButton rateButton;
 
     public override bool Init()
     {
@@ -29,6 +37,13 @@ public class MenuPopUp : PopUp
             soundButton.OnClick += () => AudioManager.Instance.ToggleSFX();
             powerSavingUI.Init();
             loginButton.OnClick += LoginButtonClickHandler;
+            UIManager ui = UIManager.Instance;
+            RewardManager rewards = RewardManager.Instance;
+            facebookButton.OnClick += () => LinkButtonClickHandler(ui.OpenFacebookUrl, rewards.GiveFacebookReward);
+            twitterButton.OnClick += () => LinkButtonClickHandler(ui.OpenTwitterUrl, rewards.GiveTwitterReward);
+            instagramButton.OnClick += () => LinkButtonClickHandler(ui.OpenInstagramUrl, rewards.GiveInstagramReward);
+            youtubeButton.OnClick += () => LinkButtonClickHandler(ui.OpenYoutubeUrl, rewards.GiveYoutubeReward);
+            rateButton.OnClick += () => LinkButtonClickHandler(ui.OpenRateAppUrl, GiveRateAppReward);
             // The crystals' "new" alerts hang under the crystal button's alert from the start.
             popUpManager.crystalsPopUp.Init();
             return true;
@@ -40,6 +55,29 @@ public class MenuPopUp : PopUp
     {
         base.PrepareBeforeShowPopUp();
         UpdateLoginButton();
+    }
+
+    // The link opens; the first time, its reward is given
+    private void LinkButtonClickHandler(Action openUrl, Func<bool> giveReward)
+    {
+        openUrl();
+        if (giveReward())
+        {
+            PlayerSystem.Instance.SyncDisplayedGems();
+            GameManager.Instance.SaveGame(false);
+        }
+    }
+
+    private static bool GiveRateAppReward()
+    {
+        RewardManager rewards = RewardManager.Instance;
+        if (rewards.HasAskedForRating)
+        {
+            return false;
+        }
+        rewards.GiveRateAppReward();
+        rewards.HasAskedForRating = true;
+        return true;
     }
 
     // Signed out, the button asks the game services to connect
