@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -141,7 +143,11 @@ public class MutationTests
         Run("click " + Pop + "sellButton");
         Assert.Equal(2, artifact.Level);
         Run("click " + Pop + "sellButton");
+        // The buttons are off during the relic flight, then the popup closes
+        Run("click " + Pop + "sellButton");
+        Run("click " + Pop + "sellButton");
         Run("wait 3");
+        Assert.DoesNotContain(Pop, Screen());
         Assert.Equal(0, artifact.Level);
         Assert.Equal(0, ArtifactManager.Instance.ArtifactsCount);
         Assert.Equal(pearls - sellCost, PlayerSystem.Instance.Gems);
@@ -198,20 +204,31 @@ public class MutationTests
         Assert.Equal(3, artifact.Level);
         Assert.Equal(new BigNumber(9), ArtifactManager.Instance.CalculateSellArtifactRelicRegained(artifact));
         Assert.Equal(new BigNumber(9), ArtifactManager.Instance.SellArtifact(artifact));
+        Assert.Equal(BigNumber.ZERO, ArtifactManager.Instance.SellArtifact(artifact));
         Assert.Equal(0, ArtifactManager.Instance.ArtifactsCount);
+        Assert.Equal(0, FormulaCalculations.CalculateBuyArtifactCost(9));
     }
 
     [Fact]
-    public void SetCompleteBannerPlaysThenEnds()
+    public void LastMutationShowsTheSetBannerAndEndsTheBuyButton()
     {
         GameDriver.Start();
-        ArtifactSetCompleteEffect effect = new GameObject("artifactSetCompleteEffect", typeof(ArtifactSetCompleteEffect)).GetComponent<ArtifactSetCompleteEffect>();
-        effect.PlayEffect(null, null);
-        Assert.True(effect.gameObject.activeSelf);
+        // A prepared save: every mutation but Spiny Carapace owned, 300 relics
+        List<int> ids = Enumerable.Range(1, 8).ToList();
+        ArtifactManager.Instance.LoadSaveGameData(0, JsonConvert.SerializeObject(new ArtifactManagerSaveData { OrderedId = ids, BuyCost = ids,
+            Artifacts = ids.ToDictionary(id => id, id => new ArtifactSaveData { Lvl = 1, Relics = BigNumber.ONE }) }));
+        PlayerSystemSaveData player = JsonConvert.DeserializeObject<PlayerSystemSaveData>(PlayerSystem.Instance.GetSaveGameData());
+        player.Relics = new BigNumber(300);
+        PlayerSystem.Instance.LoadSaveGameData(0, JsonConvert.SerializeObject(player));
+        Run("click UIManager/uiMenuTabButtons3");
+        Run("click UIManager/buyArtifactButton");
         Run("wait 1");
-        Assert.Equal(1f, effect.textMesh.transform.localScale.x, 1);
+        Assert.Contains("ArtifactManager/artifactSetCompleteEffect/textMesh: Mutation set complete!", Screen());
         Run("wait 3");
-        Assert.False(effect.gameObject.activeSelf);
+        Assert.DoesNotContain("artifactSetCompleteEffect", Screen());
+        Assert.Contains("UIManager/buyArtifactButton/zeroCostText: MAX", Screen());
+        Run("click UIManager/buyArtifactButton");
+        Assert.Equal(new BigNumber(300 - 134), PlayerSystem.Instance.Relics);
         Assert.Empty(Driver.Exceptions);
     }
 }

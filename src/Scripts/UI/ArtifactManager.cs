@@ -38,6 +38,9 @@ public class ArtifactManager : MonoSingleton<ArtifactManager>, ISaveGameDataHand
     private readonly List<int> buyCost = new List<int>();
     private tk2dSpriteCollectionData spriteCollection;
 
+    // The banner shown when a buy completes a set
+    public ArtifactSetCompleteEffect artifactSetCompleteEffect;
+
     public event System.Action OnArtifactsUpdated;
 
     public List<Artifact> Artifacts { get; private set; }
@@ -55,6 +58,8 @@ public class ArtifactManager : MonoSingleton<ArtifactManager>, ISaveGameDataHand
             Artifacts.Add(new Artifact(data, parentSets[data.parentSetIndex]));
 
         SaveGameSystem.Instance.RegisterSaveGameData("Artifact", this);
+        artifactSetCompleteEffect.textMesh.SetText(Evmevan.Language.Get("ui_text_artifactsetcomplete", "Game"));
+        artifactSetCompleteEffect.gameObject.SetActive(false);
     }
 
     // The relics are already paid; returns null when every mutation is owned
@@ -72,6 +77,8 @@ public class ArtifactManager : MonoSingleton<ArtifactManager>, ISaveGameDataHand
 
         AnalyticsManager.SendResourceEvent(AnalyticsManager.ResourceFlowType.Sink, "Relic", cost, "BuyMutation", artifact.data.analyticsName);
         RaiseArtifactsUpdated();
+        if (Artifacts.TrueForAll(a => a.parentSet != artifact.parentSet || a.Level > 0))
+            artifactSetCompleteEffect.PlayEffect(null, null);
         return artifact;
     }
 
@@ -90,6 +97,9 @@ public class ArtifactManager : MonoSingleton<ArtifactManager>, ISaveGameDataHand
 
     public BigNumber SellArtifact(Artifact currentDisplayedArtifact)
     {
+        if (currentDisplayedArtifact.Level == 0)
+            return BigNumber.ZERO;
+
         BigNumber relics = CalculateSellArtifactRelicRegained(currentDisplayedArtifact);
         int index = orderedId.IndexOf(currentDisplayedArtifact.data.id);
         if (index >= 0)

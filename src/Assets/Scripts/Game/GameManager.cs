@@ -149,6 +149,7 @@ public class GameManager : MonoSingleton<GameManager>
         Destroy(artifactRow.upgradeButtonUiItemEx.gameObject);
         artifactRow.upgradeButtonUiItemEx = artifactRow.upgradeButton.gameObject.AddComponent<tk2dUIItemEx>();
         new GameObject("artifactDamageListItem", typeof(ArtifactDamageListItem)).transform.SetParent(ui.uiArtifactList.transform, false);
+        ui.buyArtifactButton.zeroCostText.SetText(Evmevan.Language.Get("ui_text_artifactmaxbutton", "Game"));
         AddMissing<ShopMenuList>(ui.uiShop);
         AddMissing<CoopSideButton>(ui.coopButton.gameObject);
         // The coop win popup copies its helper row from a prefab, which is not shown itself

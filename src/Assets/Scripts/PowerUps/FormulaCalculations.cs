@@ -261,9 +261,11 @@ public class FormulaCalculations
 
     #region Artifacts & prestige
 
-    // Relics for the next mutation
+    // Relics for the next mutation; none once all are owned
     public static int CalculateBuyArtifactCost(int artifactsCount)
     {
+        if (artifactsCount >= ArtifactManager.Instance.Artifacts.Count)
+            return 0;
         int next = artifactsCount + 1;
         return (int)Math.Floor(next * Math.Pow(GameVars.buyArtifactCostGrowth, next));
     }

@@ -3,6 +3,7 @@ using DG.Tweening;
 
 // Relics bursting out of an extracted mutation and flying to the HUD relic counter.
 // The relics are already in PlayerSystem.Relics; the displayed count catches up as they land.
+// The popup's buttons stay off during the flight, and the popup closes when it ends.
 public class SellArtifactEffect : MonoBehaviour
 {
     public int relicAmount;
@@ -14,6 +15,9 @@ public class SellArtifactEffect : MonoBehaviour
 
     private void OnEnable()
     {
+        ArtifactPopUp popUp = GetComponentInParent<ArtifactPopUp>();
+        popUp.upgradeButton.IsEnabled = false;
+        popUp.sellButton.IsEnabled = false;
         int count = Mathf.Max(1, Mathf.Min(relicCount, Mathf.Max(1, relicAmount)));
         int share = relicAmount / count;
         int landed = 0;
@@ -41,6 +45,7 @@ public class SellArtifactEffect : MonoBehaviour
                         // The last relic brings the display level with the real count (the effect shows at most 100)
                         PlayerSystem.Instance.AddDisplayedRelics(PlayerSystem.Instance.Relics - PlayerSystem.Instance.DisplayedRelics);
                         gameObject.SetActive(false);
+                        popUp.HidePopUp();
                     }
                 });
         }
