@@ -32,10 +32,12 @@ public class CoopTests
     }
 
     // The server data a test puts in: a player who fought before, who becomes a helper of the next fight
-    static void PutHelper(string name, int level)
+    // (or the player's own record, with the EXP that other players' thanks credited)
+    static void PutHelper(string name, int level, string user = null, long allyExp = 0)
     {
         ParseObject contribution = new ParseObject("CoopContribution");
-        contribution["user"] = "other-" + name;
+        contribution["user"] = user ?? "other-" + name;
+        contribution["allyExp"] = allyExp;
         contribution["playerName"] = name;
         contribution["playerLevel"] = (long)level;
         contribution["difficulty"] = 1L;
@@ -138,7 +140,9 @@ public class CoopTests
         Assert.Equal(1, Coop.NormalReptileKillCount);
         // The contribution reached the server, and the helper was thanked
         Assert.Equal(2, ParseObject.GetQuery("CoopContribution").FindAsync().Result.Count());
-        Assert.Equal(1L, ParseObject.GetQuery("CoopContribution").WhereEqualTo("playerName", "Pinchy").FirstOrDefaultAsync().Result.Get<long>("thanks"));
+        ParseObject pinchy = ParseObject.GetQuery("CoopContribution").WhereEqualTo("playerName", "Pinchy").FirstOrDefaultAsync().Result;
+        Assert.Equal(1L, pinchy.Get<long>("thanks"));
+        Assert.Equal(6L, pinchy.Get<long>("allyExp"));
 
         Run("click " + Win + "doneButton");
         Run("wait 1");
@@ -164,8 +168,10 @@ public class CoopTests
     public void WatchAdOnTheWinPopupStartsAnAdFight()
     {
         Start();
+        PutHelper("", 1, ParseUser.CurrentUser.ObjectId, 12);
         FightFree();
         WinFight();
+        Assert.Equal(42, Coop.CurrentLevelExp);
         Run("click " + Win + "watchAdButton");
         Run("wait 1");
 
@@ -174,7 +180,8 @@ public class CoopTests
         Assert.DoesNotContain(Win, Run("screen"));
         Run("click CoopGameManager/battleStartPopUp/triggerUiItem");
         WinFight();
-        Assert.Equal(60, Coop.CurrentLevelExp);
+        // The waiting EXP was added once
+        Assert.Equal(72, Coop.CurrentLevelExp);
         // No second ad after an ad fight
         Assert.False(MonoSingleton<CoopGameManager>.Instance.battleWinPopUp.watchAdButton.IsEnabled);
         Assert.Empty(Driver.Exceptions);
@@ -187,6 +194,9 @@ public class CoopTests
         BuyPearls();
         Assert.Equal(180, (int)PlayerSystem.Instance.Gems);
         FightFree();
+        // The taps hit the reptile, whose health the HUD shows; no crab runs at the stage monster
+        Run("tap 200");
+        Assert.Contains("UIManager/monsterHealthText: 100 HP", Run("screen"));
         Run("wait 31");
         Assert.Contains(Fail + "reviveButton/costIconText/textMesh: 100", Run("screen"));
 
@@ -207,8 +217,12 @@ public class CoopTests
         Assert.Equal(80, (int)PlayerSystem.Instance.Gems);
         Run("key Escape");
         Run("click " + Fail + "cancelButton");
-        Run("wait 1");
+        Run("wait 5");
         Assert.False(CoopGameManager.Instance.IsInCoopMode);
+        Assert.Equal(1, PlayerSystem.Instance.Progress);
+        screen = Run("screen");
+        Assert.Contains("UIManager/playerGoldText/textMesh: 0", screen);
+        Assert.Contains("UIManager/monsterHealthText: 10 HP", screen);
         Assert.Empty(Driver.Exceptions);
     }
 

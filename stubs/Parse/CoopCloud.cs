@@ -1,5 +1,7 @@
 // Stands in for the game server's coop cloud functions (enterCoopBattle, sendCoopContribution), answered from the
-// "CoopContribution" objects the stand-in holds: the players who fought before become the helpers of the next fight
+// "CoopContribution" objects the stand-in holds: the players who fought before become the helpers of the next fight.
+// A thank credits the helper's object with the thanking player's contribution EXP ("allyExp"); a player's entry
+// answers the total credited on the player's own objects
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,7 +36,8 @@ namespace Parse
                 .Take(HELPER_COUNT)
                 .Select(e => new { PlayerName = Value(e, "playerName"), PlayerLevel = Convert.ToInt32(Value(e, "playerLevel")), ThankToken = e.Id })
                 .ToList();
-            return JsonSerializer.Serialize(new { result = "SUCCESS", helpers });
+            long allyExp = Total(userId, "allyExp");
+            return JsonSerializer.Serialize(new { result = "SUCCESS", helpers, allyExp });
         }
 
         private static object SendCoopContribution(IDictionary<string, object> parameters)
@@ -48,6 +51,8 @@ namespace Parse
                     if (ParseStore.Fetch(thanked) && !Equals(thanked["user"], userId))
                     {
                         thanked["thanks"] = Convert.ToInt64(thanked["thanks"]) + 1;
+                        thanked.TryGetValue("allyExp", out long allyExp);
+                        thanked["allyExp"] = allyExp + Convert.ToInt64(parameters["contribution"]);
                         ParseStore.Save(thanked);
                     }
                 }
@@ -61,8 +66,14 @@ namespace Parse
             contribution["thanks"] = 0L;
             contribution["time"] = DateTime.UtcNow.Ticks;
             ParseStore.Save(contribution);
-            long thanks = ParseStore.Entries(CLASS_NAME).Where(e => Equals(Value(e, "user"), userId)).Sum(e => Convert.ToInt64(Value(e, "thanks")));
+            long thanks = Total(userId, "thanks");
             return JsonSerializer.Serialize(new { result = "SUCCESS", thanks });
+        }
+
+        // The sum of a count over the player's own objects
+        private static long Total(string userId, string key)
+        {
+            return ParseStore.Entries(CLASS_NAME).Where(e => Equals(Value(e, "user"), userId)).Sum(e => Convert.ToInt64(Value(e, key)));
         }
 
         private static object Value(ParseStore.Entry entry, string key)

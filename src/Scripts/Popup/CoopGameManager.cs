@@ -66,6 +66,7 @@ public class CoopGameManager : MonoSingleton<CoopGameManager>
         timeText.gameObject.SetActiveWithCheck(false);
         MonoSingleton<InputManager>.Instance.OnTap -= TapHandler;
         MonsterSystem.Instance.IsMonsterPaused = false;
+        MonoSingleton<UIManager>.Instance.UpdateMonsterHealthUI(MonsterSystem.Instance.ActiveMonster);
         IsInCoopMode = false;
         IsAdFight = false;
         MonoSingleton<GameManager>.Instance.SaveGame(true);
@@ -79,6 +80,9 @@ public class CoopGameManager : MonoSingleton<CoopGameManager>
         int level = Mathf.Max(PlayerSystem.Instance.Progress, 1) + (coop.SelectedDifficulty - 1) * levelsPerDifficulty;
         coopMonster = MonsterSystem.Instance.SpawnCoopMonster(monsterSpawnPosition, type, level, isEventMonster);
         coopMonster.OnDied += CoopMonsterDiedHandler;
+        // The HUD health follows the reptile during the fight
+        coopMonster.OnHealthChanged += MonoSingleton<UIManager>.Instance.UpdateMonsterHealthUI;
+        MonoSingleton<UIManager>.Instance.UpdateMonsterHealthUI(coopMonster);
         timeRemaining = battleDuration;
         timeText.gameObject.SetActiveWithCheck(true);
         isBattling = true;
@@ -91,6 +95,7 @@ public class CoopGameManager : MonoSingleton<CoopGameManager>
         if (coopMonster != null)
         {
             coopMonster.OnDied -= CoopMonsterDiedHandler;
+            coopMonster.OnHealthChanged -= MonoSingleton<UIManager>.Instance.UpdateMonsterHealthUI;
             Destroy(coopMonster.gameObject);
             coopMonster = null;
         }

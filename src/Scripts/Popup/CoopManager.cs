@@ -24,6 +24,7 @@ public class CoopManager : MonoSingleton<CoopManager>, ISaveGameDataHandler
         public string result;
         public List<HelperData> helpers;
         public long thanks;
+        public int allyExp;
     }
 
     private class HelperData : CoopHelpers
@@ -46,6 +47,9 @@ public class CoopManager : MonoSingleton<CoopManager>, ISaveGameDataHandler
     private DateTime lastFreeEntry = DateTime.MinValue;
 
     private DateTime? lastContribution;
+
+    // The part of the EXP the helpers' thanks credited on the server that was already added
+    private int allyExp;
 
     public int PlayerLevel { get; private set; } = 1;
 
@@ -191,6 +195,8 @@ public class CoopManager : MonoSingleton<CoopManager>, ISaveGameDataHandler
                 CoopHelpersList.Add(helper);
                 ThankTokens.Add(helper.ThankToken);
             }
+            AddChest(AddExp(response.allyExp - allyExp));
+            allyExp = response.allyExp;
         }, callback));
     }
 
@@ -201,7 +207,7 @@ public class CoopManager : MonoSingleton<CoopManager>, ISaveGameDataHandler
             { "playerName", PlayerSystem.Instance.Name },
             { "playerLevel", PlayerLevel },
             { "difficulty", SelectedDifficulty },
-            { "contribution", FormulaCalculations.CalculateMonsterExp(SelectedDifficulty, NormalReptileKillCount != 0 ? Monster.Type.CORAL_REPTILE : Monster.Type.GUARDIAN) * 20 / 100 },
+            { "contribution", ContributionExp() },
             { "thankTokens", new List<string>(ThankTokens) },
         };
         StartCoroutine(CallServerCoroutine("sendCoopContribution", parameters, response =>
@@ -209,6 +215,13 @@ public class CoopManager : MonoSingleton<CoopManager>, ISaveGameDataHandler
             ThanksReceived = response.thanks;
             lastContribution = MonoSingleton<TimeManager>.Instance.ServerUtcTime;
         }, callback));
+    }
+
+    // The EXP the win screen names for the helpers
+    private int ContributionExp()
+    {
+        int exp = FormulaCalculations.CalculateMonsterExp(SelectedDifficulty, NormalReptileKillCount != 0 ? Monster.Type.CORAL_REPTILE : Monster.Type.GUARDIAN) * 20 / 100;
+        return MonoSingleton<EventsManager>.Instance.CheckIsEventActive("2XEXP") ? exp * 2 : exp;
     }
 
     private IEnumerator CallServerCoroutine(string function, Dictionary<string, object> parameters, Action<ServerResponse> onSuccess, Action<ServerResult> callback)
@@ -250,6 +263,7 @@ public class CoopManager : MonoSingleton<CoopManager>, ISaveGameDataHandler
         {
             Lvl = PlayerLevel,
             Exp = CurrentLevelExp,
+            AllyExp = allyExp,
             Entry = lastFreeEntry,
             Diff = SelectedDifficulty,
             Kill = NormalReptileKillCount,
@@ -266,6 +280,7 @@ public class CoopManager : MonoSingleton<CoopManager>, ISaveGameDataHandler
         CoopManagerSaveData data = JsonConvert.DeserializeObject<CoopManagerSaveData>(dataString);
         PlayerLevel = Math.Max(data.Lvl, 1);
         CurrentLevelExp = data.Exp;
+        allyExp = data.AllyExp;
         lastFreeEntry = data.Entry;
         SelectedDifficulty = Mathf.Clamp(data.Diff, 1, maxDifficulty);
         NormalReptileKillCount = data.Kill;

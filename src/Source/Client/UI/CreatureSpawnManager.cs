@@ -54,8 +54,12 @@ public class CreatureSpawnManager : MonoSingleton<CreatureSpawnManager>
         PlayerCreatureSystem.Instance.RecalculateAverageStats();
     }
 
+    // In a coop fight the taps hit the reptile (CoopGameManager) and no crab runs at the paused stage monster
     private void TapHandler(Vector3 position)
     {
+        if (MonoSingleton<CoopGameManager>.Instance.IsInCoopMode)
+            return;
+
         int count = 1 + MonoSingleton<GlobalStatSystem>.Instance.ExtraPlayerCreature;
         for (int i = 0; i < count; i++)
         {
@@ -128,7 +132,7 @@ public class CreatureSpawnManager : MonoSingleton<CreatureSpawnManager>
     private void SpawnAutoCreature(CreatureSlot slot, float interval)
     {
         Monster monster = MonsterSystem.Instance.ActiveMonster;
-        if (monster == null || monster.CurrentState != Monster.State.Alive)
+        if (monster == null || monster.CurrentState != Monster.State.Alive || MonoSingleton<CoopGameManager>.Instance.IsInCoopMode)
             return;
 
         AutoCreatureSlot autoSlot = slot as AutoCreatureSlot;
