@@ -146,6 +146,7 @@ public class GameManager : MonoSingleton<GameManager>
         ArtifactItem artifactRow = ui.uiArtifactList.GetComponent<ArtifactUpgradeList>().listItemTemplate;
         artifactRow.upgradeButtonUiItemEx = ItemEx(artifactRow.upgradeButton, artifactRow.upgradeButtonUiItemEx);
         new GameObject("artifactDamageListItem", typeof(ArtifactDamageListItem)).transform.SetParent(ui.uiArtifactList.transform, false);
+        ui.buyArtifactButton.zeroCostText.SetText(Evmevan.Language.Get("ui_text_artifactmaxbutton", "Game"));
         AddMissing<ShopMenuList>(ui.uiShop);
         AddMissing<CoopSideButton>(ui.coopButton.gameObject);
         // The coop win popup copies its helper row from a prefab, which is not shown itself
