@@ -37,6 +37,8 @@ public class EventTests
         }
     }
 
+    const string Panel = "PopUpManager/milestoneEventPopUp/butterflyPanel/";
+
     [Fact]
     public void TheButterflyEventButtonOpensTheEventAndPearlsLevelTheEventButterfly()
     {
@@ -51,22 +53,17 @@ public class EventTests
         Assert.False(ui.butterflyEventButton.alertIcon.gameObject.activeSelf);
         Program.Execute("click UIManager/butterflyEventButton");
         Assert.Same(PopUpManager.Instance.milestoneEventPopUp, PopUpManager.Instance.PeekStack());
-
-        // The event popup's butterfly panel
-        EventButterflyPanel panel = new GameObject("butterflyPanel", typeof(EventButterflyPanel)).GetComponent<EventButterflyPanel>();
-        panel.Init();
-        panel.OnShowPopUp();
-        panel.OnPrepareBeforeShow();
         string screen = Screen();
-        Assert.Contains("butterflyPanel/descIconText/textMesh: x1", screen);
-        Assert.Contains("butterflyPanel/yesButton/pearlText/textMesh: 50", screen);
+        Assert.Contains(Panel + "descIconText/textMesh: x1", screen);
+        Assert.Contains(Panel + "yesButton/pearlText/textMesh: 50", screen);
 
-        Program.Execute("click butterflyPanel/yesButton");
-        Program.Execute("click butterflyPanel/confirmButton");
+        Program.Execute("click " + Panel + "yesButton");
+        Program.Execute("click " + Panel + "confirmButton");
         Assert.Same(PopUpManager.Instance.notEnoughGemPopUp, PopUpManager.Instance.PeekStack());
         Assert.Equal(1, FairyManager.Instance.EventFairyLevel);
         Program.Execute("key Escape");
         Program.Execute("key Escape");
+        Assert.Equal(0, PlayerSystem.Instance.Gems);
 
         IAPAgent.Instance.MarkPaid("com.evmevan.crabwar.gems1");
         Program.Execute("click UIManager/upgradeMenuButton");
@@ -75,16 +72,27 @@ public class EventTests
         Program.Execute("wait 3");
         Assert.Equal(180, (int)PlayerSystem.Instance.Gems);
 
-        Program.Execute("click butterflyPanel/yesButton");
-        Program.Execute("click butterflyPanel/confirmButton");
+        Program.Execute("click UIManager/butterflyEventButton");
+        Program.Execute("click " + Panel + "yesButton");
+        Program.Execute("click " + Panel + "confirmButton");
         Program.Execute("wait 1");
         Assert.Equal(130, (int)PlayerSystem.Instance.Gems);
         Assert.Equal(2, FairyManager.Instance.EventFairyLevel);
         screen = Screen();
-        Assert.Contains("butterflyPanel/descIconText/textMesh: x2", screen);
-        Assert.Contains("butterflyPanel/yesButton/pearlText/textMesh: 100", screen);
-        Assert.Contains("butterflyPanel/currentPearlIconText/textMesh: 130", screen);
+        Assert.Contains(Panel + "descIconText/textMesh: x2", screen);
+        Assert.Contains(Panel + "yesButton/pearlText/textMesh: 100", screen);
+        Assert.Contains(Panel + "currentPearlIconText/textMesh: 130", screen);
         Assert.Empty(Driver.Exceptions);
+        Driver.Quit();
+
+        // An event to come, at the start: the button opens its notice
+        Driver.Reset();
+        new GameObject("GameManager", typeof(GameManager));
+        EventData butterfly = EventsManager.Instance.GetEventByEventCode("CNY2019_BFLY");
+        butterfly.startDate = DateTime.UtcNow.AddDays(1);
+        Program.Execute("wait 2");
+        Program.Execute("click UIManager/butterflyEventButton");
+        Assert.Contains("PopUpManager/eventNoticePopUp/messageText: Starts on " + butterfly.startDate.ToString("d MMMM yyyy"), Screen());
     }
 
     [Fact]
@@ -108,6 +116,9 @@ public class EventTests
         Program.Execute("click PopUpManager/fairyAdPopUp/collectRewardButton");
         Assert.False(popUp.gameObject.activeSelf);
         Assert.True(PlayerSystem.Instance.Gold.ToBigNumber() > gold || PlayerSystem.Instance.Gems > gems);
+        // A gold bonus's coins reach the HUD's gold
+        Program.Execute("wait 2");
+        Assert.Equal(PlayerSystem.Instance.Gold.ToBigNumber(), PlayerSystem.Instance.DisplayedGold);
         Assert.Equal(1, MissionManager.Instance.goldenRayIdolQuest.SubMissions[2].CurrentProgress);
         Assert.Equal("object not active: PopUpManager/fairyAdPopUp/collectRewardButton", Program.Execute("click PopUpManager/fairyAdPopUp/collectRewardButton"));
         Assert.Empty(Driver.Exceptions);
@@ -127,7 +138,7 @@ public class EventTests
     }
 
     [Fact]
-    public void TheDailyDungeonButtonShowsItIsAvailableOpensItsPopUpAndLeaveDungeonReturnsToTheGame()
+    public void TheDailyDungeonFightKeepsTheBossHpWhenLeftAndPaysItsRewardWhenTheBossDies()
     {
         GameDriver.Start();
         Program.Execute("wait 2");
@@ -138,18 +149,36 @@ public class EventTests
         AssertDungeonButton(true, false, false);
         Program.Execute("key Escape");
         Program.Execute("click UIManager/dailyDungeonButton");
-        Assert.Same(PopUpManager.Instance.dailyDungeonPopUp, PopUpManager.Instance.PeekStack());
-        Program.Execute("key Escape");
-
-        // In the dungeon (as its popup's fight starts it), Leave dungeon on the HUD returns to the normal game
-        GameManager.Instance.CurrentGameMode = GameManager.GameMode.Special_DailyDungeon;
-        UIManager.Instance.ShowLeaveDungeonButton(true);
-        Program.Execute("wait 1");
-        Program.Execute("click UIManager/leaveDungeonButton");
-        Assert.Equal(GameManager.GameMode.Normal, GameManager.Instance.CurrentGameMode);
-        Assert.False(UIManager.Instance.leaveDungeonButton.IsEnabled);
+        Assert.Contains("PopUpManager/dailyDungeonPopUp/bossText: Today's boss: 200 HP", Screen());
+        Program.Execute("click PopUpManager/dailyDungeonPopUp/fightButton");
         Program.Execute("wait 2");
-        Assert.NotNull(MonsterSystem.Instance.ActiveMonster);
+        Assert.Equal(Monster.Type.DailyBoss, MonsterSystem.Instance.ActiveMonster.type);
+        Assert.False(UIManager.Instance.dailyDungeonButton.IsEnabled);
+        Program.Execute("tap 50");
+        Program.Execute("wait 1");
+        BigNumber hp = MonsterSystem.Instance.ActiveMonster.CurrentHealth;
+        Assert.True(hp < new BigNumber(200));
+
+        // Leave: back to the stage; the boss comes back with the HP it had
+        Program.Execute("click UIManager/leaveDungeonButton");
+        Program.Execute("wait 2");
+        Assert.Equal(GameManager.GameMode.Normal, GameManager.Instance.CurrentGameMode);
+        Assert.Equal(Monster.Type.Normal, MonsterSystem.Instance.ActiveMonster.type);
+        Program.Execute("click UIManager/dailyDungeonButton");
+        Program.Execute("click PopUpManager/dailyDungeonPopUp/fightButton");
+        Program.Execute("wait 2");
+        Assert.Equal(hp, MonsterSystem.Instance.ActiveMonster.CurrentHealth);
+
+        Program.Execute("tap 300");
+        Assert.Contains("PopUpManager/dailyDungeonRewardPopUp/rewardText: Dungeon cleared! 30 gold", Screen());
+        BigNumber gold = PlayerSystem.Instance.Gold.ToBigNumber();
+        Program.Execute("click PopUpManager/dailyDungeonRewardPopUp/collectButton");
+        Program.Execute("wait 2");
+        Assert.Equal(gold + new BigNumber(30), PlayerSystem.Instance.DisplayedGold);
+        AssertDungeonButton(false, false, true);
+        Program.Execute("click UIManager/dailyDungeonButton");
+        Assert.Contains("daysText: Days beaten: 1", Screen());
+        Assert.False(PopUpManager.Instance.dailyDungeonPopUp.fightButton.gameObject.activeSelf);
         Assert.Empty(Driver.Exceptions);
     }
 

@@ -16,7 +16,7 @@ public class EventsManager : MonoSingleton<EventsManager>, ISaveGameDataHandler
 
     List<string> completedEvents = new List<string>();
     string activeEvents;
-    bool isButterflyEventButtonSet;
+    bool? isButterflyButtonForFutureEvent;
 
     public event Action OnEventLoaded;
 
@@ -43,19 +43,22 @@ public class EventsManager : MonoSingleton<EventsManager>, ISaveGameDataHandler
         InvokeRepeating("CheckEventsUpdated", 1f, 1f);
     }
 
-    // The HUD's butterfly button is out (and opens the event popup) while the butterfly event runs
+    // The HUD's butterfly button is out while the butterfly event runs (it opens the event popup) or is to come
+    // (it opens the notice; once the event starts the event popup opens over it)
     void UpdateButterflyEventButton()
     {
         UIManager ui = MonoSingleton<UIManager>.Instance;
-        if (!CheckIsEventActive(MonoSingleton<FairyManager>.Instance.eventCode, true))
+        string eventCode = MonoSingleton<FairyManager>.Instance.eventCode;
+        bool isFutureEvent = TimeManager.Instance.IsServerTimeSync && TimeManager.Instance.ServerUtcTime < GetEventByEventCode(eventCode).startDate;
+        if (!isFutureEvent && !CheckIsEventActive(eventCode, true))
         {
             ui.HideButterflyEventButton();
             return;
         }
-        if (!isButterflyEventButtonSet)
+        if (isButterflyButtonForFutureEvent != isFutureEvent)
         {
-            isButterflyEventButtonSet = true;
-            ui.SetEventButtonHandler();
+            isButterflyButtonForFutureEvent = isFutureEvent;
+            ui.SetEventButtonHandler(isFutureEvent);
         }
         ui.ShowButterflyEventButton(true);
     }

@@ -28,6 +28,36 @@ public class DailyDungeonManager : MonoSingleton<DailyDungeonManager>, ISaveGame
         get { return TimeManager.Instance.IsServerTimeSync && !IsBossDefeated; }
     }
 
+    // The HP today's boss has left; a new day's boss is full
+    public BigNumber BossHp
+    {
+        get
+        {
+            MigrateFromPlayerSystem();
+            return saveData.LastFight.Date == TimeManager.Instance.ServerUtcTime.Date ? saveData.BossHp
+                : FormulaCalculations.CalculateMonsterHealth(FormulaCalculations.GetLevelFromProgress(PlayerSystem.Instance.Progress), Monster.Type.DailyBoss);
+        }
+    }
+
+    // The days the boss was beaten
+    public int Days
+    {
+        get
+        {
+            MigrateFromPlayerSystem();
+            return saveData.Days;
+        }
+    }
+
+    public Reward Uncollected
+    {
+        get
+        {
+            MigrateFromPlayerSystem();
+            return saveData.Uncollected;
+        }
+    }
+
     protected override void init()
     {
         if (isInit)
@@ -53,6 +83,27 @@ public class DailyDungeonManager : MonoSingleton<DailyDungeonManager>, ISaveGame
             saveData.Days = PlayerSystem.Instance.DailyDungeonDays;
             saveData.Uncollected = PlayerSystem.Instance.DailyDungeonReward;
         }
+    }
+
+    // A fight ends: the boss keeps its HP for today; beaten, it adds a day and leaves its gold (the daily boss's
+    // multiple of a monster's) to collect
+    public void EndFight(BigNumber bossHp)
+    {
+        MigrateFromPlayerSystem();
+        saveData.LastFight = TimeManager.Instance.ServerUtcTime;
+        saveData.BossHp = bossHp;
+        if (bossHp <= BigNumber.ZERO)
+        {
+            saveData.Days++;
+            saveData.Uncollected = new Reward { Type = RewardItemData.RewardType.GoldByMonster, Amount = (int)(FormulaSettings.Instance.monsterGoldVars.dailyBossGoldMultiplier * 100) };
+        }
+    }
+
+    public RewardData CollectReward()
+    {
+        Reward reward = saveData.Uncollected;
+        saveData.Uncollected = null;
+        return MonoSingleton<RewardManager>.Instance.GiveReward(new RewardItemData { type = reward.Type, amount = reward.Amount });
     }
 
     public string GetSaveGameData()

@@ -21,6 +21,7 @@ public class GameManager : MonoSingleton<GameManager>
     private const float RETREAT_DURATION = 0.5f;
     private const float RETREAT_TARGET_Y = 1500f;
     private const float FLOATING_TEXT_TIME = 1f;
+    private const string DAILY_BOSS = "DailyDungeonBoss";
 
     public Camera gameCamera;
     public Transform monstersContainer;
@@ -394,6 +395,10 @@ public class GameManager : MonoSingleton<GameManager>
         {
             uiManager.ShowReconnectTournamentButton(true);
         }
+        if (MonoSingleton<DailyDungeonManager>.Instance.Uncollected != null)
+        {
+            uiManager.ShowDailyDungeonRewardsPopUp();
+        }
         TriggerTutorial();
     }
 
@@ -419,7 +424,24 @@ public class GameManager : MonoSingleton<GameManager>
     private void SpawnNextMonster()
     {
         Vector3 position = monsterSpawnPoint != null ? monsterSpawnPoint.position : Vector3.zero;
+        if (CurrentGameMode == GameMode.Special_DailyDungeon)
+        {
+            SpawnDailyBoss(position);
+            return;
+        }
         MonsterSystem.Instance.SpawnNextMonster(position);
+    }
+
+    // Today's boss, with the HP it has left; it drops no gold (its gold is the dungeon's reward)
+    private void SpawnDailyBoss(Vector3 position)
+    {
+        if (!MonoSingleton<ObjectPoolManager>.Instance.HasPool(DAILY_BOSS))
+        {
+            MonoSingleton<ObjectPoolManager>.Instance.CreatePool(DAILY_BOSS, Resources.Load<GameObject>("Monsters/" + DAILY_BOSS), monstersContainer, 1, ObjectPool.GrowMode.AutoGrow, true);
+        }
+        Monster boss = MonsterSystem.Instance.SpawnNextMonster(position, Monster.Type.DailyBoss);
+        boss.goldAmount = 0;
+        boss.SetCurrentHealth(MonoSingleton<DailyDungeonManager>.Instance.BossHp);
     }
 
     private IEnumerator SpawnNextMonsterCoroutine(float delay)
@@ -450,21 +472,24 @@ public class GameManager : MonoSingleton<GameManager>
 
     private void MonsterSpawnedHandler(Monster monster)
     {
+        MonoSingleton<UIManager>.Instance.ToggleMonsterTimerUI(IsBoss(monster) || monster.type == Monster.Type.DailyBoss);
         if (IsBoss(monster))
         {
-            MonoSingleton<UIManager>.Instance.ToggleMonsterTimerUI(true);
             MonoSingleton<UIManager>.Instance.ShowLeaveBossButton(true);
-        }
-        else
-        {
-            MonoSingleton<UIManager>.Instance.ToggleMonsterTimerUI(false);
         }
     }
 
-    // The monster drops its own gold; a kill moves the player one meter on, unless a failed boss is being farmed
+    // The monster drops its own gold; a kill moves the player one meter on, unless a failed boss is being farmed.
+    // The daily boss's death ends the dungeon with its reward.
     private void MonsterDiedHandler(Monster monster)
     {
-        if (CurrentGameMode == GameMode.Special_Charge || CurrentGameMode == GameMode.Special_DailyDungeon)
+        if (CurrentGameMode == GameMode.Special_DailyDungeon)
+        {
+            LeaveDailyDungeon();
+            MonoSingleton<UIManager>.Instance.ShowDailyDungeonRewardsPopUp();
+            return;
+        }
+        if (CurrentGameMode == GameMode.Special_Charge)
         {
             return;
         }
@@ -545,6 +570,21 @@ public class GameManager : MonoSingleton<GameManager>
         yield return SpawnNextMonsterCoroutine(0f);
     }
 
+    // The daily dungeon: the stage's monster retreats and today's boss comes; Leave, its timer or its death end it
+    public void EnterDailyDungeon()
+    {
+        if ((CurrentGameMode != GameMode.Normal && CurrentGameMode != GameMode.Prestige_NoReset) || !MonoSingleton<DailyDungeonManager>.Instance.IsAvailable)
+        {
+            return;
+        }
+
+        CurrentGameMode = GameMode.Special_DailyDungeon;
+        MonoSingleton<UIManager>.Instance.HideAllGameModeButton();
+        MonoSingleton<UIManager>.Instance.HideDailyDungeonButton(true);
+        MonoSingleton<UIManager>.Instance.ShowLeaveDungeonButton(true);
+        RetreatActiveMonsterAndSpawn();
+    }
+
     public void LeaveDailyDungeon()
     {
         if (CurrentGameMode != GameMode.Special_DailyDungeon)
@@ -552,9 +592,19 @@ public class GameManager : MonoSingleton<GameManager>
             return;
         }
 
+        Monster boss = MonsterSystem.Instance.ActiveMonster;
+        if (boss != null && boss.type == Monster.Type.DailyBoss)
+        {
+            MonoSingleton<DailyDungeonManager>.Instance.EndFight(boss.CurrentHealth);
+        }
         CurrentGameMode = GameMode.Normal;
         MonoSingleton<UIManager>.Instance.HideLeaveDungeonButton(true);
+        MonoSingleton<UIManager>.Instance.ShowDailyDungeonButton(true);
         MonoSingleton<UIManager>.Instance.ToggleMonsterTimerUI(false);
+        if (isBossFailed)
+        {
+            MonoSingleton<UIManager>.Instance.ShowFightBossButton(true);
+        }
         RetreatActiveMonsterAndSpawn();
     }
 
@@ -618,6 +668,7 @@ public class GameManager : MonoSingleton<GameManager>
 
         if (isReset)
         {
+            LeaveDailyDungeon();
             CurrentGameMode = GameMode.Normal;
             isBossFailed = false;
             if (spawnCoroutine != null)

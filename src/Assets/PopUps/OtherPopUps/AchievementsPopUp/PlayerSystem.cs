@@ -164,6 +164,12 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         return FormulaCalculations.CalculateMonsterGoldAmount(FormulaCalculations.GetLevelFromProgress(Progress), Monster.Type.Normal);
     }
 
+    // The gold of a GoldByMonster reward: that percent of a monster's gold, at least one
+    public BigNumber GetRewardGold(int percent)
+    {
+        return BigNumber.Max(BigNumber.Round(GetCurrentLevelMonsterGold() / 100.0f * percent), BigNumber.ONE);
+    }
+
     // Adds the gold the queens earned since the last login to the uncollected offline gold
     public void CalculateOfflineGold()
     {

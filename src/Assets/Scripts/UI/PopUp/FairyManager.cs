@@ -86,7 +86,7 @@ public class FairyManager : MonoSingleton<FairyManager>, ISaveGameDataHandler
     public string GetFairyBonusAdDescription(Fairy.Bonus currentFairyBonus)
     {
         string amount = currentFairyBonus.type == RewardItemData.RewardType.GoldByMonster
-            ? BigNumber.Max(BigNumber.Round(PlayerSystem.Instance.GetCurrentLevelMonsterGold() / 100.0f * currentFairyBonus.amount), BigNumber.ONE).ToString()
+            ? PlayerSystem.Instance.GetRewardGold(currentFairyBonus.amount).ToString()
             : currentFairyBonus.amount.ToString();
         return string.Format(Language.Get("ui_fairy_bonus_desc_" + currentFairyBonus.type.ToString().ToLowerInvariant(), Language.SHEET_GAME), amount);
     }
@@ -146,10 +146,14 @@ public class FairyManager : MonoSingleton<FairyManager>, ISaveGameDataHandler
 
     public void ActivateBonus(Fairy.Bonus bonus)
     {
-        MonoSingleton<RewardManager>.Instance.GiveReward(bonus);
+        RewardData reward = MonoSingleton<RewardManager>.Instance.GiveReward(bonus);
         if (bonus.type == RewardItemData.RewardType.Gem)
         {
             MonoSingleton<UIManager>.Instance.ShowGemExplosionEffect(bonus.amount, Mathf.Min(bonus.amount, 10));
+        }
+        else
+        {
+            MonoSingleton<CoinManager>.Instance.CreateCoinExplosion(((GoldRewardData)reward).goldAmount);
         }
         MonoSingleton<MissionManager>.Instance.AddProgress(MissionManager.Objective.FairyActivated, 1);
     }
