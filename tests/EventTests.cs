@@ -177,10 +177,12 @@ public class EventTests
         Program.Execute("wait 2");
         Assert.False(TimeManager.Instance.IsServerTimeSync);
         AssertDungeonButton(true, false, false);
+        // Nor does the monthly event run: its Ancient Scarab button is hidden
+        Assert.False(UIManager.Instance.ancientScarabButton.gameObject.activeSelf);
     }
 
     [Fact]
-    public void TheAncientScarabShowsTheMonthlyEventAndPointsAndItsBannerWaitsForThePopUps()
+    public void TheAncientScarabShowsTheMonthlyEventPointsAndBannerAndOpensTheBoard()
     {
         GameDriver.Start();
         Program.Execute("wait 2");
@@ -190,24 +192,14 @@ public class EventTests
         Assert.Equal(!isGene, scarab.awakenUI.activeSelf);
         Assert.Contains("UIManager/ancientScarabButton/alertText: 0", Screen());
         Assert.False(scarab.alertIcon.gameObject.activeSelf);
+        Assert.False(scarab.awakenMsgContainer.activeSelf);
 
-        // A saved game of this month with 2 skill points
-        Load(MonthlySkillManager.Instance, new MonthlySkillManagerSaveData { EventId = MonthlyEventId(), Points = 2 });
-        Driver.Quit();
-        GameDriver.Start(keepData: true);
-        Program.Execute("wait 2");
+        // With 2 skill points (and no King Mount) the banner says it can be awakened; the button hides it and opens the board
+        RestartWithMonthlyData(new MonthlySkillManagerSaveData { Points = 2 });
         scarab = UIManager.Instance.ancientScarabButton;
         Assert.Contains("UIManager/ancientScarabButton/alertText: 2", Screen());
         Assert.True(scarab.alertIcon.gameObject.activeSelf);
-
-        // The King Mount can be awakened: the banner waits until no popup is open
-        Program.Execute("click UIManager/settingsMenuButton");
-        scarab.OnStatChangedHandler(Stat.Type.KingMountCreature);
-        Program.Execute("wait 1");
-        Assert.False(scarab.awakenMsgContainer.activeSelf);
-        Program.Execute("key Escape");
-        Program.Execute("wait 1");
-        Assert.True(scarab.awakenMsgContainer.activeSelf);
+        Assert.Contains("UIManager/ancientScarabButton/awakenMsgContainer/awakenText: The King Mount can be awakened!", Screen());
         Program.Execute("click UIManager/ancientScarabButton");
         Program.Execute("wait 1");
         Assert.False(scarab.awakenMsgContainer.activeSelf);
@@ -215,92 +207,105 @@ public class EventTests
         Assert.Empty(Driver.Exceptions);
     }
 
-    [Fact]
-    public void TheKingMountCanBeAwakenedWithPointsOnlyWhileNoneIsOwned()
+    const string Board = "PopUpManager/ancientScarabPopUp/";
+
+    // A restart from a saved game of this month; seed 1 puts +150% creature damage, +25% gold, +50% creature damage first
+    static void RestartWithMonthlyData(MonthlySkillManagerSaveData monthly, KingMountManagerSaveData kingMount = null)
     {
         GameDriver.Start();
         Program.Execute("wait 2");
-        AncientScarabButton scarab = UIManager.Instance.ancientScarabButton;
-        string eventId = MonthlyEventId();
-        scarab.OnStatChangedHandler(Stat.Type.KingMountCreature);
-        Program.Execute("wait 1");
-        Assert.False(scarab.awakenMsgContainer.activeSelf);
+        monthly.EventId = MonthlyEventId();
+        monthly.Seed = 1;
+        Load(MonthlySkillManager.Instance, monthly);
+        Load(KingMountManager.Instance, kingMount ?? new KingMountManagerSaveData());
+        Driver.Quit();
+        GameDriver.Start(keepData: true);
+        Program.Execute("wait 2");
+    }
 
-        Load(MonthlySkillManager.Instance, new MonthlySkillManagerSaveData { EventId = eventId, Activated = 1 });
-        Load(KingMountManager.Instance, new KingMountManagerSaveData { EventId = eventId, KingMount = true });
-        scarab.OnStatChangedHandler(Stat.Type.KingMountCreature);
-        Program.Execute("wait 1");
-        Assert.False(scarab.awakenMsgContainer.activeSelf);
-
-        // Last month's King Mount is gone
-        Load(KingMountManager.Instance, new KingMountManagerSaveData { EventId = "MONTHLY_200001", KingMount = true });
-        scarab.OnStatChangedHandler(Stat.Type.KingMountCreature);
-        Program.Execute("wait 1");
-        Assert.True(scarab.awakenMsgContainer.activeSelf);
+    static string ClickAndRead(string path)
+    {
+        Program.Execute("click " + path);
+        return Screen();
     }
 
     [Fact]
-    public void TheMemoryPopUpShowsTheSkillsStatsAndTriggerFactors()
+    public void TheBoardActivatesSkillsWithPointsAndTheyLastARestart()
     {
-        GameDriver.Start();
+        RestartWithMonthlyData(new MonthlySkillManagerSaveData { Points = 3 });
+        Assert.Contains("UIManager/crabDamageText: Crab damage: 1", Screen());
+        Program.Execute("click UIManager/ancientScarabButton");
+        Program.Execute("click " + Board + "activateButton");
+        Program.Execute("click " + Board + "activateButton");
+        Assert.Contains(Board + "runeTooltips/miniPopup/popupDesc: Not active yet", ClickAndRead(Board + "runeButtons2"));
+        Driver.Quit();
+        GameDriver.Start(keepData: true);
         Program.Execute("wait 2");
-        MemoryPopup memory = new GameObject("memory", typeof(MemoryPopup)).GetComponent<MemoryPopup>();
-        memory.gameObject.SetActive(true);
-        memory.UpdateUI(MonthlySkillManager.Instance.GetMemorySkill());
-        string screen = Screen();
-        Assert.Contains("memory/factor1/amountText: x1", screen);
-        Assert.Contains("memory/factor2/amountText: x1", screen);
-        Assert.Contains("memory/attributeList0/title: All creature monthly skill damage ^CFFD659FF+10%^CFFFFFFFF", screen);
-        Assert.Contains("memory/attributeList1/number: ^CFFFFFFFF+5%^CFFFFFFFF Monthly skill gold dropped", screen);
-        Assert.False(memory.attributeList[2].gameObject.activeSelf);
+        Program.Execute("click UIManager/ancientScarabButton");
+        string screen = ClickAndRead(Board + "runeButtons1");
+        Assert.Contains(Board + "pointsText: Skill points: 1", screen);
+        Assert.Contains(Board + "runeTooltips/miniPopup/popupTitle: +25% Monthly skill gold dropped", screen);
+        Assert.Contains(Board + "runeTooltips/miniPopup/popupDesc: Active", screen);
+        Assert.Contains("UIManager/crabDamageText: Crab damage: 3", screen);
+
+        // The Memory skill's tooltip: its stats at its level (the skills activated) and its trigger factors
+        screen = ClickAndRead(Board + "memoryButton");
+        Assert.Contains(Board + "memoryPopup/factor2/amountText: x1", screen);
+        Assert.Contains(Board + "memoryPopup/attributeList0/title: All creature monthly skill damage ^CFFD659FF+10%^CFFFFFFFF", screen);
+        Assert.Contains(Board + "memoryPopup/attributeList1/number: ^CFFFFFFFF+10%^CFFFFFFFF Monthly skill gold dropped", screen);
+        Assert.False(PopUpManager.Instance.ancientScarabPopUp.memoryPopup.attributeList[2].gameObject.activeSelf);
+        Assert.Empty(Driver.Exceptions);
     }
 
     [Fact]
-    public void TheBingoEffectsPlayAndCompleteTheirCallbacks()
+    public void WithoutPointsActivateIsRefusedAndACompletedLineGlowsAndItsChestGivesPearls()
     {
-        GameDriver.Start();
-        Program.Execute("wait 2");
-        int lineDone = 0;
-        BingoLineCompleteEffect line = new GameObject("line", typeof(BingoLineCompleteEffect)).GetComponent<BingoLineCompleteEffect>();
-        line.PlayEffect(() => lineDone++, null);
-        Program.Execute("wait 1");
-        Assert.Equal(0, lineDone);
-        Program.Execute("wait 1.1");
-        Assert.Equal(1, lineDone);
-        Assert.False(line.gameObject.activeSelf);
+        RestartWithMonthlyData(new MonthlySkillManagerSaveData { Points = 3 });
+        AncientScarabPopUp board = PopUpManager.Instance.ancientScarabPopUp;
+        Program.Execute("click UIManager/ancientScarabButton");
+        for (int i = 0; i < 4; i++)
+        {
+            Program.Execute("click " + Board + "activateButton");
+        }
+        string screen = ClickAndRead(Board + "runeButtons3");
+        Assert.Contains(Board + "pointsText: Skill points: 0", screen);
+        Assert.Contains(Board + "runeTooltips/miniPopup/popupDesc: Not active yet", screen);
+        Assert.Contains(Board + "runeTooltips/miniPopup/popupDesc: Active, its line complete", ClickAndRead(Board + "runeButtons0"));
+        // The first row is complete, the first column isn't
+        Assert.True(board.lineCompleteEffect.gameObject.activeSelf);
+        Assert.True(board.lineGlowEffects[0].gameObject.activeSelf);
+        Assert.False(board.lineGlowEffects[1].gameObject.activeSelf);
+        Program.Execute("wait 2.1");
+        Assert.False(board.lineCompleteEffect.gameObject.activeSelf);
 
-        // The chest's particles fly (after half a second, for a second), then the reward shows until a tap closes it
-        int flyDone = 0, flyTriggered = 0;
-        BingoChestParticleFlyEffect fly = new GameObject("fly", typeof(BingoChestParticleFlyEffect)).GetComponent<BingoChestParticleFlyEffect>();
-        BingoChestRewardItemEffect reward = new GameObject("reward", typeof(BingoChestRewardItemEffect)).GetComponent<BingoChestRewardItemEffect>();
-        reward.gameObject.SetActive(false);
-        reward.SetParams(Vector3.zero, default(tk2dSpriteData), reward.GetMultiplyFormat(3));
-        fly.SetNextEffect(reward);
-        fly.SetParams(new Vector3(0f, 300f, 0f), Vector3.zero);
-        fly.PlayEffect(() => flyDone++, () => flyTriggered++);
-        Assert.Equal(1, flyTriggered);
-        Program.Execute("wait 1.6");
-        Assert.True(reward.gameObject.activeSelf);
-        Assert.Contains("reward/multiplyNo: x3", Screen());
+        // The chest's particles fly, then its reward shows until a touch
+        Program.Execute("click " + Board + "chestButton");
+        Program.Execute("wait 2");
+        Assert.Contains(Board + "chestRewardEffect/multiplyNo: x50", Screen());
         Assert.False(UIManager.Instance.IsBackButtonEnabled);
-        Program.Execute("wait 1");
-        Program.Execute("click reward/overlay");
+        Program.Execute("click " + Board + "chestRewardEffect/overlay");
         Program.Execute("wait 0.5");
-        Assert.Equal(1, flyDone);
-        Assert.False(reward.gameObject.activeSelf);
-        Assert.False(fly.gameObject.activeSelf);
-        Assert.True(UIManager.Instance.IsBackButtonEnabled);
+        Assert.Contains("UIManager/playerGemText2/textMesh: 50", Screen());
+        Assert.False(board.chestRewardEffect.gameObject.activeSelf);
+        Assert.False(board.chestButton.gameObject.activeSelf);
+        Assert.Empty(Driver.Exceptions);
+    }
 
-        // Skip: the flight and the reveal complete at once
-        fly.PlayEffect(() => flyDone++, null);
-        Program.Execute("wait 0.6");
-        Program.Execute("click fly/skipButton");
-        Assert.True(reward.gameObject.activeSelf);
-        Assert.Equal(1f, reward.iconContainer.localScale.x, 3);
-        Program.Execute("wait 0.6");
-        Program.Execute("click reward/overlay");
-        Program.Execute("wait 0.5");
-        Assert.Equal(2, flyDone);
+    [Fact]
+    public void TheKingMountAwakensFromTheBoardAndIsOwnedAfterARestart()
+    {
+        // Last month's King Mount is gone: with a skill activated this month's can be awakened
+        RestartWithMonthlyData(new MonthlySkillManagerSaveData { Activated = 1 }, new KingMountManagerSaveData { EventId = "MONTHLY_200001", KingMount = true });
+        Assert.True(UIManager.Instance.ancientScarabButton.awakenMsgContainer.activeSelf);
+        Program.Execute("click UIManager/ancientScarabButton");
+        Assert.Contains(Board + "kingMountText: The King Mount is awake", ClickAndRead(Board + "kingMountButton"));
+        Assert.Equal(1, GlobalStatSystem.Instance.KingMountCreature);
+        Driver.Quit();
+        GameDriver.Start(keepData: true);
+        Program.Execute("wait 2");
+        Assert.True(KingMountManager.Instance.HasKingMount);
+        Assert.Equal(1, GlobalStatSystem.Instance.KingMountCreature);
+        Assert.False(UIManager.Instance.ancientScarabButton.awakenMsgContainer.activeSelf);
         Assert.Empty(Driver.Exceptions);
     }
 

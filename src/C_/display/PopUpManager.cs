@@ -73,7 +73,7 @@ public class PopUpManager : MonoSingleton<PopUpManager>
     public FairyAdPopUp fairyAdPopUp;
     public EvmevanCrabOfferPopUp evmevanCrabOfferPopUp;
     public ChangeAccountPopUp changeAccountPopUp;
-    public PopUp ancientScarabPopUp;
+    public AncientScarabPopUp ancientScarabPopUp;
     public GeneralMessagePopUp tournamentInternetRequiredPopUp;
     public PopUp tournamentClaimOldPopUp;
     public PopUp tournamentPopUp;

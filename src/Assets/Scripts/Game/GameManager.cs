@@ -210,6 +210,17 @@ public class GameManager : MonoSingleton<GameManager>
 
         ui.uiMenuTabButtons = Resize(ui.uiMenuTabButtons, 5, ui.transform, "uiMenuTabButtons");
 
+        // The Ancient Scarab board: a rune per place of the board and a glow per line, the Memory skill's own tooltip;
+        // the HUD button's King Mount message
+        AncientScarabPopUp board = MonoSingleton<PopUpManager>.Instance.ancientScarabPopUp;
+        int boardSize = MonoSingleton<MonthlySkillManager>.Instance.settings.boardSize;
+        board.runeButtons = Resize(board.runeButtons, boardSize * boardSize, board.transform, "runeButtons");
+        board.lineGlowEffects = Resize(board.lineGlowEffects, 2 * boardSize, board.transform, "lineGlowEffects");
+        Destroy(board.memoryTooltips.miniPopup.gameObject);
+        board.memoryTooltips.miniPopup = board.memoryPopup;
+        ui.ancientScarabButton.awakenText.SetText(Evmevan.Language.Get("ui_ancientscarab_kingmount_awaken", "Game"));
+        ui.ancientScarabButton.awakenText.transform.SetParent(ui.ancientScarabButton.awakenMsgContainer.transform, false);
+
         // The shop list holds a header, the four perk rows and the first pearl pack row; it copies the other rows
         ShopMenuList shop = ui.uiShop.GetComponent<ShopMenuList>();
         shop.perksListItemTemplate = Resize(shop.perksListItemTemplate, 4, shop.transform, "perksListItemTemplate");
@@ -372,6 +383,8 @@ public class GameManager : MonoSingleton<GameManager>
         CreateUIPools(uiManager);
         yield return StartCoroutine(uiManager.LoadAsyncCoroutine());
         uiManager.RefreshAllUI();
+        // Once the HUD is up, the King Mount's stat tells its Ancient Scarab button whether the mount can be awakened
+        MonoSingleton<KingMountManager>.Instance.UpdateStat();
         uiManager.HideAllGameModeButton();
         ApplyPowerSaveMode();
         MonoSingleton<AudioManager>.Instance.startLoadData(() => MonoSingleton<AudioManager>.Instance.ChangeBGM(Music.MAIN_THEME));
@@ -743,9 +756,12 @@ public class GameManager : MonoSingleton<GameManager>
         });
     }
 
-    // The stats start over; the mutations, crystals and custom crab that the player keeps put theirs back
+    // The stats start over; the mutations, crystals, custom crab and monthly board that the player keeps put theirs back
+    // (the monthly board's and King Mount's, some of which the reset keeps, come off first)
     private static void KeepStatsAfterReset()
     {
+        MonoSingleton<MonthlySkillManager>.Instance.RemoveStats();
+        MonoSingleton<KingMountManager>.Instance.RemoveStat();
         MonoSingleton<GlobalStatSystem>.Instance.PrestigeReset();
         foreach (Artifact artifact in MonoSingleton<ArtifactManager>.Instance.Artifacts)
         {
@@ -755,6 +771,8 @@ public class GameManager : MonoSingleton<GameManager>
         crystals.LoadSaveGameData(0, crystals.GetSaveGameData());
         CustomCreatureManager custom = MonoSingleton<CustomCreatureManager>.Instance;
         custom.LoadSaveGameData(0, custom.GetSaveGameData());
+        MonoSingleton<MonthlySkillManager>.Instance.UpdateStats();
+        MonoSingleton<KingMountManager>.Instance.UpdateStat();
     }
 
     public void ReconnectTournament()
