@@ -60,7 +60,7 @@ public class CreatureTests
 
     static void LongPress()
     {
-        Driver.Find(Queen0 + "upgradeButtonUiItemEx").GetComponent<tk2dUIItemEx>().SimulateLongPress();
+        Program.Execute("hold " + Queen0 + "upgradeButton 1");
     }
 
     static void LearnSkill()
@@ -209,7 +209,9 @@ public class CreatureTests
         PlayerSystem.Instance.AddDisplayedGold(-PlayerSystem.Instance.DisplayedGold + new BigNumber(1e6));
         Program.Execute("wait 3.5");
         Assert.False(IsShown(Extra + "0"));
-        Driver.Find(Queen0 + "upgradeButtonUiItemEx").GetComponent<tk2dUIItemEx>().SimulateDoubleClick();
+        LearnSkill();
+        Program.Execute("click " + Queen0 + "upgradeButton");
+        Program.Execute("click " + Queen0 + "upgradeButton");
         Program.Execute("wait 0.1");
         Assert.Contains(Extra + "1/buttonText2: MAX +", Program.Execute("screen"));
         Assert.Empty(Driver.Exceptions);
@@ -294,17 +296,16 @@ public class CreatureTests
     }
 
     [Fact]
-    public void AGainedBurrowerCrabShowsItsEffectAndTheLaunchCount()
+    public void TheBurrowerCrabIdolGivesCrabsWithTheirEffectAndTheLaunchCount()
     {
-        StartGame();
+        GameDriver.StartWithIdolsDone(IdolQuestManager.IdolQuests.BurrowerCrabIdol);
         Assert.False(IsShown("UIManager/launchBurrowCrabButton"));
-        MonoSingleton<RewardManager>.Instance.GiveReward(new RewardItemData { type = RewardItemData.RewardType.BurrowerCrab, amount = 2 });
-        Assert.Equal(2, PlayerSystem.Instance.BurrowCrabCount);
-        Assert.Contains("UIManager/launchBurrowCrabButton/countText: x2", Program.Execute("screen"));
+        Program.Execute("click UIManager/idolQuestButton");
+        Program.Execute("click PopUpManager/idolQuestPopUp/claimButton");
+        Assert.Equal(5, PlayerSystem.Instance.BurrowCrabCount);
+        Assert.Contains("UIManager/launchBurrowCrabButton/countText: x5", Program.Execute("screen"));
 
-        BurrowCrabBuyEffect effect = new GameObject("burrowCrabBuyEffect", typeof(BurrowCrabBuyEffect)).GetComponent<BurrowCrabBuyEffect>();
-        effect.gameObject.SetActive(false);
-        effect.PlayEffect(null, null);
+        BurrowCrabBuyEffect effect = PopUpManager.Instance.idolQuestPopUp.burrowCrabBuyEffect;
         Assert.True(effect.gameObject.activeSelf);
         Program.Execute("wait 0.5");
         Assert.Equal(Vector3.one, effect.iconContainer.localScale);

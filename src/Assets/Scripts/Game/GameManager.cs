@@ -128,9 +128,7 @@ public class GameManager : MonoSingleton<GameManager>
         AddMissing<PowerUpUpgradeList>(ui.uiPowerUpList);
         PowerUpUpgradeListItem powerUpRow = ui.uiPowerUpList.GetComponent<PowerUpUpgradeList>().listItemTemplate;
         powerUpRow.uiLayout = OwnLayout(powerUpRow, powerUpRow.uiLayout);
-        // The upgrade button itself takes the long press and double click
-        Destroy(powerUpRow.upgradeButtonUiItemEx.gameObject);
-        powerUpRow.upgradeButtonUiItemEx = powerUpRow.upgradeButton.gameObject.AddComponent<tk2dUIItemEx>();
+        powerUpRow.upgradeButtonUiItemEx = ItemEx(powerUpRow.upgradeButton, powerUpRow.upgradeButtonUiItemEx);
         PrestigeListItem prestigeRow = new GameObject("prestigeListItem", typeof(tk2dUILayout), typeof(PrestigeListItem)).GetComponent<PrestigeListItem>();
         prestigeRow.transform.SetParent(ui.uiPowerUpList.transform, false);
         ToggleSpriteButton blankPrestigeButton = prestigeRow.prestigeButton;
@@ -146,8 +144,7 @@ public class GameManager : MonoSingleton<GameManager>
         }
         AddMissing<ArtifactUpgradeList>(ui.uiArtifactList);
         ArtifactItem artifactRow = ui.uiArtifactList.GetComponent<ArtifactUpgradeList>().listItemTemplate;
-        Destroy(artifactRow.upgradeButtonUiItemEx.gameObject);
-        artifactRow.upgradeButtonUiItemEx = artifactRow.upgradeButton.gameObject.AddComponent<tk2dUIItemEx>();
+        artifactRow.upgradeButtonUiItemEx = ItemEx(artifactRow.upgradeButton, artifactRow.upgradeButtonUiItemEx);
         new GameObject("artifactDamageListItem", typeof(ArtifactDamageListItem)).transform.SetParent(ui.uiArtifactList.transform, false);
         AddMissing<ShopMenuList>(ui.uiShop);
         AddMissing<CoopSideButton>(ui.coopButton.gameObject);
@@ -163,6 +160,16 @@ public class GameManager : MonoSingleton<GameManager>
             // Each idol's empty and full sprites follow one another in IdolQuest_SpriteCollection
             int emptyId = ((int)quest - 1) * 2;
             idolButton.idolQuestList.Add(new IdolQuestIconUI { currentIdolQuest = quest, emptySpriteId = emptyId, fullSpriteID = emptyId + 1 });
+        }
+        // The idol quest screen holds every idol's sub-mission rows in idol order; a row's title is its objective's text
+        IdolQuestPopUp idolPopUp = MonoSingleton<PopUpManager>.Instance.idolQuestPopUp;
+        MissionManager.Objective[] idolObjectives = MonoSingleton<MissionManager>.Instance.idolSubMissionObjectives;
+        idolPopUp.subMissionItems = Resize(idolPopUp.subMissionItems, (int)IdolQuestManager.IdolQuests.MiniCrabIdol * idolObjectives.Length, idolPopUp.transform, "subMissionItems");
+        for (int i = 0; i < idolPopUp.subMissionItems.Length; i++)
+        {
+            IdolSubMissionUI row = idolPopUp.subMissionItems[i];
+            row.objective = idolObjectives[i % idolObjectives.Length];
+            row.titleLocalizedText.gameObject.AddComponent<tk2dTextMesh>().text = Evmevan.Language.Get("ui_idol_mission_" + row.objective.ToString().ToLowerInvariant(), "Game");
         }
         ui.dailyDungeonButton = AsButton<DailyDungeonSideButton>(ui.dailyDungeonButton);
         // The gold boost button follows the power-up of PowerUpManager: set before its Awake, which the inactive object defers
@@ -181,6 +188,16 @@ public class GameManager : MonoSingleton<GameManager>
         // The limited offer buttons start hidden: their promotions show them; the offer's skin thumbnails are sprites
         ui.evmevanCrabOfferButton.gameObject.SetActive(false);
         ui.pearlValuePackOfferButton.gameObject.SetActive(false);
+        // The four limited offers: hidden buttons; each screen sells the first of its packs whose promotion runs
+        foreach (SpriteButton button in new SpriteButton[] { ui.garnetGemsPackOfferButton, ui.gemsPackOfferButton, ui.superBundleOfferButton, ui.vipSubscriptionOfferButton })
+        {
+            button.gameObject.SetActive(false);
+        }
+        PopUpManager popUps = MonoSingleton<PopUpManager>.Instance;
+        popUps.garnetGemsPackOfferPopUp.productIds = new[] { "com.evmevan.crabwar.bundle.garnetgemspack" };
+        popUps.gemsPackOfferPopUp.productIds = new[] { "com.evmevan.crabwar.amethystgemset", "com.evmevan.crabwar.emeraldgemset", "com.evmevan.crabwar.garnetgemset" };
+        popUps.superBundleOfferPopUp.productIds = new[] { "com.evmevan.crabwar.bundle.xmas", "com.evmevan.crabwar.bundle.cny" };
+        popUps.vipPackOfferPopUp.productIds = new[] { "com.evmevan.crabwar.subscription.vip" };
         AddMissing<tk2dSprite>(MonoSingleton<PopUpManager>.Instance.evmevanCrabOfferPopUp.skinSpritePrefab);
 
         ui.playerGemTextShowDuration = 3f;
@@ -197,8 +214,10 @@ public class GameManager : MonoSingleton<GameManager>
         welcome.nameInputField.textComponent = welcome.nameInputField.gameObject.AddComponent<UnityEngine.UI.Text>();
         welcome.messageTextObj.AddComponent<UnityEngine.UI.Text>().text = Evmevan.Language.Get("ui_popup_welcome_text_profanity", "Game");
 
-        // The custom crab screen: each tab's content sits in its container, and every crab portrait is built
+        // The custom crab screen: each tab's content sits in its container, the avatar has a button per part slot, and
+        // every crab portrait is built
         CustomCreatureDetailsPopUp custom = MonoSingleton<PopUpManager>.Instance.customCreatureDetailsPopUp;
+        custom.avatarTabUI.partButtons = Resize(custom.avatarTabUI.partButtons, 4, custom.avatarTabUI.transform, "partButtons");
         custom.avatarTabUI.transform.SetParent(custom.avatarCointainer.transform, false);
         custom.collectionTabUI.transform.SetParent(custom.collectionCointainer.transform, false);
         BuildCustomCreatureUI(ui.playerCustomCreatureUI);
@@ -295,6 +314,14 @@ public class GameManager : MonoSingleton<GameManager>
             sprites[i].transform.SetParent(parts[i], false);
             parts[i].SetParent(crab.partsContainerObject.transform, false);
         }
+    }
+
+    // A row's upgrade button takes the long press and double click itself: its one item is the tk2dUIItemEx
+    internal static tk2dUIItemEx ItemEx(SpriteButton button, tk2dUIItemEx blank)
+    {
+        Destroy(blank.gameObject);
+        DestroyImmediate(button.GetComponent<tk2dUIItem>());
+        return button.gameObject.AddComponent<tk2dUIItemEx>();
     }
 
     // A side button is its own kind of SpriteButton: it takes the blank button's place
@@ -397,6 +424,8 @@ public class GameManager : MonoSingleton<GameManager>
         MonoSingleton<PromotionManager>.Instance.Load();
         CheckEvmevanPackPromotion();
         CheckPearlValuePackPromotion();
+        InvokeRepeating("CheckLimitedOfferPromotions", 0f, 60f);
+        StartCoroutine(PlayerSystem.Instance.CheckGiftsCoroutine());
         StartCoroutine(MonoSingleton<TournamentManager>.Instance.LoadAsyncCoroutine());
 
         if (PlayerSystem.Instance.UncollectedOfflineGold.ToBigNumber() > BigNumber.ZERO)
@@ -657,7 +686,8 @@ public class GameManager : MonoSingleton<GameManager>
     }
 
     // The scene's tier ladder, set before TournamentManager wakes (its init reads it): tier n (from 1) needs
-    // 50·n·(n-1) trophies; its prizes go to ranks 1, 2-3, 4-10 and 11 on: trophies, and n times as many pearls
+    // 50·n·(n-1) trophies; its prizes go to ranks 1, 2-3, 4-10 and 11 on: trophies, and n times as many pearls.
+    // All the tiers also hold the old ladder's tier 0 (tier 1's prizes), whose players claim theirs anew (TOURNAMENT_CLAIM_OLD)
     private static readonly int[] TournamentPrizeRanks = { 1, 2, 4, 11 };
     private static readonly int[] TournamentPrizeTrophies = { 100, 60, 30, 10 };
     private static readonly int[] TournamentPrizeGems = { 50, 30, 20, 10 };
@@ -680,10 +710,16 @@ public class GameManager : MonoSingleton<GameManager>
                 }
             }
         }
+        TournamentTierSettings oldTier = tournament.allTiers[0];
+        oldTier.tier = 0;
+        tournament.allTiers = new TournamentTierSettings[tournament.tiers.Length + 1];
+        tournament.allTiers[0] = oldTier;
+        tournament.tiers.CopyTo(tournament.allTiers, 1);
         go.SetActive(true);
     }
 
-    // The side button follows the tournament; when the player's time is up the prize of the tier and rank is given
+    // The side button follows the tournament, shown while it can be joined or is joined; when the player's time is up
+    // the prize of the tier and rank is given and the player leaves the room (its final ranking stays for the screen)
     private void WatchTournament()
     {
         TournamentManager tournament = MonoSingleton<TournamentManager>.Instance;
@@ -701,14 +737,17 @@ public class GameManager : MonoSingleton<GameManager>
         if (tournament.CurrentPlayerStatus == TournamentManager.PlayerStatus.Joined)
         {
             MonoSingleton<UIManager>.Instance.SetTournamentSideButtonInProgress();
+            MonoSingleton<UIManager>.Instance.ShowTournamentButton(true);
         }
         else if (tournament.IsTournamentAvailableForJoin)
         {
             MonoSingleton<UIManager>.Instance.SetTournamentSideButtonAvailable();
+            MonoSingleton<UIManager>.Instance.ShowTournamentButton(true);
         }
         else
         {
             MonoSingleton<UIManager>.Instance.SetTournamentSideButtonNotAvailable();
+            MonoSingleton<UIManager>.Instance.HideTournamentButton(true);
         }
     }
 
@@ -732,7 +771,7 @@ public class GameManager : MonoSingleton<GameManager>
             {
                 tournament.IncreaseTier();
             }
-            tournament.ResetTournament();
+            tournament.LeaveTournament();
             MonoSingleton<UIManager>.Instance.ShowReceiveTournamentRewardEffect(prize.gems, 10, null, 0, prize.trophies);
             SaveGame(false);
         });
@@ -830,6 +869,26 @@ public class GameManager : MonoSingleton<GameManager>
         if (MonoSingleton<PromotionManager>.Instance.IsPromotionActive("PEARLOFFERPACK"))
         {
             MonoSingleton<UIManager>.Instance.ShowPearlValuePackOfferButton(true);
+        }
+    }
+
+    // Each limited offer's HUD button shows while a promotion of its screen runs (checked every minute and on purchase)
+    public void CheckLimitedOfferPromotions()
+    {
+        UIManager ui = MonoSingleton<UIManager>.Instance;
+        PopUpManager popUps = MonoSingleton<PopUpManager>.Instance;
+        ShowOfferButton(popUps.garnetGemsPackOfferPopUp, ui.garnetGemsPackOfferButton, ui.ShowGarnetGemsPackOfferButton, ui.HideGarnetGemsPackOfferButton);
+        ShowOfferButton(popUps.gemsPackOfferPopUp, ui.gemsPackOfferButton, ui.ShowGemsPackOfferButton, ui.HideGemsPackOfferButton);
+        ShowOfferButton(popUps.superBundleOfferPopUp, ui.superBundleOfferButton, ui.ShowSuperBundleOfferButton, ui.HideSuperBundleOfferButton);
+        ShowOfferButton(popUps.vipPackOfferPopUp, ui.vipSubscriptionOfferButton, ui.ShowVipSubscriptionOfferButton, ui.HideVipSubscriptionOfferButton);
+    }
+
+    private static void ShowOfferButton(LimitedOfferPopUp offer, SpriteButton button, Action<bool> show, Action<bool> hide)
+    {
+        bool isActive = offer.ActivePromotion != null;
+        if (isActive != button.gameObject.activeSelf)
+        {
+            (isActive ? show : hide)(true);
         }
     }
 
