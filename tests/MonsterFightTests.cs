@@ -131,6 +131,49 @@ public class MonsterFightTests
         Assert.Empty(Driver.Exceptions);
     }
 
+    // A boss left waits behind the obstacle. Fought, it lashes its tongue every third of its time at the queen's krill
+    // on their way: it sweeps them off, unless they dodge (the dodge shows its text)
+    [Fact]
+    public void BossTongueLashesAtTheCreaturesOnTheirWay()
+    {
+        GameDriver.Start();
+        Program.Execute("wait 2");
+        TapUntilProgress(10, 60);
+        Program.Execute("wait 1");
+        Program.Execute("click UIManager/leaveBossButton");
+        Assert.True(BackgroundManager.Instance.Obstacle.gameObject.activeSelf);
+        for (int i = 0; i < 20 && Gold() < new BigNumber(50); i++)
+        {
+            Program.Execute("tap 10");
+        }
+        Program.Execute("wait 5"); // the coins fly to the gold counter
+        Program.Execute("click UIManager/upgradeMenuButton");
+        Program.Execute("click UIManager/uiMenuTabButtons1");
+        Program.Execute("click " + Queen0);
+        Program.Execute("click UIManager/upgradeMenuButton");
+        FightAndWaitForLash();
+        Assert.False(BackgroundManager.Instance.Obstacle.gameObject.activeSelf);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<Creature>());
+
+        GlobalStatSystem.Instance.AddStat(new Stat(Stat.Type.AllCreatureDodgeChanceIncrease, 100));
+        Program.Execute("click UIManager/leaveBossButton");
+        FightAndWaitForLash();
+        Assert.Contains("DodgeText: DODGE", Screen());
+        Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<Creature>());
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    static void FightAndWaitForLash()
+    {
+        Program.Execute("click UIManager/fightBossButton");
+        Tongue tongue = Driver.Find("Tongue").GetComponent<Tongue>();
+        for (int i = 0; i < 400 && !tongue.IsAttacking; i++)
+        {
+            Program.Execute("wait 0.03");
+        }
+        Assert.True(tongue.IsAttacking);
+    }
+
     [Fact]
     public void GoldenMonsterReplacesANormalOneOnceUnlockedAndDropsItsGold()
     {

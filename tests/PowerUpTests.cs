@@ -5,6 +5,7 @@ using Xunit;
 public class PowerUpTests
 {
     const string Shop = "UIManager/uiShop/scrollableArea/contentLayoutContainer/";
+    const string SkillBar = "UIManager/layoutSkillBarTransform/";
 
     internal static string Run(string command)
     {
@@ -80,6 +81,16 @@ public class PowerUpTests
         return row.transform.Find(child).GetComponent<tk2dTextMesh>().text;
     }
 
+    // The HUD's skill bar shows while the menu is closed
+    static void ClickSkill(string name)
+    {
+        if (UIManager.Instance.CheckIsMenuOpen())
+        {
+            Run("click UIManager/upgradeMenuButton");
+        }
+        Run("click " + SkillBar + name);
+    }
+
     static PowerUp GeneticSplit { get { return PowerUpManager.Instance.powerUps[0]; } }
     static GoldPowerUp GoldenLeech { get { return (GoldPowerUp)PowerUpManager.Instance.powerUps[1]; } }
 
@@ -145,17 +156,26 @@ public class PowerUpTests
         ClickIn(Row(0), "upgradeButton");
         Assert.Equal(1, GeneticSplit.level);
         GlobalStatSystem stats = GlobalStatSystem.Instance;
+        // A skill at level 0: its skill-bar button is locked and does nothing
+        ClickSkill("GoldenLeech");
+        Assert.False(GoldenLeech.IsActive);
+        Assert.True(Driver.Find(SkillBar + "GoldenLeech/lockIcon").activeSelf);
 
-        GeneticSplit.Activate();
+        string damage = UIManager.Instance.crabDamageText.text;
+        double before = PlayerCreatureSystem.Instance.AverageDamage.ToDouble();
+        ClickSkill("GeneticSplit");
         Assert.True(GeneticSplit.IsActive);
         Assert.Equal(1, stats.ExtraPlayerCreature);
         Assert.Equal(50, stats.AllPlayerCreatureSkillDamageIncrease);
+        Assert.True(PlayerCreatureSystem.Instance.AverageDamage.ToDouble() > before * 1.4d);
+        Assert.Contains("crabDamageText: Crab damage: " + PlayerCreatureSystem.Instance.AverageDamage.ToGameDisplayString(), Screen());
+        Assert.Contains(SkillBar + "GeneticSplit/timeText: 00:30", Screen());
         Run("wait 31");
         Assert.False(GeneticSplit.IsActive);
         Assert.Equal(0, stats.ExtraPlayerCreature);
-        Assert.Equal(0, stats.AllPlayerCreatureSkillDamageIncrease);
-        Assert.True(GeneticSplit.CooldownRemaining > 500f);
-        GeneticSplit.Activate();
+        Assert.Equal(damage, UIManager.Instance.crabDamageText.text);
+        Assert.Contains(SkillBar + "GeneticSplit/timeText: 09:", Screen());
+        ClickSkill("GeneticSplit");
         Assert.False(GeneticSplit.IsActive);
         Assert.Empty(Driver.Exceptions);
     }
@@ -170,7 +190,7 @@ public class PowerUpTests
         ClickIn(Row(1), "upgradeButton");
         Assert.Equal(1, GoldenLeech.level);
 
-        GoldenLeech.Activate();
+        ClickSkill("GoldenLeech");
         Assert.True(GoldenLeech.goldCreature.gameObject.activeSelf);
         BigNumber perTap = GoldenLeech.GetCurrentGoldPerTap(State.Active);
         Assert.Equal((PlayerSystem.Instance.GetCurrentLevelMonsterGold() * 0.05d).ToDouble(), perTap.ToDouble(), 3);
@@ -222,7 +242,7 @@ public class PowerUpTests
         Run("key Escape");
 
         // Level, talent and the running activation survive a restart
-        GeneticSplit.Activate();
+        ClickSkill("GeneticSplit");
         Run("wait 1");
         Driver.Quit();
         GameDriver.Start(keepData: true);
@@ -275,6 +295,7 @@ public class PowerUpTests
         Assert.True(Driver.Find("PopUpManager/prestigePopUp").activeSelf);
         BigNumber relics = FormulaCalculations.CalculatePrestigeRelics(PlayerSystem.Instance.Progress);
         Assert.True(relics >= BigNumber.ONE);
+        Assert.Contains("PopUpManager/prestigePopUp/relicsText: " + relics.ToGameDisplayString() + " relics", Screen());
         Run("click PopUpManager/prestigePopUp/yesButton");
         Run("wait 2");
 
@@ -292,7 +313,7 @@ public class PowerUpTests
     public void PrestigeKeepsRelicsAndMutationsAndResetsTheRunsStats()
     {
         PlayToPrestige();
-        GeneticSplit.Activate();
+        ClickSkill("GeneticSplit");
         Run("click UIManager/uiMenuTabButtons2");
         Run("click UIManager/uiPowerUpList/prestigeListItem/prestigeButton");
         Run("click PopUpManager/prestigePopUp/yesButton");

@@ -49,7 +49,7 @@ public class PopUpManager : MonoSingleton<PopUpManager>
     public MenuPopUp menuPopUp;
     public GeneralMessagePopUp internetRequiredPopUp;
     public GeneralMessagePopUp cheaterPopUp;
-    public OptionPopUp prestigePopUp;
+    public PrestigePopUp prestigePopUp;
     public NotEnoughGemPopUp notEnoughGemPopUp;
     public MonsterGoldBoostPopUp monsterGoldBoostPopUp;
     public PopUp garnetGemsPackOfferPopUp;

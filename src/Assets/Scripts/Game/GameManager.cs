@@ -192,6 +192,17 @@ public class GameManager : MonoSingleton<GameManager>
         // The HUD banners (prefab UI/DisplayText) fade out over a second
         Resources.Load<GameObject>("UI/DisplayText").GetComponent<DisplayTextWithTimer>().fadeOutTime = 1f;
 
+        // The skill bar's button per power-up; the bosses' tongue; the floating dodge and block texts (prefabs UI/DodgeText, UI/BlockText)
+        foreach (PowerUp powerUp in MonoSingleton<PowerUpManager>.Instance.powerUps)
+        {
+            SkillBarButton skillButton = new GameObject(powerUp.name, typeof(SkillBarButton)).GetComponent<SkillBarButton>();
+            skillButton.transform.SetParent(ui.layoutSkillBarTransform, false);
+            skillButton.Init(powerUp);
+        }
+        new GameObject("Tongue", typeof(Tongue));
+        Resources.Load<GameObject>("UI/DodgeText").GetComponent<tk2dTextMesh>().text = Evmevan.Language.Get("ui_text_dodge", "Game");
+        Resources.Load<GameObject>("UI/BlockText").GetComponent<tk2dTextMesh>().text = Evmevan.Language.Get("ui_text_block", "Game");
+
         // The name entry shows the typed name, and its warning for a name that is not allowed
         WelcomeMessagePopUp welcome = MonoSingleton<PopUpManager>.Instance.welcomeMessagePopUp;
         welcome.nameInputField.textComponent = welcome.nameInputField.gameObject.AddComponent<UnityEngine.UI.Text>();
@@ -494,6 +505,7 @@ public class GameManager : MonoSingleton<GameManager>
 
         isBossFailed = false;
         MonoSingleton<UIManager>.Instance.HideFightBossButton(true);
+        MonoSingleton<UIManager>.Instance.HideBossObstacle(RETREAT_DURATION);
         PlayerSystem.Instance.Progress++;
         MonoSingleton<UIManager>.Instance.MoveProgressRuler(1, RETREAT_DURATION);
         RetreatActiveMonsterAndSpawn();
@@ -520,6 +532,7 @@ public class GameManager : MonoSingleton<GameManager>
         MonoSingleton<UIManager>.Instance.ToggleMonsterTimerUI(false);
         MonoSingleton<UIManager>.Instance.HideLeaveBossButton(true);
         MonoSingleton<UIManager>.Instance.ShowFightBossButton(true);
+        MonoSingleton<UIManager>.Instance.ShowBossObstacle(RETREAT_DURATION);
         PlayerSystem.Instance.Progress--;
         MonoSingleton<UIManager>.Instance.UpdateProgress(PlayerSystem.Instance.Progress);
         RetreatActiveMonsterAndSpawn();
@@ -575,6 +588,7 @@ public class GameManager : MonoSingleton<GameManager>
         isBossFailed = false;
         MonoSingleton<UIManager>.Instance.HideFightBossButton(true);
         MonoSingleton<UIManager>.Instance.HideLeaveBossButton(true);
+        MonoSingleton<UIManager>.Instance.HideBossObstacle(RETREAT_DURATION);
         if (spawnCoroutine != null)
         {
             StopCoroutine(spawnCoroutine);

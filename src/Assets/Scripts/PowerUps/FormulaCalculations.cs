@@ -208,7 +208,7 @@ public class FormulaCalculations
             return damage * (1d + bonus / 100d);
         }
 
-        bonus += stats.AllPlayerCreatureArtifactDamageIncrease;
+        bonus += stats.AllPlayerCreatureArtifactDamageIncrease + stats.AllPlayerCreatureSkillDamageIncrease;
         damage = damage * (1d + bonus / 100d);
         if (stats.AllPlayerCreatureBonusFromAutoDamage > 0 && MonoSingleton<AutoCreatureSystem>.isInstanceReady)
         {

@@ -80,7 +80,7 @@ public class CreatureSpawnManager : MonoSingleton<CreatureSpawnManager>
     {
         PlayerCreatureSlot slot = creature.OriginCreatureSlot;
         float speed = slot.FinalSpeed * (1f + MonoSingleton<GlobalStatSystem>.Instance.SpawnedPlayerCreatureSpeedIncrease / 100f);
-        creature.Launch(position, slot.CreaturePrefabName, slot.FinalDamage, slot.FinalCriticalChance, slot.FinalCriticalDamage, speed);
+        creature.Launch(position, slot.CreaturePrefabName, slot.FinalDamage, slot.FinalCriticalChance, slot.FinalCriticalDamage, slot.FinalDodgeChance, speed);
     }
 
     public void UnlockAutoCreatureSpawn(AutoCreatureSlot ownerSlot)
@@ -135,6 +135,6 @@ public class CreatureSpawnManager : MonoSingleton<CreatureSpawnManager>
         CreaturePool pool = autoSlot != null ? autoSlot.CreaturePool : ((SpecialCreatureSlot)slot).CreaturePool;
         BigNumber damage = BigNumber.Round(slot.FinalDamage * interval);
         Creature creature = pool.RequestObject().GetComponent<Creature>();
-        creature.Launch(autoSpawnPosition, pool.PoolName, damage, slot.FinalCriticalChance, slot.FinalCriticalDamage, slot.FinalSpeed);
+        creature.Launch(autoSpawnPosition, pool.PoolName, damage, slot.FinalCriticalChance, slot.FinalCriticalDamage, slot.FinalDodgeChance, slot.FinalSpeed);
     }
 }

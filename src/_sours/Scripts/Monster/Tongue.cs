@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-// The boss's tongue: at each attack countdown it lashes out with one of its attack animations
+// The boss's tongue: at each attack countdown it lashes out with one of its attack animations at the creatures on their way
 public class Tongue : MonoBehaviour
 {
     public Animation tongueAnimation;
@@ -46,6 +46,8 @@ public class Tongue : MonoBehaviour
 
         IsAttacking = true;
         tongueAnimation.Play(currentAttackAnimation.name);
+        foreach (Creature creature in FindObjectsOfType<Creature>())
+            creature.ReceiveTongueAttack();
         StopAllCoroutines();
         StartCoroutine(AttackCoroutine());
     }

@@ -16,6 +16,7 @@ public class Creature : MonoBehaviour
     private BigNumber damage;
     private int criticalChance;
     private int criticalDamage;
+    private int dodgeChance;
     private float speed;
     private bool isAttacking;
 
@@ -26,12 +27,13 @@ public class Creature : MonoBehaviour
         get { return transform; }
     }
 
-    public void Launch(Vector3 position, string poolName, BigNumber damage, int criticalChance, int criticalDamage, float speed)
+    public void Launch(Vector3 position, string poolName, BigNumber damage, int criticalChance, int criticalDamage, int dodgeChance, float speed)
     {
         this.poolName = poolName;
         this.damage = damage;
         this.criticalChance = criticalChance;
         this.criticalDamage = criticalDamage;
+        this.dodgeChance = dodgeChance;
         this.speed = speed;
         transform.position = position;
         gameObject.SetActive(true);
@@ -72,6 +74,20 @@ public class Creature : MonoBehaviour
             MonoSingleton<UIManager>.Instance.DisplayDamageNumber(hitDamage, transform.position, isCriticalHit);
 
         ReturnToPool();
+    }
+
+    // The boss's tongue lashes at a creature on its way: it dodges (its dodge chance), a bubble shield blocks, or it is swept off
+    public void ReceiveTongueAttack()
+    {
+        if (!isAttacking)
+            return;
+
+        if (Random.Range(0, 100) < dodgeChance)
+            MonoSingleton<UIManager>.Instance.DisplayDodgeText(transform.position);
+        else if (MonoSingleton<GlobalStatSystem>.Instance.BubbleShieldOn > 0)
+            MonoSingleton<UIManager>.Instance.DisplayBlockText(transform.position);
+        else
+            ReturnToPool();
     }
 
     private void ReturnToPool()
