@@ -208,6 +208,22 @@ public class CrystalMissionTests
     }
 
     [Fact]
+    public void TwoQuickAchievementClaimsBothReachTheHud()
+    {
+        GameDriver.StartWithMissions(new MissionManagerSaveData { WatchAd = new MissionSaveData { Progress = 10, Completed = 2 } });
+        Program.Execute("click UIManager/settingsMenuButton");
+        Program.Execute("click PopUpManager/menuPopUp/achievementsButton");
+        Program.Execute("click PopUpManager/achievementsPopUp/adsAchievementListItem/claimButton");
+        Program.Execute("wait 0.5");
+        Program.Execute("click PopUpManager/achievementsPopUp/adsAchievementListItem/claimButton");
+        Program.Execute("wait 2");
+        Assert.Equal(20, PlayerSystem.Instance.Gems);
+        string screen = Screen();
+        Assert.Contains("UIManager/playerGemText2/textMesh: 20", screen);
+        Assert.Contains("PopUpManager/achievementsPopUp/achievementsPopUpGemText/textMesh: 20", screen);
+    }
+
+    [Fact]
     public void CrystalsMissionsAndAchievementsSurviveARestart()
     {
         GameDriver.Start();

@@ -4,15 +4,20 @@ using Newtonsoft.Json;
 using UnityEngine;
 
 // Starts the game as the Player does, on a cleared data folder unless asked to keep it, or on a given saved game.
+// A cleared folder holds a player who has a name, unless a new player (whom the game asks for a name) is asked for.
 static class GameDriver
 {
-    public static void Start(bool keepData = false, string savedGame = null)
+    public static void Start(bool keepData = false, string savedGame = null, bool newPlayer = false)
     {
         if (!keepData)
         {
             foreach (string file in Directory.GetFiles(Application.persistentDataPath))
             {
                 File.Delete(file);
+            }
+            if (savedGame == null && !newPlayer)
+            {
+                savedGame = Save(null);
             }
         }
         if (savedGame != null)
@@ -26,9 +31,24 @@ static class GameDriver
     public static void StartWithIdolsDone(IdolQuestManager.IdolQuests idol)
     {
         IdolQuestSaveData done = new IdolQuestSaveData { MainMission = new MissionSaveData { Completed = 1 }, SubMissions = new MissionSaveData[0] };
-        string missions = JsonConvert.SerializeObject(new MissionManagerSaveData { GoldenRayIdolMission = done, BurrowerCrabIdolMission = done,
+        StartWithMissions(new MissionManagerSaveData { GoldenRayIdolMission = done, BurrowerCrabIdolMission = done,
             EvmevanMiniCrabIdolMission = idol == IdolQuestManager.IdolQuests.MiniCrabIdol ? done : null, IdolQuestActivated = idol });
-        Start(savedGame: JsonConvert.SerializeObject(new { Data = new Dictionary<string, string> { { "Mission", missions } } }));
+    }
+
+    public static void StartWithMissions(MissionManagerSaveData missions)
+    {
+        Start(savedGame: Save(missions));
         Program.Execute("wait 2");
+    }
+
+    // A save of a named player, with the given missions
+    static string Save(MissionManagerSaveData missions)
+    {
+        Dictionary<string, string> data = new Dictionary<string, string> { { "Player", "{\"Name\":\"Tester\"}" } };
+        if (missions != null)
+        {
+            data["Mission"] = JsonConvert.SerializeObject(missions);
+        }
+        return JsonConvert.SerializeObject(new { Data = data });
     }
 }

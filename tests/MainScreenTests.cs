@@ -13,9 +13,9 @@ public class MainScreenTests
         return Program.Execute("screen");
     }
 
-    static void StartGame()
+    static void StartGame(bool keepData = false)
     {
-        GameDriver.Start();
+        GameDriver.Start(keepData);
         Program.Execute("wait 2");
     }
 
@@ -118,12 +118,11 @@ public class MainScreenTests
     }
 
     [Fact]
-    public void NameEntryTakesOnlyAGoodName()
+    public void NameEntryShowsAtTheFirstStartAndTakesOnlyAGoodName()
     {
-        StartGame();
+        GameDriver.Start(newPlayer: true);
+        Program.Execute("wait 2");
         WelcomeMessagePopUp popUp = PopUpManager.Instance.welcomeMessagePopUp;
-        popUp.ShowPopUp();
-        Program.Execute("wait 1");
         Assert.False(popUp.closeButton.IsEnabled);
         Program.Execute("click " + Welcome + "closeButton");
         Assert.True(popUp.gameObject.activeSelf);
@@ -143,6 +142,10 @@ public class MainScreenTests
         string screen = Screen();
         Assert.Contains("UIManager/playerNameText: Captain Pinch", screen);
         Assert.DoesNotContain(Welcome, screen);
+        Assert.Equal(0, PopUpManager.Instance.StackCount);
+        Driver.Quit();
+        StartGame(true);
+        Assert.Contains("UIManager/playerNameText: Captain Pinch", Screen());
         Assert.Equal(0, PopUpManager.Instance.StackCount);
         Assert.Empty(Driver.Exceptions);
     }

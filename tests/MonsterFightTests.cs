@@ -337,7 +337,7 @@ public class MonsterFightTests
         Assert.Equal(100, GlobalStatSystem.Instance.MonsterGoldBoost);
         Program.Execute("key Escape");
         Program.Execute("wait 2");
-        Assert.Contains("UIManager/monsterGoldBoostButton/timeText: 29:5", Screen());
+        Assert.Contains("UIManager/monsterGoldBoostButton/activeGroup/timeText: 29:5", Screen());
         Assert.False(UIManager.Instance.monsterGoldBoostButton.IsEnabled);
 
         // The first monster drops 10 x 0.25 x 2 gold instead of 3

@@ -108,7 +108,7 @@ public class TournamentTests
         Assert.StartsWith("object not active", Program.Execute("click PopUpManager/tournamentPopUp/joinButton"));
         Program.Execute("wait 1");
         Assert.Single(ParseObject.GetQuery("TournamentRoomPlayers").FindAsync().Result);
-        Assert.Equal(new[] { "1.   1 m" }, Rows());
+        Assert.Equal(new[] { "1. Tester  1 m" }, Rows());
         Assert.Contains("UIManager/joinTournamentButton/statusText: In progress", Program.Execute("screen"));
         Assert.Equal(TournamentManager.TournamentStatus.InProgress, Tournament.CurrentTournamentStatus);
         Assert.True(Tournament.IsPlayerTournamentActive);
@@ -120,10 +120,10 @@ public class TournamentTests
         PutPlayer(room, "Shelly", PlayerSystem.Instance.Progress);
         PutPlayer(room, "Krill", 0);
 
-        Assert.Equal(new[] { "1. Pinchy  30 m", "2.   1 m", "2. Shelly  1 m", "4. Krill  0 m" }, Rows());
+        Assert.Equal(new[] { "1. Pinchy  30 m", "2. Tester  1 m", "2. Shelly  1 m", "4. Krill  0 m" }, Rows());
         Assert.Equal(1, Tournament.PlayerCurrentRankingIndex);
         Assert.True(Tournament.RankingsList[1].isSamePlayer);
-        Assert.Equal(new[] { "Pinchy", "", "Shelly" }, Tournament.AdjacentRankingList.Select(r => r.playerName));
+        Assert.Equal(new[] { "Pinchy", "Tester", "Shelly" }, Tournament.AdjacentRankingList.Select(r => r.playerName));
         Assert.Empty(Driver.Exceptions);
     }
 
@@ -137,7 +137,7 @@ public class TournamentTests
         Assert.True(progress > 1, "progress " + progress + " " + GameManager.Instance.CurrentGameMode + " " + Tournament.IsPlayerTournamentActive);
         Assert.Equal(progress, ServerProgress());
         Assert.Equal(progress, Tournament.HighestUploadedProgress);
-        Assert.Equal(new[] { "1.   " + progress + " m" }, Rows());
+        Assert.Equal(new[] { "1. Tester  " + progress + " m" }, Rows());
         Program.Execute("click PopUpManager/tournamentPopUp/closeButton");
 
         Application.internetReachability = NetworkReachability.NotReachable;

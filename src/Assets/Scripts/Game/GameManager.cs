@@ -200,6 +200,9 @@ public class GameManager : MonoSingleton<GameManager>
         popUps.gemsPackOfferPopUp.productIds = new[] { "com.evmevan.crabwar.amethystgemset", "com.evmevan.crabwar.emeraldgemset", "com.evmevan.crabwar.garnetgemset" };
         popUps.superBundleOfferPopUp.productIds = new[] { "com.evmevan.crabwar.bundle.xmas", "com.evmevan.crabwar.bundle.cny" };
         popUps.vipPackOfferPopUp.productIds = new[] { "com.evmevan.crabwar.subscription.vip" };
+        // The gold boost's time shows only while it runs: the button's and the screen's time texts sit in their active groups
+        boostButton.timeText.transform.SetParent(boostButton.activeGroup.transform, false);
+        popUps.monsterGoldBoostPopUp.timeText.transform.SetParent(popUps.monsterGoldBoostPopUp.activeGroup.transform, false);
         AddMissing<tk2dSprite>(MonoSingleton<PopUpManager>.Instance.evmevanCrabOfferPopUp.skinSpritePrefab);
 
         ui.playerGemTextShowDuration = 3f;
@@ -444,6 +447,10 @@ public class GameManager : MonoSingleton<GameManager>
         if (PlayerSystem.Instance.UncollectedOfflineGold.ToBigNumber() > BigNumber.ZERO)
         {
             MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.OFFLINE_GOLD);
+        }
+        if (PlayerSystem.Instance.Name.Length == 0)
+        {
+            MonoSingleton<PopUpManager>.Instance.welcomeMessagePopUp.ShowPopUp();
         }
         if (CurrentGameMode == GameMode.Tournament_Disconnected)
         {

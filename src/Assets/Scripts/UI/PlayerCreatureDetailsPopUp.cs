@@ -69,6 +69,8 @@ public class PlayerCreatureDetailsPopUp : PopUp
         {
             bool isChoice = slot.IsEvolveRequirementMet && i < tier.evolutionChoices.Length;
             evolveButtons[i].gameObject.SetActive(isChoice);
+            if (i < evolveChoiceTexts.Length)
+                evolveChoiceTexts[i].gameObject.SetActive(isChoice);
             if (isChoice && i < evolveChoiceTexts.Length)
             {
                 CreatureData choice = tier.evolutionChoices[i].creatureData;

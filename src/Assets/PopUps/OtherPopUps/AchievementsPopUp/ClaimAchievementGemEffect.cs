@@ -6,7 +6,12 @@ using DG.Tweening;
 // Pearls burst out in a fan, then fly up to the pearl counter, which counts them in.
 public class ClaimAchievementGemEffect : VisualEffect
 {
-    public int gemAmount;
+    // A claim while the pearls fly adds its pearls to theirs
+    public int gemAmount
+    {
+        get { return amount; }
+        set { amount = isPlaying ? amount + value : value; }
+    }
     public int gemCount;
     public int startAngle;
     public int endAngle;
@@ -16,6 +21,7 @@ public class ClaimAchievementGemEffect : VisualEffect
 
     readonly List<tk2dSprite> sprites = new List<tk2dSprite>();
     bool isPlaying;
+    int amount;
 
     // The handlers fire when the burst ends (EffectsManager may have enabled the object, which starts it, already).
     public override void PlayEffect(Action onCompleteHandler = null, Action onTriggerHandler = null)
