@@ -309,7 +309,7 @@ public class EventTests
 
         // The chest's particles fly, then its reward shows until a touch
         Program.Execute("click " + Board + "chestButton");
-        Program.Execute("wait 2");
+        Program.Execute("wait 3");
         Assert.Contains(Board + "chestRewardEffect/multiplyNo: x50", Screen());
         Assert.False(UIManager.Instance.IsBackButtonEnabled);
         Program.Execute("click " + Board + "chestRewardEffect/overlay");

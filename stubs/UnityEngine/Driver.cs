@@ -149,6 +149,12 @@ namespace UnityEngine
             tk2dUIItem item = go.GetComponent<tk2dUIItem>();
             UI.Button button = go.GetComponent<UI.Button>();
             if (item == null && button == null) return "no tk2dUIItem at path: " + path;
+            if (item != null && !item.enabled)
+            {
+                // A disabled item takes no touch (tk2d): the frame still runs
+                Frame();
+                return "item not enabled: " + path;
+            }
             try
             {
                 if (item != null)
