@@ -162,6 +162,7 @@ public class CreatureTests
         string screen = Program.Execute("screen");
         Assert.Contains(Queen0 + "damageText: ^CFF9933FF4^CFFFFFFFF DPS", screen);
         Assert.Contains("UIManager/queenDpsText: Queen DPS: 4", screen);
+        Assert.Contains("UIManager/totalDpsText: 5", screen); // her 4 DPS and the crabs' damage of 1
 
         // No taps: the queen's brood kills the 10 HP monsters at 4 a second
         Program.Execute("wait 8");

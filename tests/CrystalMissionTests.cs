@@ -20,13 +20,16 @@ public class CrystalMissionTests
         GameDriver.Start();
         Program.Execute("wait 2");
         GameObject menuAlert = Driver.Find("PopUpManager/menuPopUp/crystalButtonAlertIcon");
+        GameObject hudAlert = Driver.Find("UIManager/settingsButtonAlertIcon");
         Assert.False(menuAlert.activeSelf);
+        Assert.False(hudAlert.activeSelf);
         Assert.Contains("UIManager/crabDamageText: Crab damage: 1", Screen());
 
         Reward(RewardItemData.RewardType.AmethystCrystalSet, 1);
         Program.Execute("wait 1");
         Assert.Equal(3, CrystalManager.Instance.TotalCrystalCount);
         Assert.True(menuAlert.activeSelf);
+        Assert.True(hudAlert.activeSelf);
         Assert.Equal(2, GlobalStatSystem.Instance.AllKrillCrystalSetDamageMultiplierIncrease);
         Assert.Equal(30, GlobalStatSystem.Instance.AllKrillCrystalBonusDamageIncrease);
 
@@ -47,6 +50,7 @@ public class CrystalMissionTests
         Program.Execute("key Escape");
         Assert.False(popUp.gameObject.activeSelf);
         Assert.False(menuAlert.activeSelf);
+        Assert.False(hudAlert.activeSelf);
         Assert.DoesNotContain(CrystalManager.Instance.GetCrystalDataByType(CrystalManager.CrystalType.Amethyst), c => c.isNewCrystal);
         Assert.Empty(Driver.Exceptions);
     }

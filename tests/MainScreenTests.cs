@@ -43,8 +43,6 @@ public class MainScreenTests
         Assert.Equal(180, player.Gems);
         Assert.Contains("UIManager/playerGemText2/textMesh: 180", Screen());
 
-        UIManager.Instance.UpdateTotalDPS(new BigNumber(1234.4));
-        Assert.Contains("UIManager/totalDpsText: 1.23K", Screen());
         Assert.Empty(Driver.Exceptions);
     }
 

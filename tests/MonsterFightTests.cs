@@ -68,6 +68,7 @@ public class MonsterFightTests
             Assert.DoesNotContain(HealthText + "10 HP", Screen());
 
             TapUntilProgress(2, 20);
+            Assert.Contains("CoinAmount: 3", Screen()); // the kill's gold floats up
             Program.Execute("wait 2");
         }
         finally

@@ -121,7 +121,7 @@ public class SettingsTests
     }
 
     [Fact]
-    public void CreditsListLogoWebsiteVersionTitlesAndNamesThenClose()
+    public void CreditsListLogoWebsiteVersionAndTheMakerThenClose()
     {
         GameDriver.Start();
         Program.Execute("wait 2");
@@ -136,11 +136,7 @@ public class SettingsTests
             .ToArray();
         Assert.Equal(new[]
         {
-            "www.evmevan.example", "3.3.0",
-            "Producer", "Evan Mah",
-            "Programming", "Wei Lin Tan", "Marcus Koh",
-            "Art", "Siti Rahman", "Daniel Ong",
-            "Special Thanks", "All our players",
+            "www.evmevan.example", "3.3.0", "Producer", "Evmevan",
         }, credits);
         Assert.NotNull(Driver.Find(layout + "CreditsLogo(Clone)"));
         Assert.NotNull(Driver.Find(layout + "CreditsEndLogo(Clone)"));

@@ -116,17 +116,14 @@ public class PopUpManager : MonoSingleton<PopUpManager>
         SetCredits();
     }
 
-    // The credits' logos and the people who made the game, under their localized titles
+    // The credits' logos and the game's maker, under its localized title
     private void SetCredits()
     {
         creditsPopUp.logoPrefabPath = "UI/CreditsLogo";
         creditsPopUp.endLogoPrefabPath = "UI/CreditsEndLogo";
         creditsPopUp.creditData = new[]
         {
-            new CreditsPopUp.CreditData { titleLocalizedId = "ui_text_credits_producer", names = new[] { "Evan Mah" } },
-            new CreditsPopUp.CreditData { titleLocalizedId = "ui_text_credits_programming", names = new[] { "Wei Lin Tan", "Marcus Koh" } },
-            new CreditsPopUp.CreditData { titleLocalizedId = "ui_text_credits_art", names = new[] { "Siti Rahman", "Daniel Ong" } },
-            new CreditsPopUp.CreditData { titleLocalizedId = "ui_text_credits_thanks", names = new[] { "All our players" } },
+            new CreditsPopUp.CreditData { titleLocalizedId = "ui_text_credits_producer", names = new[] { "Evmevan" } },
         };
     }
 

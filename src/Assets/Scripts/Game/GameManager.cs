@@ -423,6 +423,10 @@ public class GameManager : MonoSingleton<GameManager>
         CreateUIPools(uiManager);
         yield return StartCoroutine(uiManager.LoadAsyncCoroutine());
         uiManager.RefreshAllUI();
+        // The HUD's total DPS: the queens' DPS plus the crabs' damage, kept as either is recalculated
+        AutoCreatureSystem.Instance.OnTotalAutoCreatureDPSRecalculated += DamageRecalculatedHandler;
+        PlayerCreatureSystem.Instance.OnAverageStatsRecalculated += DamageRecalculatedHandler;
+        DamageRecalculatedHandler();
         // Once the HUD is up, the King Mount's stat tells its Ancient Scarab button whether the mount can be awakened
         MonoSingleton<KingMountManager>.Instance.UpdateStat();
         uiManager.HideAllGameModeButton();
@@ -522,6 +526,11 @@ public class GameManager : MonoSingleton<GameManager>
     private static bool IsBoss(Monster monster)
     {
         return monster.type == Monster.Type.Boss || monster.type == Monster.Type.MiniBoss || monster.type == Monster.Type.GoldenBoss;
+    }
+
+    private void DamageRecalculatedHandler()
+    {
+        MonoSingleton<UIManager>.Instance.UpdateTotalDPS(AutoCreatureSystem.Instance.TotalAutoCreatureDPS + PlayerCreatureSystem.Instance.AverageDamage);
     }
 
     private void MonsterSpawnedHandler(Monster monster)

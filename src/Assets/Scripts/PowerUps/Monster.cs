@@ -151,6 +151,7 @@ public class Monster : MonoBehaviour
         BigNumber gold = FormulaCalculations.CalculateMonsterGoldAmount(level, type);
         PlayerSystem.Instance.AddGold(gold);
         CoinManager.Instance.CreateCoinExplosion(gold, transform.position);
+        UIManager.Instance.DisplayGoldText(transform.position, gold);
     }
 
     private void Die()

@@ -44,7 +44,8 @@ public class MenuPopUp : PopUp
             instagramButton.OnClick += () => LinkButtonClickHandler(ui.OpenInstagramUrl, rewards.GiveInstagramReward);
             youtubeButton.OnClick += () => LinkButtonClickHandler(ui.OpenYoutubeUrl, rewards.GiveYoutubeReward);
             rateButton.OnClick += () => LinkButtonClickHandler(ui.OpenRateAppUrl, GiveRateAppReward);
-            // The crystals' "new" alerts hang under the crystal button's alert from the start.
+            // The crystals' "new" alerts hang under the crystal button's alert, and that under the HUD's settings button's, from the start.
+            ui.settingsButtonAlertIcon.AddChild(crystalButtonAlertIcon);
             popUpManager.crystalsPopUp.Init();
             return true;
         }
