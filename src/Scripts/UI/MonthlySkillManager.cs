@@ -191,10 +191,13 @@ public class MonthlySkillManager : MonoSingleton<MonthlySkillManager>, ISaveGame
         return settings.chestReward;
     }
 
-    // Monthly points given by a server gift
+    // Monthly points given by a server gift: the HUD button shows them, and the King Mount's stat tells it whether the
+    // mount can now be awakened
     public void AddPoints(int amount)
     {
         saveData.Points += amount;
+        MonoSingleton<UIManager>.Instance.ancientScarabButton.UpdateAlertText();
+        MonoSingleton<KingMountManager>.Instance.UpdateStat();
     }
 
     public MonthlyMultiLevelSkill GetMemorySkill()
