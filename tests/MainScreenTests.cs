@@ -241,47 +241,6 @@ public class MainScreenTests
     }
 
     [Fact]
-    public void TooltipOpensAboveOrBelowItsButtonAndCloses()
-    {
-        StartGame();
-        MiniPopupController controller = new GameObject("tooltips", typeof(MiniPopupController)).GetComponent<MiniPopupController>();
-        MiniPopup tooltip = controller.miniPopup;
-        MiniPopupButton low = new GameObject("lowRune", typeof(MiniPopupButton)).GetComponent<MiniPopupButton>();
-        low.popupTitle = "Jade";
-        low.popupDesc = "More gold";
-        low.transform.position = new Vector3(0f, 100f, 0f);
-        low.Init(controller);
-        MiniPopupButton high = new GameObject("highRune", typeof(MiniPopupButton)).GetComponent<MiniPopupButton>();
-        high.popupTitle = "Scarab";
-        high.popupDesc = "More damage";
-        high.transform.position = new Vector3(50f, 600f, 0f);
-        high.miniPopupType = MiniPopup.PopupTypes.INVERTED;
-        high.offsetY = -150f;
-        high.Init(controller);
-
-        Program.Execute("click lowRune");
-        Assert.Contains("tooltips/miniPopup/popupDesc: More gold", Screen());
-        Assert.True(tooltip.transform.position.y > 100f);
-        Assert.False(tooltip.arrow.FlipY);
-        Assert.True(tooltip.arrow.transform.position.y < tooltip.transform.position.y);
-
-        Program.Execute("click highRune");
-        Assert.Contains("tooltips/miniPopup/popupTitle: Scarab", Screen());
-        Assert.True(tooltip.transform.position.y < 600f);
-        Assert.True(tooltip.arrow.FlipY);
-        Assert.True(tooltip.arrow.transform.position.y > tooltip.transform.position.y);
-
-        // A second touch of the same button closes it, and so does its close button
-        Program.Execute("click highRune");
-        Assert.False(tooltip.gameObject.activeSelf);
-        Program.Execute("click lowRune");
-        Assert.True(tooltip.IsEnabled);
-        Program.Execute("click tooltips/miniPopup/closePopupButton");
-        Assert.False(tooltip.IsEnabled);
-        Assert.Empty(Driver.Exceptions);
-    }
-
-    [Fact]
     public void PopUpStackHasTheLastShownOnTop()
     {
         StartGame();

@@ -179,39 +179,31 @@ public class PromotionTests
         Assert.Empty(Driver.Exceptions);
     }
 
-    // The event's combo popup (not in this repository) holds three tiered packs: they are made here as it makes them
+    // The custom crab screen's avatar tab lists the event chest packs, tiers of one promotion
     [Fact]
     public void EventChestPacksFollowTheCompletedCountAndAPaidOneGivesChestsAndSkillPoints()
     {
         GameDriver.Start();
         PutPromotion("com.evmevan.crabwar.eventchest", maxCompleteCount: 3);
         Run("wait 2");
-        EventChestIAPItem[] packs = new EventChestIAPItem[3];
-        for (int i = 0; i < packs.Length; i++)
-        {
-            packs[i] = new GameObject("eventChestPack" + i, typeof(EventChestIAPItem)).GetComponent<EventChestIAPItem>();
-            packs[i].promoIndex = i;
-            packs[i].skillPointBonus = 5 * (i + 1);
-            packs[i].Init();
-            packs[i].UpdateDisplayInfo();
-        }
-        Assert.Contains("eventChestPack1/buttonText: Pack 2", Run("screen"));
+        const string Packs = "PopUpManager/customCreatureDetailsPopUp/avatarCointainer/avatarTabUI/eventChestIAPItems";
+        Run("click UIManager/settingsMenuButton");
+        Run("click PopUpManager/menuPopUp/customCreatureButton");
+        EventChestIAPItem[] packs = MonoSingleton<PopUpManager>.Instance.customCreatureDetailsPopUp.avatarTabUI.eventChestIAPItems;
+        Assert.Contains(Packs + "1/buttonText: Pack 2", Run("screen"));
         Assert.True(packs[0].buyButton.IsEnabled && packs[0].buyButtonObject.activeSelf);
         Assert.False(packs[1].buyButton.IsEnabled);
 
-        Run("click eventChestPack0/buyButton");
+        Run("click " + Packs + "0/buyButton");
+        Assert.True(Driver.Find("PopUpManager/errorCodePopUp").activeInHierarchy);
         Run("key Escape");
         Assert.Equal(0, MonoSingleton<CoopManager>.Instance.EventChestCount);
 
         IAPAgent.Instance.MarkPaid("com.evmevan.crabwar.eventchest");
-        Run("click eventChestPack0/buyButton");
+        Run("click " + Packs + "0/buyButton");
         Assert.Equal(2, MonoSingleton<CoopManager>.Instance.EventChestCount);
         Assert.Equal(5, MonoSingleton<SkillManager>.Instance.SkillPoints);
         Assert.Equal(1, Promotions.GetPromotionByProductId("com.evmevan.crabwar.eventchest").completedCount);
-        foreach (EventChestIAPItem pack in packs)
-        {
-            pack.UpdateDisplayInfo();
-        }
         Assert.True(packs[0].purchasedObject.activeSelf && !packs[0].buyButtonObject.activeSelf);
         Assert.True(packs[1].buyButton.IsEnabled && packs[1].buyButtonObject.activeSelf);
         Assert.False(packs[2].buyButton.IsEnabled);

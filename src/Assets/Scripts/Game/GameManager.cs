@@ -231,6 +231,12 @@ public class GameManager : MonoSingleton<GameManager>
         // every crab portrait is built
         CustomCreatureDetailsPopUp custom = MonoSingleton<PopUpManager>.Instance.customCreatureDetailsPopUp;
         custom.avatarTabUI.partButtons = Resize(custom.avatarTabUI.partButtons, 4, custom.avatarTabUI.transform, "partButtons");
+        // The event chest packs are tiers of one promotion, each with its skill point bonus
+        for (int i = 0; i < custom.avatarTabUI.eventChestIAPItems.Length; i++)
+        {
+            custom.avatarTabUI.eventChestIAPItems[i].promoIndex = i;
+            custom.avatarTabUI.eventChestIAPItems[i].skillPointBonus = 5 * (i + 1);
+        }
         custom.avatarTabUI.transform.SetParent(custom.avatarCointainer.transform, false);
         custom.collectionTabUI.transform.SetParent(custom.collectionCointainer.transform, false);
         BuildCustomCreatureUI(ui.playerCustomCreatureUI);

@@ -3,7 +3,8 @@ using DG.Tweening;
 using UnityEngine;
 
 // The Avatar tab of the custom crab screen: the player's custom crab, assembled from its parts, its stats and the
-// buttons that put another owned part on it; and the chests: their count, Open (a part revealed) and the chest packs.
+// buttons that put another owned part on it; and the chests: their count, Open (a part revealed), the chest packs and
+// the event chest packs.
 public class AvatarTabUI : MonoBehaviour
 {
     public CustomCreatureUI customCreatureUI;
@@ -15,6 +16,7 @@ public class AvatarTabUI : MonoBehaviour
     public SpriteButton openChestButton;
     public ChestCustomCreaturePartUI chestPartUI;
     public ChestIAPItem[] chestIAPItems;
+    public EventChestIAPItem[] eventChestIAPItems;
 
     public bool HasTabOpen { get; set; }
 
@@ -35,6 +37,11 @@ public class AvatarTabUI : MonoBehaviour
             chestIAPItems[i].AssignShopItem(ShopManager.Instance.ChestItems[i]);
             chestIAPItems[i].OnChestPurchased += (item, shopItem) => PrepareBeforeShowPopUp();
         }
+        foreach (EventChestIAPItem pack in eventChestIAPItems)
+        {
+            pack.Init();
+            pack.OnChestPurchased += (item, shopItem) => PrepareBeforeShowPopUp();
+        }
     }
 
     public void PrepareBeforeShowPopUp()
@@ -53,6 +60,10 @@ public class AvatarTabUI : MonoBehaviour
         int chests = CoopManager.Instance.ChestCount;
         chestAmountText.SetLanguageFormatText("ui_custom_chests", "Game", chests);
         openChestButton.IsEnabled = chests > 0;
+        foreach (EventChestIAPItem pack in eventChestIAPItems)
+        {
+            pack.UpdateDisplayInfo();
+        }
     }
 
     public void HidePopUp()
