@@ -29,6 +29,7 @@ public class BigNumberTests
     {
         Assert.Equal(new BigNumber(13), BigNumber.Round(new BigNumber(12.5)));
         Assert.Equal(new BigNumber(12), BigNumber.Floor(new BigNumber(12.9)));
+        Assert.Equal(21, BigNumber.Floor(new BigNumber(42) / new BigNumber(2)).ToDouble());
         Assert.Equal(int.MaxValue, new BigNumber(1, 20).ToInt32());
         Assert.Equal(1234.5, new BigNumber(1234.5).ToDouble(), 3);
     }

@@ -96,8 +96,15 @@ public class CreatureTests
         Assert.Equal(gold - new BigNumber(5), Gold);
         Assert.Contains("UIManager/crabDamageText: Crab damage: 2", Program.Execute("screen"));
 
-        // At level 10 the crab family joins; taps then send krill and crabs by their weights (50:30)
+        // At level 10 the crab family joins (damage: floor of (16.89 + 25.34 rounded) / 2); taps then send krill and
+        // crabs by their weights (50:30)
         EarnGold(1000);
+        for (int i = 0; i < 8; i++)
+        {
+            Program.Execute("click " + Crabs + "upgradeButtons0");
+        }
+        Program.Execute("wait 0.1");
+        Assert.Contains("UIManager/crabDamageText: Crab damage: 21", Program.Execute("screen"));
         Program.Execute("click " + Crabs + "upgradeButtons1");
         Program.Execute("wait 0.1");
         Assert.False(slots[1].IsLocked);

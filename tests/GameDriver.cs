@@ -28,6 +28,12 @@ static class GameDriver
         IdolQuestSaveData done = new IdolQuestSaveData { MainMission = new MissionSaveData { Completed = 1 }, SubMissions = new MissionSaveData[0] };
         string missions = JsonConvert.SerializeObject(new MissionManagerSaveData { GoldenRayIdolMission = done, BurrowerCrabIdolMission = done,
             EvmevanMiniCrabIdolMission = idol == IdolQuestManager.IdolQuests.MiniCrabIdol ? done : null, IdolQuestActivated = idol });
+        StartWithMissions(missions);
+    }
+
+    // A save holding only the given mission data
+    public static void StartWithMissions(string missions)
+    {
         Start(savedGame: JsonConvert.SerializeObject(new { Data = new Dictionary<string, string> { { "Mission", missions } } }));
         Program.Execute("wait 2");
     }

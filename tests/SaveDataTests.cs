@@ -137,4 +137,17 @@ public class SaveDataTests
         Assert.Equal(1, fromV43.GoldenRayIdolMission.SubMissions[1].Completed);
         Assert.Equal(IdolQuestManager.IdolQuests.GoldenRayIdol, fromV43.IdolQuestActivated);
     }
+
+    [Fact]
+    public void AGameStartsWithTheProgressOfAMissionSaveInTheV43OrV20Shape()
+    {
+        // v43 kept number ids and the butterfly event's mission as "Event"; v20 kept each mission's objective
+        foreach (string missions in new[] { "{'WatchAd':{'Id':0,'Progress':3},'Event':{'Id':0,'Progress':7}}",
+            "{'WatchAd':{'Objective':0,'Progress':3},'Event':{'Objective':1,'Progress':7}}" })
+        {
+            GameDriver.StartWithMissions(missions);
+            Assert.Equal(3, MissionManager.Instance.WatchAdMission.CurrentProgress);
+            Assert.Equal(7, MissionManager.Instance.FairyEventMission.CurrentProgress);
+        }
+    }
 }

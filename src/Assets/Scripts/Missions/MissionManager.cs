@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 public class MissionManager : MonoSingleton<MissionManager>, ISaveGameDataHandler
 {
@@ -212,7 +213,7 @@ public class MissionManager : MonoSingleton<MissionManager>, ISaveGameDataHandle
 
     public void LoadSaveGameData(int versionNumber, string dataString)
     {
-        saveData = JsonConvert.DeserializeObject<MissionManagerSaveData>(dataString) ?? new MissionManagerSaveData();
+        saveData = ParseSaveData(dataString);
         WatchAdMission.Load(saveData.WatchAd);
         FairyEventMission.Load(saveData.FairyEvent);
         FairyEventEndlessMission.Load(saveData.FairyEvent2);
@@ -221,5 +222,29 @@ public class MissionManager : MonoSingleton<MissionManager>, ISaveGameDataHandle
         evmevanMiniCrabIdolQuest.Load(saveData.EvmevanMiniCrabIdolMission);
         MonoSingleton<IdolQuestManager>.Instance.CurrentIdolQuest = saveData.IdolQuestActivated;
         MonoSingleton<IdolQuestManager>.Instance.ReceiveNextIdolQuest();
+    }
+
+    // Older saves kept counts (v19), objectives (v20) or number ids (v43) and the fairy event's mission as "Event"
+    private static MissionManagerSaveData ParseSaveData(string dataString)
+    {
+        JObject data = JObject.Parse(dataString);
+        MissionManagerSaveData saveData = new MissionManagerSaveData();
+        if (data["WatchAd"] != null && data["WatchAd"].Type == JTokenType.Integer)
+        {
+            saveData.ParseFrom(data.ToObject<MissionManagerSaveData_v19>());
+        }
+        else if (data.SelectToken("WatchAd.Objective") != null)
+        {
+            saveData.ParseFrom(data.ToObject<MissionManagerSaveData_v20>());
+        }
+        else if (data["Event"] != null)
+        {
+            saveData.ParseFrom(data.ToObject<MissionManagerSaveData_v43>());
+        }
+        else
+        {
+            saveData = data.ToObject<MissionManagerSaveData>();
+        }
+        return saveData;
     }
 }

@@ -131,7 +131,7 @@ public struct BigNumber
 
     public double ToDouble()
     {
-        return Significand * Math.Pow(TEN_INTEGER, Exponent);
+        return double.Parse(Significand.ToString("R", System.Globalization.CultureInfo.InvariantCulture) + "E" + Exponent, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public float ToFloat()
