@@ -96,8 +96,15 @@ public class CreatureTests
         Assert.Equal(gold - new BigNumber(5), Gold);
         Assert.Contains("UIManager/crabDamageText: Crab damage: 2", Program.Execute("screen"));
 
-        // At level 10 the crab family joins; taps then send krill and crabs by their weights (50:30)
+        // At level 10 the crab family joins (damage: floor of (16.89 + 25.34 rounded) / 2); taps then send krill and
+        // crabs by their weights (50:30)
         EarnGold(1000);
+        for (int i = 0; i < 8; i++)
+        {
+            Program.Execute("click " + Crabs + "upgradeButtons0");
+        }
+        Program.Execute("wait 0.1");
+        Assert.Contains("UIManager/crabDamageText: Crab damage: 21", Program.Execute("screen"));
         Program.Execute("click " + Crabs + "upgradeButtons1");
         Program.Execute("wait 0.1");
         Assert.False(slots[1].IsLocked);
@@ -162,6 +169,7 @@ public class CreatureTests
         string screen = Program.Execute("screen");
         Assert.Contains(Queen0 + "damageText: ^CFF9933FF4^CFFFFFFFF DPS", screen);
         Assert.Contains("UIManager/queenDpsText: Queen DPS: 4", screen);
+        Assert.Contains("UIManager/totalDpsText: 5", screen); // her 4 DPS and the crabs' damage of 1
 
         // No taps: the queen's brood kills the 10 HP monsters at 4 a second
         Program.Execute("wait 8");

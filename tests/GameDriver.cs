@@ -31,23 +31,24 @@ static class GameDriver
     public static void StartWithIdolsDone(IdolQuestManager.IdolQuests idol)
     {
         IdolQuestSaveData done = new IdolQuestSaveData { MainMission = new MissionSaveData { Completed = 1 }, SubMissions = new MissionSaveData[0] };
-        StartWithMissions(new MissionManagerSaveData { GoldenRayIdolMission = done, BurrowerCrabIdolMission = done,
+        string missions = JsonConvert.SerializeObject(new MissionManagerSaveData { GoldenRayIdolMission = done, BurrowerCrabIdolMission = done,
             EvmevanMiniCrabIdolMission = idol == IdolQuestManager.IdolQuests.MiniCrabIdol ? done : null, IdolQuestActivated = idol });
+        StartWithMissions(missions);
     }
 
-    public static void StartWithMissions(MissionManagerSaveData missions)
+    // A save holding only the given mission data (and the player's name)
+    public static void StartWithMissions(string missions)
     {
         Start(savedGame: Save(missions));
         Program.Execute("wait 2");
     }
 
-    // A save of a named player, with the given missions
-    static string Save(MissionManagerSaveData missions)
+    static string Save(string missions)
     {
         Dictionary<string, string> data = new Dictionary<string, string> { { "Player", "{\"Name\":\"Tester\"}" } };
         if (missions != null)
         {
-            data["Mission"] = JsonConvert.SerializeObject(missions);
+            data["Mission"] = missions;
         }
         return JsonConvert.SerializeObject(new { Data = data });
     }

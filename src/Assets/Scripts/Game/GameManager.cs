@@ -234,6 +234,12 @@ public class GameManager : MonoSingleton<GameManager>
         // every crab portrait is built
         CustomCreatureDetailsPopUp custom = MonoSingleton<PopUpManager>.Instance.customCreatureDetailsPopUp;
         custom.avatarTabUI.partButtons = Resize(custom.avatarTabUI.partButtons, 4, custom.avatarTabUI.transform, "partButtons");
+        // The event chest packs are tiers of one promotion, each with its skill point bonus
+        for (int i = 0; i < custom.avatarTabUI.eventChestIAPItems.Length; i++)
+        {
+            custom.avatarTabUI.eventChestIAPItems[i].promoIndex = i;
+            custom.avatarTabUI.eventChestIAPItems[i].skillPointBonus = 5 * (i + 1);
+        }
         custom.avatarTabUI.transform.SetParent(custom.avatarCointainer.transform, false);
         custom.collectionTabUI.transform.SetParent(custom.collectionCointainer.transform, false);
         BuildCustomCreatureUI(ui.playerCustomCreatureUI);
@@ -426,6 +432,10 @@ public class GameManager : MonoSingleton<GameManager>
         CreateUIPools(uiManager);
         yield return StartCoroutine(uiManager.LoadAsyncCoroutine());
         uiManager.RefreshAllUI();
+        // The HUD's total DPS: the queens' DPS plus the crabs' damage, kept as either is recalculated
+        AutoCreatureSystem.Instance.OnTotalAutoCreatureDPSRecalculated += DamageRecalculatedHandler;
+        PlayerCreatureSystem.Instance.OnAverageStatsRecalculated += DamageRecalculatedHandler;
+        DamageRecalculatedHandler();
         // Once the HUD is up, the King Mount's stat tells its Ancient Scarab button whether the mount can be awakened
         MonoSingleton<KingMountManager>.Instance.UpdateStat();
         uiManager.HideAllGameModeButton();
@@ -529,6 +539,11 @@ public class GameManager : MonoSingleton<GameManager>
     private static bool IsBoss(Monster monster)
     {
         return monster.type == Monster.Type.Boss || monster.type == Monster.Type.MiniBoss || monster.type == Monster.Type.GoldenBoss;
+    }
+
+    private void DamageRecalculatedHandler()
+    {
+        MonoSingleton<UIManager>.Instance.UpdateTotalDPS(AutoCreatureSystem.Instance.TotalAutoCreatureDPS + PlayerCreatureSystem.Instance.AverageDamage);
     }
 
     private void MonsterSpawnedHandler(Monster monster)
