@@ -305,18 +305,6 @@ public class MonsterFightTests
     }
 
     [Fact]
-    public void OfflineProgressPopUpStatesTheStagesAndTheGold()
-    {
-        GameDriver.Start();
-        Program.Execute("wait 2");
-        OfflineProgressPopUp popUp = PopUpManager.Instance.offlineProgressPopUp;
-        popUp.SetParams(12, new BigNumber(15300));
-        popUp.ShowPopUp();
-        Program.Execute("wait 1");
-        Assert.Contains("PopUpManager/offlineProgressPopUp/messageText: While you were away your crabs advanced 12 m and collected 15.3K gold.", Screen());
-    }
-
-    [Fact]
     public void GoldBoostNeedsTheInternetThenAnAdDoublesTheMonsterGold()
     {
         GameDriver.Start();

@@ -13,13 +13,7 @@ public class tk2dUIItem : MonoBehaviour
     public event Action<tk2dUIItem> OnClickUIItem;
     public event Action<tk2dUIItem> OnReleaseUIItem;
 
-    // A finger pressing the item and lifting over it: down, then up and click, then release.
-    public void SimulateClick()
-    {
-        SimulateDown();
-        SimulateUp();
-    }
-
+    // A finger pressing the item (the Player's click and hold): down; lifting over it: up and click, then release.
     public virtual void SimulateDown()
     {
         OnDown?.Invoke();
