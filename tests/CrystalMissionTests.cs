@@ -137,6 +137,7 @@ public class CrystalMissionTests
         Assert.False(idol.glowObject.activeSelf);
         Program.Execute("wait 2");
         Assert.True(idol.buttonSprite.transform.localScale.x > 1f);
+        Assert.Equal(PlayerSystem.Instance.Gold.ToBigNumber(), PlayerSystem.Instance.DisplayedGold);
 
         // On a restart the button starts on the saved quest: the new one, empty
         Driver.Quit();

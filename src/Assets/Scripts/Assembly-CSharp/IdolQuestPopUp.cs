@@ -63,8 +63,13 @@ public class IdolQuestPopUp : PopUp
         IdolQuestManager idols = MonoSingleton<IdolQuestManager>.Instance;
         RewardItemData reward = ActiveIdolReward;
         idols.ActiveMainMission.ClaimReward();
-        MonoSingleton<RewardManager>.Instance.GiveReward(reward);
-        if (reward.type == RewardItemData.RewardType.BurrowerCrab)
+        RewardData given = MonoSingleton<RewardManager>.Instance.GiveReward(reward);
+        // Gold is shown as coins that fly to the HUD's gold
+        if (given is GoldRewardData)
+        {
+            MonoSingleton<CoinManager>.Instance.CreateCoinExplosion(((GoldRewardData)given).goldAmount);
+        }
+        else if (reward.type == RewardItemData.RewardType.BurrowerCrab)
         {
             burrowCrabBuyEffect.PlayEffect(null, null);
         }
