@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Parse;
 using UnityEngine;
 using Xunit;
@@ -32,8 +34,8 @@ public class CoopTests
     }
 
     // The server data a test puts in: a player who fought before, who becomes a helper of the next fight
-    // (or the player's own record, with the EXP that other players' thanks credited)
-    static void PutHelper(string name, int level, string user = null, long allyExp = 0)
+    // (or the player's own record, with the EXP that other players' thanks credited), with the crab data their game sent
+    static void PutHelper(string name, int level, string user = null, long allyExp = 0, object helper = null)
     {
         ParseObject contribution = new ParseObject("CoopContribution");
         contribution["user"] = user ?? "other-" + name;
@@ -44,6 +46,7 @@ public class CoopTests
         contribution["contribution"] = 6L;
         contribution["thanks"] = 0L;
         contribution["time"] = DateTime.UtcNow.Ticks;
+        contribution["helper"] = helper;
         contribution.SaveAsync().Wait();
     }
 
@@ -72,6 +75,11 @@ public class CoopTests
         Run("wait 8");
     }
 
+    static int ReptileHp()
+    {
+        return int.Parse(Regex.Match(Run("screen"), "monsterHealthText: (\\d+) HP").Groups[1].Value);
+    }
+
     [Fact]
     public void CoopButtonShowsDifficultiesFreeEntryAndReptiles()
     {
@@ -96,7 +104,8 @@ public class CoopTests
     public void FreeFightEntersCoopModeWithTheHelpersAndTakesTheFreeEntry()
     {
         Start();
-        PutHelper("Pinchy", 7);
+        Dictionary<string, object> damage = new Dictionary<string, object> { { "Damage", new Dictionary<string, object> { { "Significand", 5 } } } };
+        PutHelper("Pinchy", 7, helper: new Dictionary<string, object> { { "creatureSlotData", damage } });
         PutHelper("Shelly", 3);
         Run("click UIManager/coopButton");
         Run("wait 1");
@@ -112,6 +121,12 @@ public class CoopTests
         Assert.Contains("CoopGameManager/battleStartPopUp/helperNameText1: Pinchy", screen);
         Assert.Contains("CoopGameManager/timeText: 00:29", screen);
         Assert.DoesNotContain(Main, screen);
+
+        // No taps: Pinchy's crab hits as its own (5), Shelly's without one as the player's crabs (1), 3 times a second
+        Run("click CoopGameManager/battleStartPopUp/triggerUiItem");
+        int hp = ReptileHp();
+        Run("wait 1");
+        Assert.InRange(hp - ReptileHp(), 17, 19);
 
         // The entry was saved with the fight
         Driver.Quit();

@@ -1,7 +1,10 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Parse;
 using UnityEngine;
 using Xunit;
 
@@ -33,13 +36,15 @@ public class CustomCrabTests
         return sprite.CurrentSprite.name;
     }
 
-    // A prepared save: the coop's chests, and the parts owned, with chests that draw only legendary parts (the garnet body)
+    // A prepared save: the crab at level 100 (prestige open), the coop's chests, and the parts owned, with chests that draw
+    // only legendary parts (the garnet body)
     static void StartWith(int chests, params string[] parts)
     {
         GameDriver.Start();
         Driver.Quit();
         string path = Path.Combine(Application.persistentDataPath, "savegame.txt");
         JObject file = JObject.Parse(File.ReadAllText(path));
+        file["Data"]["Queen"] = JsonConvert.SerializeObject(new CreatureSystemSaveData { Slots = new[] { "{\"Lvl\":100}" } });
         file["Data"]["Coop"] = JsonConvert.SerializeObject(new CoopManagerSaveData { Chest = chests });
         file["Data"]["CustomCreature"] = JsonConvert.SerializeObject(new CustomCreatureManagerSaveData
         {
@@ -106,6 +111,42 @@ public class CustomCrabTests
         Assert.Equal(40, Stats.CustomCreatureDamageIncrease);
         Assert.Equal(2, Stats.CustomCreatureCriticalChanceIncrease);
         Assert.True(MonoSingleton<UIManager>.Instance.playerCustomCreatureUI.bodySprite.gameObject.activeInHierarchy);
+
+        // After a prestige too; the next coop entry sends (and the server keeps) the crab's damage with its +40%
+        Program.Execute("click UIManager/uiMenuTabButtons2");
+        Program.Execute("click UIManager/uiPowerUpList/prestigeListItem/prestigeButton");
+        Program.Execute("click PopUpManager/prestigePopUp/yesButton");
+        Assert.Equal(new[] { 40, 2 }, new[] { Stats.CustomCreatureDamageIncrease, Stats.CustomCreatureCriticalChanceIncrease });
+        Program.Execute("click UIManager/uiMenuTabButtons2");
+        Program.Execute("click UIManager/coopButton");
+        Program.Execute("click PopUpManager/coopMainPopUp/fightButton");
+        Program.Execute("wait 1");
+        CustomCreatureHelperData sent = JObject.FromObject(ParseUser.CurrentUser["coopHelper"]).ToObject<CustomCreatureHelperData>();
+        Assert.Equal(BigNumber.Round(PlayerCreatureSystem.Instance.AverageDamage * 1.4d), sent.creatureSlotData.Damage);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    // Issue 33: a gift of event chests is counted on the screen; each opens a legendary part
+    [Fact]
+    public void GiftedEventChestsOpenLegendaryParts()
+    {
+        GameDriver.Start();
+        ParseObject gift = new ParseObject("Gifts");
+        gift["user"] = ParseUser.CurrentUser.ObjectId;
+        gift["giftDataList"] = new[] { new Dictionary<string, object> { { "type", 6 }, { "amount", 2 } } };
+        gift["giftDate"] = DateTime.UtcNow;
+        gift["message"] = "";
+        gift.SaveAsync().Wait();
+        Program.Execute("wait 2");
+        OpenDetails();
+        Assert.Contains(Avatar + "chestAmountText: Chests: 2", Program.Execute("screen"));
+        for (int i = 0; i < 3; i++)
+        {
+            Program.Execute("click " + Avatar + "openChestButton");
+            Assert.True(MonoSingleton<PopUpManager>.Instance.customCreatureDetailsPopUp.avatarTabUI.chestPartUI.legendaryGlow.activeSelf);
+        }
+        Assert.Equal(2, Manager.GetPartLevel("body_garnet"));
+        Assert.Equal(0, MonoSingleton<CoopManager>.Instance.EventChestCount);
         Assert.Empty(Driver.Exceptions);
     }
 

@@ -1,11 +1,14 @@
 // Stands in for the game server's coop cloud functions (enterCoopBattle, sendCoopContribution), answered from the
 // "CoopContribution" objects the stand-in holds: the players who fought before become the helpers of the next fight.
 // A thank credits the helper's object with the thanking player's contribution EXP ("allyExp"); a player's entry
-// answers the total credited on the player's own objects
+// answers the total credited on the player's own objects. The helper data a player's entry sends (their custom crab,
+// null without one) is kept on the player ("coopHelper"), goes with their next contribution ("helper") and comes back
+// with them as a helper
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 
 namespace Parse
 {
@@ -27,14 +30,17 @@ namespace Parse
             {
                 return JsonSerializer.Serialize(new { result = "VERSION_MISMATCH" });
             }
-            string userId = ParseStore.CurrentUser.ObjectId;
+            ParseUser user = ParseStore.CurrentUser;
+            user["coopHelper"] = ParseStore.Decode(JsonNode.Parse(Convert.ToString(parameters["helper"])));
+            ParseStore.Save(user);
+            string userId = user.ObjectId;
             var helpers = ParseStore.Entries(CLASS_NAME)
                 .Where(e => !Equals(Value(e, "user"), userId))
                 .OrderByDescending(e => Convert.ToInt64(Value(e, "time")))
                 .GroupBy(e => Value(e, "user"))
                 .Select(g => g.First())
                 .Take(HELPER_COUNT)
-                .Select(e => new { PlayerName = Value(e, "playerName"), PlayerLevel = Convert.ToInt32(Value(e, "playerLevel")), ThankToken = e.Id })
+                .Select(e => new { PlayerName = Value(e, "playerName"), PlayerLevel = Convert.ToInt32(Value(e, "playerLevel")), ThankToken = e.Id, Helper = Value(e, "helper") })
                 .ToList();
             long allyExp = Total(userId, "allyExp");
             return JsonSerializer.Serialize(new { result = "SUCCESS", helpers, allyExp });
@@ -63,6 +69,8 @@ namespace Parse
             contribution["playerLevel"] = Convert.ToInt64(parameters["playerLevel"]);
             contribution["difficulty"] = Convert.ToInt64(parameters["difficulty"]);
             contribution["contribution"] = Convert.ToInt64(parameters["contribution"]);
+            ParseStore.CurrentUser.TryGetValue("coopHelper", out object helper);
+            contribution["helper"] = helper;
             contribution["thanks"] = 0L;
             contribution["time"] = DateTime.UtcNow.Ticks;
             ParseStore.Save(contribution);

@@ -18,7 +18,8 @@ public class CoopGameManager : MonoSingleton<CoopGameManager>
     // The reptile is as strong as the monsters of the player's stage, and this many stages stronger per difficulty
     public int levelsPerDifficulty = 10;
 
-    // Each helper's crab hits as hard as the player's, this many times a second
+    // Each helper's crab hits this many times a second: as hard as its custom crab, raised by the player's ally bonus, or
+    // without one as hard as the player's crabs
     public float helperHitsPerSecond = 3f;
 
     private Monster coopMonster;
@@ -107,10 +108,14 @@ public class CoopGameManager : MonoSingleton<CoopGameManager>
         {
             return;
         }
-        int helperCount = MonoSingleton<CoopManager>.Instance.CoopHelpersList.Count;
-        if (helperCount > 0)
+        BigNumber damage = BigNumber.ZERO;
+        foreach (CoopHelpers helper in MonoSingleton<CoopManager>.Instance.CoopHelpersList)
         {
-            coopMonster.ReceiveDamage(PlayerCreatureSystem.Instance.AverageDamage * (double)(helperCount * helperHitsPerSecond * Time.deltaTime));
+            damage += helper.Helper != null ? helper.Helper.creatureSlotData.Damage * (1d + MonoSingleton<GlobalStatSystem>.Instance.AllyCustomCreatureDamageIncrease / 100d) : PlayerCreatureSystem.Instance.AverageDamage;
+        }
+        if (damage > BigNumber.ZERO)
+        {
+            coopMonster.ReceiveDamage(damage * (double)(helperHitsPerSecond * Time.deltaTime));
         }
         if (!isBattling)
         {

@@ -4,4 +4,7 @@ public class CoopHelpers
     public string PlayerName;
 
     public int PlayerLevel;
+
+    // The player's custom crab as sent when they entered a fight; null without one
+    public CustomCreatureHelperData Helper;
 }

@@ -179,6 +179,17 @@ public class CoopManager : MonoSingleton<CoopManager>, ISaveGameDataHandler
         }
     }
 
+    // Takes one event chest to open; false when there is none
+    public bool UseEventChest()
+    {
+        if (EventChestCount <= 0)
+        {
+            return false;
+        }
+        EventChestCount--;
+        return true;
+    }
+
     public void EnterCoopBattle(object initNewCoopHelper, Action<ServerResult> callback)
     {
         if (Application.internetReachability == NetworkReachability.NotReachable)

@@ -884,11 +884,12 @@ public class GameManager : MonoSingleton<GameManager>
     }
 
     // The stats start over; the mutations, crystals, custom crab and monthly board that the player keeps put theirs back
-    // (the monthly board's and King Mount's, some of which the reset keeps, come off first)
+    // (the monthly board's, King Mount's and custom crab's come off first: the reset keeps some stats and leaves some totals)
     private static void KeepStatsAfterReset()
     {
         MonoSingleton<MonthlySkillManager>.Instance.RemoveStats();
         MonoSingleton<KingMountManager>.Instance.RemoveStat();
+        MonoSingleton<CustomCreatureManager>.Instance.RemoveStats();
         MonoSingleton<GlobalStatSystem>.Instance.PrestigeReset();
         foreach (Artifact artifact in MonoSingleton<ArtifactManager>.Instance.Artifacts)
         {

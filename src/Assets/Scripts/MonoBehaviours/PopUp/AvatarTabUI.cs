@@ -57,7 +57,7 @@ public class AvatarTabUI : MonoBehaviour
         // The screen's lock follows the crab
         MonoSingleton<PopUpManager>.Instance.customCreatureDetailsPopUp.lockedOverlay.SetActiveWithCheck(data == null);
 
-        int chests = CoopManager.Instance.ChestCount;
+        int chests = CoopManager.Instance.ChestCount + CoopManager.Instance.EventChestCount;
         chestAmountText.SetLanguageFormatText("ui_custom_chests", "Game", chests);
         openChestButton.IsEnabled = chests > 0;
         foreach (EventChestIAPItem pack in eventChestIAPItems)

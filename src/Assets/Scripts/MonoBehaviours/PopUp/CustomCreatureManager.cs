@@ -155,15 +155,18 @@ public class CustomCreatureManager : MonoSingleton<CustomCreatureManager>, ISave
         savedData.Parts.ForEach(part => part.New = false);
     }
 
-    // Opens one of the player's chests: a part drawn by the rarity weights joins the owned parts (an owned one rises a
-    // level), marked new; the first body, claws and legs held build the crab. Null when there is no chest.
+    // Opens one of the player's chests, an event chest once the plain ones are gone: a part drawn by the rarity weights
+    // (an event chest's among the legendary parts) joins the owned parts (an owned one rises a level), marked new; the
+    // first body, claws and legs held build the crab. Null when there is no chest.
     public PartSettings OpenChest()
     {
-        if (!MonoSingleton<CoopManager>.Instance.UseChest())
+        CoopManager coop = MonoSingleton<CoopManager>.Instance;
+        bool isEventChest = !coop.UseChest();
+        if (isEventChest && !coop.UseEventChest())
             return null;
 
         int roll = UnityEngine.Random.Range(0, savedData.ComWeight + savedData.RareWeight + savedData.LegWeight);
-        R rarity = roll < savedData.ComWeight ? R.Common : roll < savedData.ComWeight + savedData.RareWeight ? R.Rare : R.Legendary;
+        R rarity = isEventChest ? R.Legendary : roll < savedData.ComWeight ? R.Common : roll < savedData.ComWeight + savedData.RareWeight ? R.Rare : R.Legendary;
         PartSettings[] drawn = bodyParts.Concat<PartSettings>(clawParts).Concat(legParts).Where(part => part.rarity == rarity).ToArray();
         PartSettings partSettings = drawn[UnityEngine.Random.Range(0, drawn.Length)];
 
@@ -195,6 +198,12 @@ public class CustomCreatureManager : MonoSingleton<CustomCreatureManager>, ISave
         PartSettings[] owned = Array.FindAll(slot == 0 ? bodyParts : slot == 3 ? legParts : clawParts, part => GetOwnedPart(part.key) != null);
         keys[slot] = owned[(Array.FindIndex(owned, part => part.key == keys[slot]) + 1) % owned.Length].key;
         AssembleCustomCreature(keys[0], keys[1], keys[2], keys[3]);
+    }
+
+    // Takes the crab's stats off (before a prestige's reset; the crab is assembled again after it)
+    public void RemoveStats()
+    {
+        SetPartStats(PlayerCustomCreatureData, false);
     }
 
     private string FirstOwnedKey(PartSettings[] parts)
