@@ -42,18 +42,25 @@ public class EventTests
     [Fact]
     public void TheButterflyEventButtonOpensTheEventAndPearlsLevelTheEventButterfly()
     {
-        GameDriver.Start();
-        Program.Execute("wait 2");
+        // Two steps of the event mission reached (30 fragments), none claimed
+        GameDriver.StartWithMissions(JsonConvert.SerializeObject(new MissionManagerSaveData { FairyEvent = new MissionSaveData { Progress = 30, Completed = 2 } }));
         UIManager ui = UIManager.Instance;
         Assert.False(ui.butterflyEventButton.IsEnabled);
         RunButterflyEventNow();
         Program.Execute("wait 2");
         Assert.True(ui.butterflyEventButton.IsEnabled);
-        Assert.Contains("UIManager/butterflyEventButton/alertText: 0", Screen());
-        Assert.False(ui.butterflyEventButton.alertIcon.gameObject.activeSelf);
+        Assert.Contains("UIManager/butterflyEventButton/alertText: 2", Screen());
         Program.Execute("click UIManager/butterflyEventButton");
         Assert.Same(PopUpManager.Instance.milestoneEventPopUp, PopUpManager.Instance.PeekStack());
         string screen = Screen();
+        Assert.Contains("milestoneEventPopUp/fragmentsText: 30 / 60", screen);
+        Assert.Contains("milestoneEventPopUp/claimText: Claim", screen);
+        // Each step is claimed once, for a gem
+        Program.Execute("click PopUpManager/milestoneEventPopUp/claimButton");
+        Program.Execute("click PopUpManager/milestoneEventPopUp/claimButton");
+        Assert.Equal(2, CrystalManager.Instance.TotalCrystalCount);
+        Assert.False(ui.butterflyEventButton.alertIcon.gameObject.activeSelf);
+        Assert.StartsWith("item not enabled", Program.Execute("click PopUpManager/milestoneEventPopUp/claimButton"));
         Assert.Contains(Panel + "descIconText/textMesh: x1", screen);
         Assert.Contains(Panel + "yesButton/pearlText/textMesh: 50", screen);
 
@@ -91,6 +98,7 @@ public class EventTests
         EventData butterfly = EventsManager.Instance.GetEventByEventCode("CNY2019_BFLY");
         butterfly.startDate = DateTime.UtcNow.AddDays(1);
         Program.Execute("wait 2");
+        Assert.Equal(0, MissionManager.Instance.FairyEventMission.RewardsLeftCount);
         Program.Execute("click UIManager/butterflyEventButton");
         Assert.Contains("PopUpManager/eventNoticePopUp/messageText: Starts on " + butterfly.startDate.ToString("d MMMM yyyy"), Screen());
     }

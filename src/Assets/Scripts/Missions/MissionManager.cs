@@ -63,6 +63,11 @@ public class MissionManager : MonoSingleton<MissionManager>, ISaveGameDataHandle
             get { return completed - claimedRewards.Count; }
         }
 
+        public int ClaimedRewardsCount
+        {
+            get { return claimedRewards.Count; }
+        }
+
         public void AddProgress(int amount)
         {
             if (IsMissionComplete)
@@ -115,6 +120,16 @@ public class MissionManager : MonoSingleton<MissionManager>, ISaveGameDataHandle
     public int[] watchAdTargets = { 5, 10, 25, 50, 100 };
     public int[] fairyEventTargets = { 10, 30, 60, 100, 150 };
     public int fairyEventEndlessStep = 50;
+    // Each fairy event step's reward, one per target, then one for each endless step
+    public RewardItemData[] fairyEventRewards =
+    {
+        new RewardItemData { type = RewardItemData.RewardType.FortuneGem, amount = 1 },
+        new RewardItemData { type = RewardItemData.RewardType.FortuneGem, amount = 1 },
+        new RewardItemData { type = RewardItemData.RewardType.FortuneGem, amount = 1 },
+        new RewardItemData { type = RewardItemData.RewardType.FortuneGem, amount = 1 },
+        new RewardItemData { type = RewardItemData.RewardType.FortuneGem, amount = 1 },
+    };
+    public RewardItemData fairyEventEndlessReward = new RewardItemData { type = RewardItemData.RewardType.FortuneGem, amount = 1 };
     public Objective[] idolSubMissionObjectives = { Objective.Clicks, Objective.Clicks, Objective.FairyActivated, Objective.AdsWatched, Objective.Clicks };
     public int[] goldenRayIdolTargets = { 100, 300, 2, 1, 600 };
     public int[] burrowerCrabIdolTargets = { 1000, 2000, 5, 3, 4000 };

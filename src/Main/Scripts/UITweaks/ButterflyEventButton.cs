@@ -34,7 +34,7 @@ public class ButterflyEventButton : SpriteButton
 		alertIcon.gameObject.SetActiveWithCheck(isActive);
 	}
 
-	private MissionManager.Mission GetMission() {
+	public MissionManager.Mission GetMission() {
 		// If default event mission is not complete, return it
 		if (!MonoSingleton<MissionManager>.Instance.FairyEventMission.IsMissionComplete) {
 			return MonoSingleton<MissionManager>.Instance.FairyEventMission;
