@@ -110,8 +110,15 @@ public class CoopTests
         string screen = Run("screen");
         Assert.Contains("CoopGameManager/battleStartPopUp/helperNameText0: Shelly", screen);
         Assert.Contains("CoopGameManager/battleStartPopUp/helperNameText1: Pinchy", screen);
-        Assert.Contains("CoopGameManager/timeText: 00:29", screen);
         Assert.DoesNotContain(Main, screen);
+        // The clock and the helpers' hits wait for the start popup to close
+        Assert.Contains("CoopGameManager/timeText: 00:30", screen);
+        Assert.Contains("UIManager/monsterHealthText: 300 HP", screen);
+        Run("click CoopGameManager/battleStartPopUp/triggerUiItem");
+        Run("wait 1");
+        screen = Run("screen");
+        Assert.Contains("CoopGameManager/timeText: 00:29", screen);
+        Assert.DoesNotContain("UIManager/monsterHealthText: 300 HP", screen);
 
         // The entry was saved with the fight
         Driver.Quit();
@@ -246,6 +253,7 @@ public class CoopTests
         Assert.True(CoopGameManager.Instance.IsInCoopMode);
         Assert.Equal(80, (int)PlayerSystem.Instance.Gems);
 
+        Run("click CoopGameManager/battleStartPopUp/triggerUiItem");
         Run("wait 31");
         Run("click " + Fail + "cancelButton");
         Run("click UIManager/coopButton");

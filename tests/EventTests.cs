@@ -142,6 +142,9 @@ public class EventTests
     {
         GameDriver.Start();
         Program.Execute("wait 2");
+        // Yesterday's beaten boss left its reward uncollected: today's adds to it
+        Load(DailyDungeonManager.Instance, new DailyDungeonSaveData { Migrate = true, BossHp = BigNumber.ZERO, LastFight = DateTime.UtcNow.AddDays(-1), Days = 1,
+            Uncollected = new DailyDungeonManager.Reward { Amount = 1000 } });
         AssertDungeonButton(true, true, false);
         Program.Execute("click UIManager/settingsMenuButton");
         Program.Execute("click PopUpManager/menuPopUp/powerSavingUI/button");
@@ -170,14 +173,14 @@ public class EventTests
         Assert.Equal(hp, MonsterSystem.Instance.ActiveMonster.CurrentHealth);
 
         Program.Execute("tap 300");
-        Assert.Contains("PopUpManager/dailyDungeonRewardPopUp/rewardText: Dungeon cleared! 30 gold", Screen());
+        Assert.Contains("PopUpManager/dailyDungeonRewardPopUp/rewardText: Dungeon cleared! 60 gold", Screen());
         BigNumber gold = PlayerSystem.Instance.Gold.ToBigNumber();
         Program.Execute("click PopUpManager/dailyDungeonRewardPopUp/collectButton");
         Program.Execute("wait 2");
-        Assert.Equal(gold + new BigNumber(30), PlayerSystem.Instance.DisplayedGold);
+        Assert.Equal(gold + new BigNumber(60), PlayerSystem.Instance.DisplayedGold);
         AssertDungeonButton(false, false, true);
         Program.Execute("click UIManager/dailyDungeonButton");
-        Assert.Contains("daysText: Days beaten: 1", Screen());
+        Assert.Contains("daysText: Days beaten: 2", Screen());
         Assert.False(PopUpManager.Instance.dailyDungeonPopUp.fightButton.gameObject.activeSelf);
         Assert.Empty(Driver.Exceptions);
     }
@@ -263,6 +266,7 @@ public class EventTests
     {
         RestartWithMonthlyData(new MonthlySkillManagerSaveData { Points = 3 });
         Assert.Contains("UIManager/crabDamageText: Crab damage: 1", Screen());
+        Assert.Equal(0, GlobalStatSystem.Instance.MonthlySkillGoldDroppedIncrease);
         Program.Execute("click UIManager/ancientScarabButton");
         Program.Execute("click " + Board + "activateButton");
         Program.Execute("click " + Board + "activateButton");
@@ -276,6 +280,9 @@ public class EventTests
         Assert.Contains(Board + "runeTooltips/miniPopup/popupTitle: +25% Monthly skill gold dropped", screen);
         Assert.Contains(Board + "runeTooltips/miniPopup/popupDesc: Active", screen);
         Assert.Contains("UIManager/crabDamageText: Crab damage: 3", screen);
+        // The runes' stats and the Memory skill's at its level (2): +150% and +20% damage, +25% and +10% gold
+        Assert.Equal(170, GlobalStatSystem.Instance.AllCreatureMonthlySkillDamageIncrease);
+        Assert.Equal(35, GlobalStatSystem.Instance.MonthlySkillGoldDroppedIncrease);
 
         // The Memory skill's tooltip: its stats at its level (the skills activated) and its trigger factors
         screen = ClickAndRead(Board + "memoryButton");

@@ -141,13 +141,18 @@ public class SaveDataTests
     [Fact]
     public void AGameStartsWithTheProgressOfAMissionSaveInTheV43OrV20Shape()
     {
-        // v43 kept number ids and the butterfly event's mission as "Event"; v20 kept each mission's objective
-        foreach (string missions in new[] { "{'WatchAd':{'Id':0,'Progress':3},'Event':{'Id':0,'Progress':7}}",
-            "{'WatchAd':{'Objective':0,'Progress':3},'Event':{'Objective':1,'Progress':7}}" })
+        // v43 kept number ids, the claimed steps and the butterfly event's mission as "Event"; v20 kept each mission's
+        // objective and its progress only: the steps it reached wait for their claims
+        string idol = ",'GoldenRayIdolMission':{'MainMission':{'Id':0,'Completed':1,'ClaimedRewards':[0]},'SubMissions':[]},'IdolQuestActivated':1";
+        foreach (string missions in new[] { "{'WatchAd':{'Id':0,'Progress':7,'Completed':1,'ClaimedRewards':[0]},'Event':{'Id':0,'Progress':7}" + idol + "}",
+            "{'WatchAd':{'Objective':0,'Progress':7},'Event':{'Objective':1,'Progress':7}}" })
         {
             GameDriver.StartWithMissions(missions);
-            Assert.Equal(3, MissionManager.Instance.WatchAdMission.CurrentProgress);
+            bool v43 = missions.Contains(idol);
+            Assert.Equal(7, MissionManager.Instance.WatchAdMission.CurrentProgress);
             Assert.Equal(7, MissionManager.Instance.FairyEventMission.CurrentProgress);
+            Assert.Equal(v43 ? 0 : 1, MissionManager.Instance.WatchAdMission.RewardsLeftCount);
+            Assert.Equal(v43 ? IdolQuestManager.IdolQuests.BurrowerCrabIdol : IdolQuestManager.IdolQuests.GoldenRayIdol, IdolQuestManager.Instance.CurrentIdolQuest);
         }
     }
 }

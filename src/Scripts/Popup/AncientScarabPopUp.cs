@@ -100,6 +100,8 @@ public class AncientScarabPopUp : PopUp
             lineCompleteEffect.PlayEffect(null, null);
         }
         GameManager.Instance.SaveGame(false);
+        runeTooltips.CloseAllPopup();
+        memoryTooltips.CloseAllPopup();
         UpdateUI();
     }
 

@@ -85,9 +85,17 @@ public class CoopGameManager : MonoSingleton<CoopGameManager>
         MonoSingleton<UIManager>.Instance.UpdateMonsterHealthUI(coopMonster);
         timeRemaining = battleDuration;
         timeText.gameObject.SetActiveWithCheck(true);
-        isBattling = true;
+        timeText.SetText(DateTimeEx.SecondsToMinutesString(timeRemaining));
+        // The clock and the hits start when the start popup (the helpers' names) closes
+        battleStartPopUp.OnPopUpHidden += BattleStartPopUpHiddenHandler;
         MonoSingleton<UIManager>.Instance.HideProcessingOverlay();
         battleStartPopUp.ShowPopUp();
+    }
+
+    private void BattleStartPopUpHiddenHandler(PopUp popUp)
+    {
+        battleStartPopUp.OnPopUpHidden -= BattleStartPopUpHiddenHandler;
+        isBattling = true;
     }
 
     private void RemoveMonster()

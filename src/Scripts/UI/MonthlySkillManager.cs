@@ -157,6 +157,12 @@ public class MonthlySkillManager : MonoSingleton<MonthlySkillManager>, ISaveGame
     {
         RemoveStats();
         activatedStats = ChosenSkills.BingoSkillIdList.Take(saveData.Activated).Select(id => settings.runeSkills[id]).ToList();
+        // The Memory skill's stats, at its level, from the first activation
+        if (saveData.Activated > 0)
+        {
+            MonthlyMultiLevelSkill memory = GetMemorySkill();
+            activatedStats.AddRange(memory.SkillStats.Select((stat, i) => new Stat(stat.type, memory.GetLevelStatAmounts()[i])));
+        }
         foreach (Stat stat in activatedStats)
         {
             MonoSingleton<GlobalStatSystem>.Instance.AddStat(stat);

@@ -95,7 +95,7 @@ public class DailyDungeonManager : MonoSingleton<DailyDungeonManager>, ISaveGame
         if (bossHp <= BigNumber.ZERO)
         {
             saveData.Days++;
-            saveData.Uncollected = new Reward { Type = RewardItemData.RewardType.GoldByMonster, Amount = (int)(FormulaSettings.Instance.monsterGoldVars.dailyBossGoldMultiplier * 100) };
+            saveData.Uncollected = new Reward { Type = RewardItemData.RewardType.GoldByMonster, Amount = (saveData.Uncollected == null ? 0 : saveData.Uncollected.Amount) + (int)(FormulaSettings.Instance.monsterGoldVars.dailyBossGoldMultiplier * 100) };
         }
     }
 

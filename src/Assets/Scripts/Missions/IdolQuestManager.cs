@@ -25,9 +25,14 @@ public class IdolQuestManager : MonoSingleton<IdolQuestManager>
         }
     }
 
+    // The last quest is done once its reward is claimed
     public bool IsLastIdolQuestCompleted
     {
-        get { return MonoSingleton<MissionManager>.Instance.evmevanMiniCrabIdolQuest.MainMission.IsMissionComplete; }
+        get
+        {
+            ActiveMainMission last = MonoSingleton<MissionManager>.Instance.evmevanMiniCrabIdolQuest.MainMission;
+            return last.IsMissionComplete && last.RewardsLeftCount == 0;
+        }
     }
 
     // The active idol's reward waits for its claim once its main mission is complete

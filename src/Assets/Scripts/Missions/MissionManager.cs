@@ -100,6 +100,11 @@ public class MissionManager : MonoSingleton<MissionManager>, ISaveGameDataHandle
                 progress = saveData.Progress;
                 completed = saveData.Completed;
                 claimedRewards = saveData.ClaimedRewards ?? new List<int>();
+                // Older saves kept the progress only: the steps it has reached are done
+                while (!IsMissionComplete && progress >= Target)
+                {
+                    completed++;
+                }
             }
         }
     }
@@ -239,7 +244,14 @@ public class MissionManager : MonoSingleton<MissionManager>, ISaveGameDataHandle
         }
         else if (data["Event"] != null)
         {
-            saveData.ParseFrom(data.ToObject<MissionManagerSaveData_v43>());
+            MissionManagerSaveData_v43 v43 = data.ToObject<MissionManagerSaveData_v43>();
+            saveData.ParseFrom(v43);
+            // ParseFrom leaves out the claimed steps
+            saveData.WatchAd.ClaimedRewards = v43.WatchAd.ClaimedRewards;
+            saveData.FairyEvent.ClaimedRewards = v43.Event.ClaimedRewards;
+            if (v43.GoldenRayIdolMission != null) saveData.GoldenRayIdolMission.MainMission.ClaimedRewards = v43.GoldenRayIdolMission.MainMission.ClaimedRewards;
+            if (v43.BurrowerCrabIdolMission != null) saveData.BurrowerCrabIdolMission.MainMission.ClaimedRewards = v43.BurrowerCrabIdolMission.MainMission.ClaimedRewards;
+            if (v43.EvmevanMiniCrabIdolMission != null) saveData.EvmevanMiniCrabIdolMission.MainMission.ClaimedRewards = v43.EvmevanMiniCrabIdolMission.MainMission.ClaimedRewards;
         }
         else
         {

@@ -19,11 +19,12 @@ public class AdsAchievementListItem : MonoBehaviour
     public void UpdateProgress()
     {
         MissionManager.Mission mission = MonoSingleton<MissionManager>.Instance.WatchAdMission;
-        int target = mission.Target;
+        // While a step waits, the row shows the step that Claim pays
+        int target = mission.targets[Mathf.Min(mission.GetSaveData().ClaimedRewards.Count, mission.targets.Length - 1)];
         int progress = Mathf.Min(mission.CurrentProgress, target);
         titleText.SetText(string.Format(Language.Get("ui_achievement_adswatched", Language.SHEET_GAME), target));
         progressText.SetText(string.Format("{0} / {1}", progress, target));
-        progressBar.Value = mission.ProgressRatio;
+        progressBar.Value = (float)progress / target;
         rewardText.SetText(string.Format(Language.Get("ui_textformat_gem", Language.SHEET_GAME), rewardGems));
         claimButton.IsEnabled = mission.RewardsLeftCount > 0;
     }
