@@ -119,8 +119,15 @@ public class CoopTests
         string screen = Run("screen");
         Assert.Contains("CoopGameManager/battleStartPopUp/helperNameText0: Shelly", screen);
         Assert.Contains("CoopGameManager/battleStartPopUp/helperNameText1: Pinchy", screen);
-        Assert.Contains("CoopGameManager/timeText: 00:29", screen);
         Assert.DoesNotContain(Main, screen);
+        // The clock and the helpers' hits wait for the start popup to close
+        Assert.Contains("CoopGameManager/timeText: 00:30", screen);
+        Assert.Contains("UIManager/monsterHealthText: 300 HP", screen);
+        Run("click CoopGameManager/battleStartPopUp/triggerUiItem");
+        Run("wait 1");
+        screen = Run("screen");
+        Assert.Contains("CoopGameManager/timeText: 00:29", screen);
+        Assert.DoesNotContain("UIManager/monsterHealthText: 300 HP", screen);
 
         // No taps: Pinchy's crab hits as its own (5), Shelly's without one as the player's crabs (1), 3 times a second
         Run("click CoopGameManager/battleStartPopUp/triggerUiItem");
@@ -261,6 +268,7 @@ public class CoopTests
         Assert.True(CoopGameManager.Instance.IsInCoopMode);
         Assert.Equal(80, (int)PlayerSystem.Instance.Gems);
 
+        Run("click CoopGameManager/battleStartPopUp/triggerUiItem");
         Run("wait 31");
         Run("click " + Fail + "cancelButton");
         Run("click UIManager/coopButton");
