@@ -20,7 +20,7 @@ public class AdsAchievementListItem : MonoBehaviour
     {
         MissionManager.Mission mission = MonoSingleton<MissionManager>.Instance.WatchAdMission;
         // While a step waits, the row shows the step that Claim pays
-        int target = mission.targets[Mathf.Min(mission.GetSaveData().ClaimedRewards.Count, mission.targets.Length - 1)];
+        int target = mission.targets[Mathf.Min(mission.ClaimedRewardsCount, mission.targets.Length - 1)];
         int progress = Mathf.Min(mission.CurrentProgress, target);
         titleText.SetText(string.Format(Language.Get("ui_achievement_adswatched", Language.SHEET_GAME), target));
         progressText.SetText(string.Format("{0} / {1}", progress, target));
