@@ -130,7 +130,6 @@ public class CoopTests
         Assert.DoesNotContain("UIManager/monsterHealthText: 300 HP", screen);
 
         // No taps: Pinchy's crab hits as its own (5), Shelly's without one as the player's crabs (1), 3 times a second
-        Run("click CoopGameManager/battleStartPopUp/triggerUiItem");
         int hp = ReptileHp();
         Run("wait 1");
         Assert.InRange(hp - ReptileHp(), 17, 19);
