@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json;
 using Parse;
 using UnityEngine;
 using Xunit;
@@ -32,10 +33,12 @@ public class PromotionTests
         promo.SaveAsync().Wait();
     }
 
-    // The game starts with these promotions on the server (they are put in before it asks, a second after start)
+    // The game starts, its crab at level 100 (the prestige open), with these promotions on the server (they are put in
+    // before it asks, a second after start)
     static void StartWith(params string[] productIds)
     {
-        GameDriver.Start();
+        string queen = JsonConvert.SerializeObject(new CreatureSystemSaveData { Slots = new[] { "{\"Lvl\":100}" } });
+        GameDriver.Start(savedGame: JsonConvert.SerializeObject(new { Data = new Dictionary<string, string> { { "Player", "{\"Name\":\"Tester\"}" }, { "Queen", queen } } }));
         foreach (string id in productIds)
         {
             PutPromotion(id);
@@ -45,7 +48,8 @@ public class PromotionTests
 
     static void Prestige()
     {
-        MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.PRESTIGE);
+        Run("click UIManager/uiMenuTabButtons2");
+        Run("click UIManager/uiPowerUpList/prestigeListItem/prestigeButton");
         Run("click PopUpManager/prestigePopUp/yesButton");
         Run("wait 1");
     }
