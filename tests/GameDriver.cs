@@ -43,9 +43,19 @@ static class GameDriver
         Program.Execute("wait 2");
     }
 
-    static string Save(string missions)
+    // A save whose crab is at level 100: the prestige is open
+    public static void StartAtPrestige()
+    {
+        Start(savedGame: Save(null, JsonConvert.SerializeObject(new CreatureSystemSaveData { Slots = new[] { "{\"Lvl\":100}" } })));
+    }
+
+    static string Save(string missions, string queen = null)
     {
         Dictionary<string, string> data = new Dictionary<string, string> { { "Player", "{\"Name\":\"Tester\"}" } };
+        if (queen != null)
+        {
+            data["Queen"] = queen;
+        }
         if (missions != null)
         {
             data["Mission"] = missions;

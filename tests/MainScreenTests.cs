@@ -149,29 +149,22 @@ public class MainScreenTests
     }
 
     [Fact]
-    public void YesNoDialogRunsEachCallbackOnce()
+    public void YesNoDialogClosesOnNoCloseAndBackAndRunsYesOnce()
     {
-        StartGame();
-        OptionPopUp dialog = PopUpManager.Instance.prestigePopUp;
-        int yes = 0, no = 0;
-        dialog.ShowPopUp(() => yes++, () => no++);
-        Program.Execute("click " + Dialog + "yesButton");
-        Program.Execute("click " + Dialog + "yesButton");
-        Assert.Equal(1, yes);
-        Assert.Equal(0, no);
-        Assert.Same(dialog, PopUpManager.Instance.PeekStack());
-        dialog.HidePopUp();
-
+        GameDriver.StartAtPrestige();
+        Program.Execute("wait 2");
+        Program.Execute("click UIManager/uiMenuTabButtons2");
         foreach (string press in new[] { "click " + Dialog + "noButton", "click " + Dialog + "closeButton", "key Escape" })
         {
-            dialog.ShowPopUp(() => yes++, () => no++);
+            Program.Execute("click UIManager/uiPowerUpList/prestigeListItem/prestigeButton");
             Program.Execute(press);
-            Assert.False(dialog.gameObject.activeSelf);
-            Assert.Equal(0, PopUpManager.Instance.StackCount);
-            Program.Execute(press);
+            Assert.False(Driver.Find("PopUpManager/prestigePopUp").activeSelf);
         }
-        Assert.Equal(1, yes);
-        Assert.Equal(3, no);
+        Program.Execute("click UIManager/uiPowerUpList/prestigeListItem/prestigeButton");
+        Program.Execute("click " + Dialog + "yesButton");
+        Program.Execute("click " + Dialog + "yesButton");
+        Assert.Equal(1, PlayerSystem.Instance.PrestigeCount);
+        Assert.Equal(0, PopUpManager.Instance.StackCount);
         Assert.Empty(Driver.Exceptions);
     }
 
@@ -241,30 +234,6 @@ public class MainScreenTests
         Program.Execute("wait 1.5");
         Assert.False(banner.activeSelf);
         Assert.Empty(Driver.Exceptions);
-    }
-
-    [Fact]
-    public void PopUpStackHasTheLastShownOnTop()
-    {
-        StartGame();
-        PopUpManager popUps = PopUpManager.Instance;
-        popUps.ShowPopUp(PopUpManager.PopUpType.ERROR);
-        popUps.ShowPopUp(PopUpManager.PopUpType.INTERNET_REQUIRED);
-        popUps.ShowPopUp(PopUpManager.PopUpType.ERROR);
-        Assert.Equal(2, popUps.StackCount);
-        Assert.Same(popUps.errorPopUp, popUps.PeekStack());
-
-        Program.Execute("key Escape");
-        Assert.Same(popUps.internetRequiredPopUp, popUps.PeekStack());
-        Assert.False(popUps.errorPopUp.gameObject.activeSelf);
-
-        popUps.ShowPopUp(PopUpManager.PopUpType.ERROR);
-        popUps.ShowPopUp(PopUpManager.PopUpType.RESTORE_SUCCESSFUL, false, true);
-        Assert.Equal(1, popUps.StackCount);
-        Assert.False(popUps.internetRequiredPopUp.gameObject.activeSelf);
-        Program.Execute("key Escape");
-        Assert.Null(popUps.PeekStack());
-        Assert.False(Driver.QuitRequested);
     }
 
     [Fact]

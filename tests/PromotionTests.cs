@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Newtonsoft.Json;
 using Parse;
 using UnityEngine;
 using Xunit;
@@ -37,8 +36,7 @@ public class PromotionTests
     // before it asks, a second after start)
     static void StartWith(params string[] productIds)
     {
-        string queen = JsonConvert.SerializeObject(new CreatureSystemSaveData { Slots = new[] { "{\"Lvl\":100}" } });
-        GameDriver.Start(savedGame: JsonConvert.SerializeObject(new { Data = new Dictionary<string, string> { { "Player", "{\"Name\":\"Tester\"}" }, { "Queen", queen } } }));
+        GameDriver.StartAtPrestige();
         foreach (string id in productIds)
         {
             PutPromotion(id);
