@@ -320,6 +320,19 @@ public class CreatureTests
         Program.Execute("wait 1.5");
         Assert.False(effect.gameObject.activeSelf);
         Assert.Equal(Vector3.zero, effect.iconContainer.localScale);
+
+        // Each click spends one (saved) and launches it at the monster; the last hides the button
+        BigNumber health = MonsterSystem.Instance.ActiveMonster.CurrentHealth;
+        for (int i = 0; i < 4; i++)
+        {
+            Program.Execute("click UIManager/launchBurrowCrabButton");
+        }
+        Program.Execute("wait 1");
+        Assert.True(MonsterSystem.Instance.ActiveMonster.CurrentHealth < health);
+        Assert.Contains("UIManager/launchBurrowCrabButton/countText: x1", Program.Execute("screen"));
+        Program.Execute("click UIManager/launchBurrowCrabButton");
+        Assert.False(IsShown("UIManager/launchBurrowCrabButton"));
+        Assert.Contains("\\\"BurrowCrabCount\\\":0", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "savegame.txt")));
         Assert.Empty(Driver.Exceptions);
     }
 

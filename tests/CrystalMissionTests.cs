@@ -159,10 +159,17 @@ public class CrystalMissionTests
         Assert.Contains("CNY2019", SpecialCreatureSystem.Instance.GetCreatureSlotByCreatureType(SpecialCreatureSystem.CreatureType.EvmevanCrab).UnlockedSkins);
         Assert.False(PopUpManager.Instance.idolQuestPopUp.gameObject.activeSelf);
         Assert.False(UIManager.Instance.idolQuestButton.IsEnabled);
+        // Its skin started the crab's 72 h offer: restarted 1.5 h on, the offer's button shows the time left; its buy stays unpaid
+        PlayerSystem.Instance.SetEvmevanCrabOfferDate(PlayerSystem.Instance.LastEvmevanCrabOfferDate.AddHours(-1.5));
         Driver.Quit();
         GameDriver.Start(keepData: true);
         Program.Execute("wait 2");
         Assert.False(UIManager.Instance.idolQuestButton.IsEnabled);
+        Program.Execute("click UIManager/evmevanCrabOfferButton");
+        Assert.Contains("PopUpManager/evmevanCrabOfferPopUp/timeText: 70:", Screen());
+        Program.Execute("click PopUpManager/evmevanCrabOfferPopUp/buyButton");
+        Assert.True(SpecialCreatureSystem.Instance.GetCreatureSlotByCreatureType(SpecialCreatureSystem.CreatureType.EvmevanCrab).IsLocked);
+        Assert.Empty(Driver.Exceptions);
     }
 
     [Fact]
@@ -215,7 +222,7 @@ public class CrystalMissionTests
     [Fact]
     public void TwoQuickAchievementClaimsBothReachTheHud()
     {
-        GameDriver.StartWithMissions("{\"WatchAd\":{\"Progress\":10,\"Completed\":2}}");
+        GameDriver.StartWithMissions("{\"WatchAd\":{\"Progress\":25,\"Completed\":3}}");
         Program.Execute("click UIManager/settingsMenuButton");
         Program.Execute("click PopUpManager/menuPopUp/achievementsButton");
         Program.Execute("click PopUpManager/achievementsPopUp/adsAchievementListItem/claimButton");
@@ -226,6 +233,13 @@ public class CrystalMissionTests
         string screen = Screen();
         Assert.Contains("UIManager/playerGemText2/textMesh: 20", screen);
         Assert.Contains("PopUpManager/achievementsPopUp/achievementsPopUpGemText/textMesh: 20", screen);
+        // A follow reward while a claim's pearls fly: the HUD counts them once
+        Program.Execute("click PopUpManager/achievementsPopUp/adsAchievementListItem/claimButton");
+        Program.Execute("key Escape");
+        Program.Execute("click PopUpManager/menuPopUp/facebookButton");
+        Program.Execute("wait 2");
+        Assert.Equal(40, PlayerSystem.Instance.Gems);
+        Assert.Contains("UIManager/playerGemText2/textMesh: 40", Screen());
     }
 
     [Fact]

@@ -107,7 +107,7 @@ public class MutationTests
             sum += FormulaCalculations.CalculateUpgradeArtifactCost(2 + i, artifact.CostFactorX, artifact.CostFactorY);
         }
         relics = PlayerSystem.Instance.Relics;
-        PowerUpTests.ClickIn(row, "extraUpgradeButtons0");
+        PowerUpTests.ClickIn(row, "extraUpgradeButtonsContainer/extraUpgradeButtons0");
         Assert.Equal(2 + levels, artifact.Level);
         Assert.Equal(relics - sum, PlayerSystem.Instance.Relics);
         Assert.Empty(Driver.Exceptions);

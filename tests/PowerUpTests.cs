@@ -128,17 +128,21 @@ public class PowerUpTests
         Run("hold " + PathIn(row, "upgradeButton") + " 1");
         int levels = row.GetComponent<PowerUpUpgradeListItem>().extraUpgradeButtons[0].upgradeLevels;
         Assert.True(levels > 1);
-        Assert.Equal(levels == 10 ? "+10" : "MAX +" + levels, RowText(row, "extraUpgradeButtons0/buttonText2"));
+        Assert.Equal(levels == 10 ? "+10" : "MAX +" + levels, RowText(row, "extraUpgradeButtonsContainer/extraUpgradeButtons0/buttonText2"));
         BigNumber cost = BigNumber.ZERO;
         for (int level = 2; level <= 1 + levels; level++)
         {
             cost = BigNumber.Round(cost + FormulaCalculations.CalculatePowerUpUpgradeCost(GeneticSplit, level));
         }
-        Assert.Equal(cost.ToGameDisplayString(), RowText(row, "extraUpgradeButtons0/goldText/textMesh"));
+        Assert.Equal(cost.ToGameDisplayString(), RowText(row, "extraUpgradeButtonsContainer/extraUpgradeButtons0/goldText/textMesh"));
         gold = PlayerSystem.Instance.Gold.ToBigNumber();
-        ClickIn(row, "extraUpgradeButtons0");
+        ClickIn(row, "extraUpgradeButtonsContainer/extraUpgradeButtons0");
         Assert.Equal(1 + levels, GeneticSplit.level);
         Assert.Equal(gold - cost, PlayerSystem.Instance.Gold.ToBigNumber());
+        // 3 s after the press they hide, and a touch on them buys nothing
+        Run("wait 3");
+        ClickIn(row, "extraUpgradeButtonsContainer/extraUpgradeButtons0");
+        Assert.Equal(1 + levels, GeneticSplit.level);
         Assert.Empty(Driver.Exceptions);
     }
 

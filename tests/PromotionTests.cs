@@ -20,7 +20,7 @@ public class PromotionTests
     }
 
     // A promotion as the server's operator puts it into the Parse stand-in
-    static void PutPromotion(string productId, int maxCompleteCount = 1, bool isActive = true, int startDays = -1, int endDays = 30, int minVersion = 1)
+    static void PutPromotion(string productId, int maxCompleteCount = 1, bool isActive = true, int startDays = -1, double endDays = 30, int minVersion = 1)
     {
         ParseObject promo = new ParseObject("Promotions");
         promo["productId"] = productId;
@@ -259,7 +259,12 @@ public class PromotionTests
     [Fact]
     public void LimitedOffersShowWhileTheirPromotionRunsAndSellOnlyWhenPaid()
     {
-        StartWith("com.evmevan.crabwar.bundle.garnetgemspack", "com.evmevan.crabwar.subscription.vip");
+        GameDriver.Start();
+        PutPromotion("com.evmevan.crabwar.bundle.garnetgemspack");
+        PutPromotion("com.evmevan.crabwar.subscription.vip");
+        PutPromotion("com.evmevan.crabwar.bundle.xmas", endDays: 3 / 86400.0); // ends 3 s from now
+        Run("wait 2");
+        Assert.True(Driver.Find("UIManager/superBundleOfferButton").activeInHierarchy);
         Assert.False(Driver.Find("UIManager/gemsPackOfferButton").activeInHierarchy);
         Run("click UIManager/vipSubscriptionOfferButton");
         Run("click PopUpManager/vipPackOfferPopUp/buyButton");
@@ -280,6 +285,13 @@ public class PromotionTests
         Assert.Equal(1, MonoSingleton<CrystalManager>.Instance.GetCrystalSetCount(CrystalManager.CrystalType.Garnet));
         Assert.False(Driver.Find("UIManager/garnetGemsPackOfferButton").activeInHierarchy);
         Assert.True(Driver.Find("UIManager/vipSubscriptionOfferButton").activeInHierarchy);
+
+        // The Christmas bundle ended after the last check (once a minute): the button's touch runs the check and opens nothing
+        System.Threading.Thread.Sleep(3000);
+        Run("click UIManager/superBundleOfferButton");
+        Run("wait 1");
+        Assert.False(Driver.Find("UIManager/superBundleOfferButton").activeInHierarchy);
+        Assert.Null(MonoSingleton<PopUpManager>.Instance.PeekStack());
         Assert.Empty(Driver.Exceptions);
     }
 
@@ -289,18 +301,21 @@ public class PromotionTests
     {
         GameDriver.Start();
         int chests = MonoSingleton<CoopManager>.Instance.ChestCount;
-        foreach (GiftData.GiftType type in new[] { GiftData.GiftType.Pearl, GiftData.GiftType.Chest })
+        foreach (GiftData.GiftType type in new[] { GiftData.GiftType.Pearl, GiftData.GiftType.Chest, GiftData.GiftType.GenePoint })
         {
             ParseObject gift = new ParseObject("Gifts");
             gift["user"] = ParseUser.CurrentUser.ObjectId;
-            gift["giftDataList"] = new[] { new Dictionary<string, object> { { "type", (int)type }, { "amount", type == GiftData.GiftType.Pearl ? 50 : 1 } } };
+            gift["giftDataList"] = new[] { new Dictionary<string, object> { { "type", (int)type }, { "amount", type == GiftData.GiftType.Pearl ? 50 : type == GiftData.GiftType.Chest ? 1 : 10 } } };
             gift["giftDate"] = DateTime.UtcNow;
             gift["message"] = "Thanks " + type;
             gift.SaveAsync().Wait();
         }
         Run("wait 2");
-        Assert.Contains("PopUpManager/generalMessagePopUp/messageText: Thanks Pearl\nThanks Chest", Run("screen"));
+        Assert.Contains("PopUpManager/generalMessagePopUp/messageText: Thanks Pearl\nThanks Chest\nThanks GenePoint", Run("screen"));
         Assert.Equal(50, PlayerSystem.Instance.DisplayedGems);
+        Run("click PopUpManager/generalMessagePopUp/closeButton");
+        Run("click UIManager/skillTreeButton");
+        Assert.Contains("SkillTreeManager/skillPointsText: Skill points: 10", Run("screen"));
         Assert.Equal(chests + 1, MonoSingleton<CoopManager>.Instance.ChestCount);
         Driver.Quit();
 

@@ -37,6 +37,17 @@ public class LimitedOfferPopUp : PopUp
         return false;
     }
 
+    // An offer whose promotion ended since the last check opens nothing: the check hides its button
+    public override void ShowPopUp(bool isSilent = false)
+    {
+        if (ActivePromotion == null)
+        {
+            GameManager.Instance.CheckLimitedOfferPromotions();
+            return;
+        }
+        base.ShowPopUp(isSilent);
+    }
+
     protected override void PrepareBeforeShowPopUp()
     {
         base.PrepareBeforeShowPopUp();

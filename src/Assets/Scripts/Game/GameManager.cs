@@ -130,6 +130,8 @@ public class GameManager : MonoSingleton<GameManager>
         PowerUpUpgradeListItem powerUpRow = ui.uiPowerUpList.GetComponent<PowerUpUpgradeList>().listItemTemplate;
         powerUpRow.uiLayout = OwnLayout(powerUpRow, powerUpRow.uiLayout);
         powerUpRow.upgradeButtonUiItemEx = ItemEx(powerUpRow.upgradeButton, powerUpRow.upgradeButtonUiItemEx);
+        foreach (UpgradeButton button in powerUpRow.extraUpgradeButtons)
+            button.transform.SetParent(powerUpRow.extraUpgradeButtonsContainer.transform, false);
         PrestigeListItem prestigeRow = new GameObject("prestigeListItem", typeof(tk2dUILayout), typeof(PrestigeListItem)).GetComponent<PrestigeListItem>();
         prestigeRow.transform.SetParent(ui.uiPowerUpList.transform, false);
         ToggleSpriteButton blankPrestigeButton = prestigeRow.prestigeButton;
@@ -146,6 +148,8 @@ public class GameManager : MonoSingleton<GameManager>
         AddMissing<ArtifactUpgradeList>(ui.uiArtifactList);
         ArtifactItem artifactRow = ui.uiArtifactList.GetComponent<ArtifactUpgradeList>().listItemTemplate;
         artifactRow.upgradeButtonUiItemEx = ItemEx(artifactRow.upgradeButton, artifactRow.upgradeButtonUiItemEx);
+        foreach (BuyButton button in artifactRow.extraUpgradeButtons)
+            button.transform.SetParent(artifactRow.extraUpgradeButtonsContainer.transform, false);
         new GameObject("artifactDamageListItem", typeof(ArtifactDamageListItem)).transform.SetParent(ui.uiArtifactList.transform, false);
         ui.buyArtifactButton.zeroCostText.SetText(Evmevan.Language.Get("ui_text_artifactmaxbutton", "Game"));
         AddMissing<ShopMenuList>(ui.uiShop);
@@ -937,7 +941,7 @@ public class GameManager : MonoSingleton<GameManager>
         SaveGame(false);
     }
 
-    // The Evmevan crab offer shows while its promotion runs and the crab isn't owned (e.g. after a restore)
+    // The Evmevan crab offer shows while its promotion or its 72 hours run and the crab isn't owned (e.g. after a restore or a restart)
     public void CheckEvmevanPackPromotion()
     {
         SpecialCreatureSlot slot = SpecialCreatureSystem.Instance.GetCreatureSlotByCreatureType(SpecialCreatureSystem.CreatureType.EvmevanCrab);
@@ -945,7 +949,7 @@ public class GameManager : MonoSingleton<GameManager>
         {
             MonoSingleton<UIManager>.Instance.HideEvmevanCrabOfferButton(true);
         }
-        else if (MonoSingleton<PromotionManager>.Instance.GetIsEvmevanPackPromoActive())
+        else if (MonoSingleton<PromotionManager>.Instance.GetIsEvmevanPackPromoActive() || PlayerSystem.Instance.EvmevanCrabOfferRemainingTime > 0f)
         {
             MonoSingleton<UIManager>.Instance.ShowEvmevanCrabOfferButton(true);
         }

@@ -77,7 +77,8 @@ public class ClaimAchievementGemEffect : VisualEffect
         }
         sprites.Clear();
         isPlaying = false;
-        PlayerSystem.Instance.AddDisplayedGems(gemAmount);
+        // Pearls that a sync counted in while they flew (a follow reward, a purchase) are not counted twice
+        PlayerSystem.Instance.AddDisplayedGems(Mathf.Clamp(PlayerSystem.Instance.Gems - PlayerSystem.Instance.DisplayedGems, 0, gemAmount));
         gameObject.SetActive(false);
         InvokeTriggerEvent();
         InvokeCompleteEvent();

@@ -225,10 +225,10 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         LastEvmevanCrabOfferDate = serverUtcTime;
     }
 
-    // Clears the offer date, so the next time the offer is shown it runs for another 72 hours
+    // The offer runs for another 72 hours from now
     public void ResetEvmevanCrabOfferDate()
     {
-        LastEvmevanCrabOfferDate = default(DateTime);
+        LastEvmevanCrabOfferDate = MonoSingleton<TimeManager>.Instance.ServerUtcTime;
     }
 
     #endregion
@@ -239,6 +239,7 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
     {
         { GiftData.GiftType.Pearl, RewardItemData.RewardType.Gem },
         { GiftData.GiftType.Gem, RewardItemData.RewardType.Crystal },
+        { GiftData.GiftType.GenePoint, RewardItemData.RewardType.SkillPoint },
         { GiftData.GiftType.GarnetGemFullSet, RewardItemData.RewardType.GarnetCrystalSet },
         { GiftData.GiftType.Chest, RewardItemData.RewardType.Chest },
         { GiftData.GiftType.EventChest, RewardItemData.RewardType.EventChest },
