@@ -55,7 +55,7 @@ public class MainScreenTests
             "UIManager/uiPlayerCreatureList/creatureNameTexts0: Krill",
             "queen0/nameText: ",
             "listItemTemplate(Clone)/nameText: Genetic Split",
-            "listItemTemplate(Clone)/nameTextDisabled: Gilded Shell",
+            "listItemTemplate(Clone)/disabledLayerLayout/nameTextDisabled: Gilded Shell",
             "perksListItemTemplate0/nameText: Golden Ray",
         };
         MenuTabButton[] tabs = UIManager.Instance.uiMenuTabButtons;

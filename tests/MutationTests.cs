@@ -83,10 +83,11 @@ public class MutationTests
         Run("wait 3");
         Artifact artifact = Owned();
         GameObject row = RowOf(artifact);
+        Assert.False(Object.FindObjectsOfType<ArtifactItem>().First(item => item.AssignedArtifact != artifact).upgradeButton.gameObject.activeInHierarchy);
         BigNumber relics = PlayerSystem.Instance.Relics;
         BigNumber cost = FormulaCalculations.CalculateUpgradeArtifactCost(1, artifact.CostFactorX, artifact.CostFactorY);
-        Assert.Equal(cost.ToString(), row.transform.Find("upgradeButton/costIconText/textMesh").GetComponent<tk2dTextMesh>().text);
-        PowerUpTests.ClickIn(row, "upgradeButton");
+        Assert.Equal(cost.ToString(), row.transform.Find("enabledLayerLayout/upgradeButton/costIconText/textMesh").GetComponent<tk2dTextMesh>().text);
+        PowerUpTests.ClickIn(row, "enabledLayerLayout/upgradeButton");
         Assert.Equal(2, artifact.Level);
         Assert.Equal(relics - cost, PlayerSystem.Instance.Relics);
         Stat bonus = artifact.GetStats(false)[1];
@@ -97,7 +98,7 @@ public class MutationTests
 
         // A long press offers the most levels the relics buy; that button spends their summed cost
         ArtifactItem item = row.GetComponent<ArtifactItem>();
-        Run("hold " + PowerUpTests.PathIn(row, "upgradeButton") + " 1");
+        Run("hold " + PowerUpTests.PathIn(row, "enabledLayerLayout/upgradeButton") + " 1");
         int levels = item.extraUpgradeButtons[0].upgradeLevels;
         Assert.True(levels >= 2);
         Assert.Contains("+" + levels, item.extraUpgradeButtons[0].buttonText1.text);

@@ -150,6 +150,10 @@ public class GameManager : MonoSingleton<GameManager>
         artifactRow.upgradeButtonUiItemEx = ItemEx(artifactRow.upgradeButton, artifactRow.upgradeButtonUiItemEx);
         foreach (BuyButton button in artifactRow.extraUpgradeButtons)
             button.transform.SetParent(artifactRow.extraUpgradeButtonsContainer.transform, false);
+        // An unowned mutation's row shows only its disabled layer: the upgrade button sits in the enabled one, the
+        // disabled name in the disabled one
+        artifactRow.upgradeButton.transform.SetParent(artifactRow.enabledLayerLayout.transform, false);
+        artifactRow.nameTextDisabled.transform.SetParent(artifactRow.disabledLayerLayout.transform, false);
         new GameObject("artifactDamageListItem", typeof(ArtifactDamageListItem)).transform.SetParent(ui.uiArtifactList.transform, false);
         ui.buyArtifactButton.zeroCostText.SetText(Evmevan.Language.Get("ui_text_artifactmaxbutton", "Game"));
         AddMissing<ShopMenuList>(ui.uiShop);
