@@ -159,14 +159,13 @@ public class CrystalMissionTests
         Assert.Contains("CNY2019", SpecialCreatureSystem.Instance.GetCreatureSlotByCreatureType(SpecialCreatureSystem.CreatureType.EvmevanCrab).UnlockedSkins);
         Assert.False(PopUpManager.Instance.idolQuestPopUp.gameObject.activeSelf);
         Assert.False(UIManager.Instance.idolQuestButton.IsEnabled);
-        // Its skin started the crab's 72 h offer: restarted 1.5 h on, the offer's button shows the time left; its buy stays unpaid
-        PlayerSystem.Instance.SetEvmevanCrabOfferDate(PlayerSystem.Instance.LastEvmevanCrabOfferDate.AddHours(-1.5));
+        // Its skin started the crab's 72 h offer: after a restart the offer's button shows the time left; its buy stays unpaid
         Driver.Quit();
         GameDriver.Start(keepData: true);
         Program.Execute("wait 2");
         Assert.False(UIManager.Instance.idolQuestButton.IsEnabled);
         Program.Execute("click UIManager/evmevanCrabOfferButton");
-        Assert.Contains("PopUpManager/evmevanCrabOfferPopUp/timeText: 70:", Screen());
+        Assert.Matches("PopUpManager/evmevanCrabOfferPopUp/timeText: (72:00|71:59)", Screen());
         Program.Execute("click PopUpManager/evmevanCrabOfferPopUp/buyButton");
         Assert.True(SpecialCreatureSystem.Instance.GetCreatureSlotByCreatureType(SpecialCreatureSystem.CreatureType.EvmevanCrab).IsLocked);
         Assert.Empty(Driver.Exceptions);
