@@ -211,12 +211,14 @@ public class CoopTests
     [Fact]
     public void FailingOffersARevivalForPearlsAndCancelLeaves()
     {
-        Start();
+        GameDriver.Start(savedGame: Newtonsoft.Json.JsonConvert.SerializeObject(new { Data = new { Player = "{\"Name\":\"Tester\",\"BurrowCrabCount\":2}" } }));
+        Run("wait 2");
         BuyPearls();
         Assert.Equal(180, (int)PlayerSystem.Instance.Gems);
         FightFree();
-        // The taps hit the reptile, whose health the HUD shows; no crab runs at the stage monster
+        // The taps hit the reptile, whose health the HUD shows; no crab (nor burrower crab) runs at the stage monster
         Run("tap 200");
+        Run("click UIManager/launchBurrowCrabButton");
         Assert.Contains("UIManager/monsterHealthText: 100 HP", Run("screen"));
         Run("wait 31");
         Assert.Contains(Fail + "reviveButton/costIconText/textMesh: 100", Run("screen"));
@@ -244,6 +246,7 @@ public class CoopTests
         screen = Run("screen");
         Assert.Contains("UIManager/playerGoldText/textMesh: 0", screen);
         Assert.Contains("UIManager/monsterHealthText: 10 HP", screen);
+        Assert.Contains("UIManager/launchBurrowCrabButton/countText: x2", screen);
         Assert.Empty(Driver.Exceptions);
     }
 

@@ -111,7 +111,6 @@ public class CrystalMissionTests
         Assert.Contains(rows + "1/progressText: 300 / 300", screen);
         Assert.Contains(rows + "2/titleLocalizedText: Catch 2 butterflies", screen);
         Assert.Contains(rows + "2/progressText: 0 / 2", screen);
-        Assert.Contains(rows + "4/rewardText: 50000", screen);
         BigNumber gold = PlayerSystem.Instance.Gold + PlayerSystem.Instance.GetCurrentLevelMonsterGold() * 400;
         Program.Execute("click PopUpManager/idolQuestPopUp/claimButton");
         Assert.True(PlayerSystem.Instance.Gold < gold);
@@ -126,11 +125,12 @@ public class CrystalMissionTests
         Assert.Equal(1, idol.buttonSprite.spriteId);
         Assert.True(idol.glowObject.activeSelf);
 
-        // The claim gives a golden ray's gold and the next idol at once: its rows from zero, an empty icon and a punch
+        // The claim gives the golden ray's gold its row shows, and the next idol at once: its rows from zero, an empty icon and a punch
         Program.Execute("click UIManager/idolQuestButton");
-        gold = PlayerSystem.Instance.Gold + PlayerSystem.Instance.GetCurrentLevelMonsterGold() * 400;
+        gold = PlayerSystem.Instance.Gold.ToBigNumber();
+        string shown = System.Text.RegularExpressions.Regex.Match(Screen(), rows + "4/rewardText: (.*)").Groups[1].Value;
         Program.Execute("click PopUpManager/idolQuestPopUp/claimButton");
-        Assert.True(PlayerSystem.Instance.Gold > gold);
+        Assert.Equal(shown, (PlayerSystem.Instance.Gold.ToBigNumber() - gold).ToString());
         Assert.Contains(rows + "5/progressText: 0 / 1000", Screen());
         Assert.Equal(IdolQuestManager.IdolQuests.BurrowerCrabIdol, IdolQuestManager.Instance.CurrentIdolQuest);
         Assert.Equal(2, idol.buttonSprite.spriteId);

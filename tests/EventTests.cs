@@ -104,6 +104,29 @@ public class EventTests
     }
 
     [Fact]
+    public void TheFirstEventMissionKeepsItsUnclaimedStepsThenEndlessStepsComeEvery50Fragments()
+    {
+        // 150 fragments with three steps unclaimed; 50 more counted meanwhile in the endless mission
+        GameDriver.StartWithMissions(JsonConvert.SerializeObject(new MissionManagerSaveData {
+            FairyEvent = new MissionSaveData { Progress = 150, Completed = 5, ClaimedRewards = new System.Collections.Generic.List<int> { 0, 1 } },
+            FairyEvent2 = new MissionSaveData { Progress = 50 } }));
+        RunButterflyEventNow();
+        Program.Execute("wait 2");
+        Program.Execute("click UIManager/butterflyEventButton");
+        Assert.Contains("milestoneEventPopUp/fragmentsText: 150 / 150", Screen());
+        Assert.Contains("UIManager/butterflyEventButton/alertText: 3", Screen());
+        for (int i = 0; i < 3; i++)
+        {
+            Program.Execute("click PopUpManager/milestoneEventPopUp/claimButton");
+        }
+        Assert.Equal(3, CrystalManager.Instance.TotalCrystalCount);
+        Assert.Contains("milestoneEventPopUp/fragmentsText: 50 / 100", Screen());
+        Program.Execute("click PopUpManager/milestoneEventPopUp/claimButton");
+        Assert.Equal(4, CrystalManager.Instance.TotalCrystalCount);
+        Assert.StartsWith("item not enabled", Program.Execute("click PopUpManager/milestoneEventPopUp/claimButton"));
+    }
+
+    [Fact]
     public void AButterflyOffersItsBonusForAVideoAndCollectPaysOnce()
     {
         GameDriver.Start();

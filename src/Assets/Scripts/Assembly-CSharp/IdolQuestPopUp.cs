@@ -47,7 +47,16 @@ public class IdolQuestPopUp : PopUp
             // The last row holds the idol's reward
             if (index == subMissions.Length - 1)
             {
-                row.UpdateRewardText(ActiveIdolReward.GetRewardAmount());
+                RewardItemData reward = ActiveIdolReward;
+                // A gold reward shows the gold its claim pays at this stage
+                if (reward.type == RewardItemData.RewardType.GoldByMonster)
+                {
+                    row.rewardText.SetText(PlayerSystem.Instance.GetRewardGold(reward.GetRewardAmount()).ToString());
+                }
+                else
+                {
+                    row.UpdateRewardText(reward.GetRewardAmount());
+                }
                 row.EnableRewardContents();
             }
             else

@@ -166,7 +166,7 @@ public class MissionManager : MonoSingleton<MissionManager>, ISaveGameDataHandle
 
         WatchAdMission = new Mission(Objective.AdsWatched, watchAdTargets);
         FairyEventMission = new Mission(Objective.EventFairyActivated, fairyEventTargets);
-        FairyEventEndlessMission = new Mission(Objective.EventFairyActivated, new int[] { fairyEventTargets[fairyEventTargets.Length - 1] + fairyEventEndlessStep }, fairyEventEndlessStep);
+        FairyEventEndlessMission = new Mission(Objective.EventFairyActivated, new int[] { fairyEventEndlessStep }, fairyEventEndlessStep);
         goldenRayIdolQuest = new IdolQuest(IdolQuestManager.IdolQuests.GoldenRayIdol, idolSubMissionObjectives, goldenRayIdolTargets);
         burrowerCrabIdolQuest = new IdolQuest(IdolQuestManager.IdolQuests.BurrowerCrabIdol, idolSubMissionObjectives, burrowerCrabIdolTargets);
         evmevanMiniCrabIdolQuest = new IdolQuest(IdolQuestManager.IdolQuests.MiniCrabIdol, idolSubMissionObjectives, miniCrabIdolTargets);

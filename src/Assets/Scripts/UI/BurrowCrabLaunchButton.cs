@@ -16,9 +16,11 @@ public class BurrowCrabLaunchButton : SpriteButton
         countText.SetText(string.Format("x{0}", PlayerSystem.Instance.BurrowCrabCount));
     }
 
-    // One burrower crab is spent and runs from the button at the monster, as a tapped crab does
+    // One burrower crab is spent and runs from the button at the monster, as a tapped crab does; none in a coop fight
     private void LaunchHandler()
     {
+        if (MonoSingleton<CoopGameManager>.Instance.IsInCoopMode)
+            return;
         PlayerSystem.Instance.AddBurrowCrabCount(-1);
         MonoSingleton<UIManager>.Instance.UpdateLaunchBurrowCrabButton();
         GameManager.Instance.SaveGame(false);

@@ -36,7 +36,7 @@ public class ButterflyEventButton : SpriteButton
 
 	public MissionManager.Mission GetMission() {
 		// If default event mission is not complete, return it
-		if (!MonoSingleton<MissionManager>.Instance.FairyEventMission.IsMissionComplete) {
+		if (!MonoSingleton<MissionManager>.Instance.FairyEventMission.IsMissionComplete || MonoSingleton<MissionManager>.Instance.FairyEventMission.RewardsLeftCount > 0) {
 			return MonoSingleton<MissionManager>.Instance.FairyEventMission;
 		}
 
