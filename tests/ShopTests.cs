@@ -234,6 +234,9 @@ public class ShopTests
         shop.GiveItem(new ShopItem.ItemData { itemType = ShopItem.ItemType.Charge, quantity = 1 });
         Run("wait 15");
         Assert.Equal(progress + 50, PlayerSystem.Instance.Progress);
+        // The ruler's mark of the meter reached stands at its meter (each step's marks go where the last step ended)
+        tk2dTextMesh mark = System.Array.Find(UIManager.Instance.progressRuler.GetComponentsInChildren<tk2dTextMesh>(), m => m.text == progress + 50 + " M");
+        Assert.Equal((progress + 49) * GameManager.Instance.distancePerProgress, mark.transform.localPosition.y, 1);
         Assert.Empty(Driver.Exceptions);
     }
 }

@@ -43,6 +43,20 @@ namespace DG.Tweening
             t.Kill();
         }
 
+        // Back to the start values, paused
+        public static void Rewind(this Tween t, bool includeDelay = true)
+        {
+            if (t != null && t.active && t.sequenceParent == null)
+            {
+                t.Rewind(0);
+                t.isPlaying = false;
+                if (includeDelay)
+                {
+                    t.elapsedDelay = 0;
+                }
+            }
+        }
+
         public static bool IsPlaying(this Tween t)
         {
             return t != null && t.active && t.isPlaying;

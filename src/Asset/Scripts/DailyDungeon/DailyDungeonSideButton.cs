@@ -14,6 +14,14 @@ public class DailyDungeonSideButton : SpriteButton
         PollingHelper.Instance.OnOneSecondInterval += PollingHelperOneSecondIntervalHandler;
     }
 
+    private void OnDestroy()
+    {
+        if (PollingHelper.isInstanceReady)
+        {
+            PollingHelper.Instance.OnOneSecondInterval -= PollingHelperOneSecondIntervalHandler;
+        }
+    }
+
     private void PollingHelperOneSecondIntervalHandler()
     {
         if (TimeManager.Instance.IsServerTimeSync == false)

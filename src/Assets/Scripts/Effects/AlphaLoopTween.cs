@@ -22,6 +22,7 @@ public class AlphaLoopTween : MonoBehaviour
     {
         if (tween != null)
         {
+            tween.Rewind();
             tween.Kill();
             tween = null;
         }

@@ -60,7 +60,7 @@ public class BingoChestParticleFlyEffect : VisualEffect
             skipButton.gameObject.SetActive(true);
         gameObject.SetActiveWithCheck(true);
 
-        sequence = DOTween.Sequence();
+        sequence = DOTween.Sequence().SetDelay(delay);
         sequence.InsertCallback(0.5f, () =>
          {
              isAnimSkippable = true;
@@ -83,6 +83,8 @@ public class BingoChestParticleFlyEffect : VisualEffect
                     OnEffectComplete();
                 }, null);
             }
+            else
+                OnEffectComplete();
         });
     }
 

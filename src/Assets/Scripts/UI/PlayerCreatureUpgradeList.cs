@@ -43,6 +43,8 @@ public class PlayerCreatureUpgradeList : MonoBehaviour
     {
         if (PlayerSystem.IsInstanceReady)
             PlayerSystem.Instance.OnDisplayedGoldUpdated -= UpdateButtons;
+        PlayerCreatureSystem.Instance.OnAverageStatsRecalculated -= UpdateTexts;
+        PlayerCreatureSystem.Instance.OnCreatureLevelUpgraded -= UpdateTexts;
     }
 
     private BigNumber GetUpgradeCost(int upgradeLevels)

@@ -530,7 +530,7 @@ public class UIManager : MonoSingleton<UIManager> {
 		if (totalCount > 4)
 		{
 			int overNumber = 0;
-			for (int i = 1; i < offersCount; i++)
+			for (int i = 0; i < offersCount; i++)
 			{
 				float curPosition = leftSideOfferButtonsList[i].transform.position.z;
 				if (curPosition.Equals(permanentHidePosition))

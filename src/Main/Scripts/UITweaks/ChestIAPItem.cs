@@ -58,6 +58,14 @@ public class ChestIAPItem : MonoBehaviour {
 		UpdateDisplayInfo();
 	}
 
+	void OnDestroy()
+	{
+		if (currentShopItem != null)
+		{
+			currentShopItem.OnUpdated -= ShopItemUpdatedHandler;
+		}
+	}
+
 	/* EVENT HANDLING */
 	private void ShopItemUpdatedHandler()
 	{

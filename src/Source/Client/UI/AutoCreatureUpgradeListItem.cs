@@ -123,6 +123,12 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
             MonoSingleton<PollingHelper>.Instance.OnUpdate -= UpdateHandler;
             MonoSingleton<PollingHelper>.Instance.OnLateUpdate -= LateUpdateHandler;
         }
+        if (ownerSlot != null)
+        {
+            ownerSlot.OnStatsRecalculated -= OwnerSlotStatsRecalculatedHandler;
+            ownerSlot.OnUnlocked -= OwnerSlotUnlocked;
+            ownerSlot.OnCreatureChanged -= OwnerSlotCreatureChangedHandler;
+        }
     }
 
     private void UpdateHandler()
@@ -485,6 +491,7 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
         if (validButtonCount < 1)
         {
             extraUpgradeButtonsContainer.SetActive(false);
+            buttonsContainer.SetLocalPositionZ(0);
         }
 
         for (int i = 0; i < extraUpgradeButtons.Length; i++)
@@ -651,8 +658,8 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
     private void ShowExtraUpgradeButtons()
     {
         buttonsContainer.SetLocalPositionZ(-0.25f);
-        UpdateExtraButtons();
         extraUpgradeButtonsContainer.SetActive(true);
+        UpdateExtraButtons();
         previousUpgradeButtonClickTime = Time.time;
     }
 

@@ -32,15 +32,16 @@ public class AutoVerticalLayout : MonoBehaviour
             var section = sections[i];
             if (i > 0)
             {
-                offsetY += spacing + section.marginTop;
+                offsetY += spacing;
             }
+            offsetY += section.marginTop;
 
-            Bounds bounds = new Bounds(new Vector3((width- marginLeft- marginRight- section.marginLeft- section.marginRight) / 2 + marginLeft, -offsetY - section.Height / 2, 0), new Vector3(width- marginLeft- marginRight- section.marginLeft- section.marginRight, section.Height, section.Depth));
+            Bounds bounds = new Bounds(new Vector3((width- marginLeft- marginRight- section.marginLeft- section.marginRight) / 2 + marginLeft + section.marginLeft, -offsetY - section.Height / 2, 0), new Vector3(width- marginLeft- marginRight- section.marginLeft- section.marginRight, section.Height, section.Depth));
             section.CreateSection(this, bounds);
 
             offsetY += section.Height+ section.marginBottom;
         }
-        scrollableArea.ContentLength = offsetY;
+        scrollableArea.ContentLength = offsetY + marginBottom;
     }
 
     public void AppendSection(AutoLayoutSection section)

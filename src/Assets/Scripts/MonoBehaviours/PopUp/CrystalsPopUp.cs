@@ -76,7 +76,7 @@ public class CrystalsPopUp : PopUp
 
 	public override void HidePopUp (bool isSilent = false)
 	{
-		base.HidePopUp (false);
+		base.HidePopUp (isSilent);
 
 		CrystalManager.Instance.UnsetAllNewCrystals();
 		for (int i = 0; i < set1Items.Length; i++)

@@ -114,7 +114,7 @@ public class ArtifactPopUp : PopUp
 
     public override void HidePopUp(bool isSilent = false)
     {
-        base.HidePopUp(false);
+        base.HidePopUp(isSilent);
 
         currentDisplayedArtifact = null;
     }

@@ -27,7 +27,7 @@ public class ShopMenuListItemWithDesc : ShopMenuListItem {
         isDescToggled = false;
     }
     protected override void OnDisable() {
-        pivot.DOKill();
+        pivot.DOKill(true);
         base.OnDisable();
     }
     public override void Init() {
@@ -67,7 +67,7 @@ public class ShopMenuListItemWithDesc : ShopMenuListItem {
         ShowPreBuy();
     }
     void ShowPreBuy() {
-        buyWithGemButton.gameObject.SetActive(true);
+        buyWithGemButton.gameObject.SetActive(currentShopItem == null || !currentShopItem.isIAP);
         confirmWithGemButton.gameObject.SetActive(false);
     }
     void ShowConfirmButton() {
@@ -174,6 +174,7 @@ public class ShopMenuListItemWithDesc : ShopMenuListItem {
             isDescToggled = !isDescToggled;
         });
         seq.Append(pivot.DOLocalRotate(new Vector3(0, 0, 0), 0.1f).SetEase(Ease.InSine));
+        seq.SetTarget(pivot);
         return seq;
     }
     void ToggleFrontPanel(bool isActive) {

@@ -73,10 +73,10 @@ public class ProgressRuler : MonoBehaviour {
 
         float interval = tweenDuration / moveProgress;
 
+        this.DOComplete();
+
         float posY = rulerTextList[rulerTextList.Count - 1].transform.position.y;
         int originalRulerNum = rulerTextList.Count;
-
-        this.DOComplete();
 
         sequence = DOTween.Sequence();
         sequence.SetEase(Ease.InOutSine);

@@ -418,8 +418,8 @@ public class PowerUpUpgradeListItem : MonoBehaviour
 
     void ShowExtraUpgradeButtons()
     {
-        UpdateExtraUpgradeButtons(ownerPowerUp);
         extraUpgradeButtonsContainer.SetActive(true);
+        UpdateExtraUpgradeButtons(ownerPowerUp);
         previousUpgradeButtonClickTime = Time.time;
     }
 

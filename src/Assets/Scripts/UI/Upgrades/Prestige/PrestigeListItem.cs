@@ -24,6 +24,11 @@ public class PrestigeListItem : MonoBehaviour
         PlayerCreatureSystem.Instance.OnCreatureLevelUpgraded += CreatureLevelUpgradedHandler;
     }
 
+    private void OnDestroy()
+    {
+        PlayerCreatureSystem.Instance.OnCreatureLevelUpgraded -= CreatureLevelUpgradedHandler;
+    }
+
     private void OnEnable()
     {
         nameText.SetText(string.Format(Language.Get("ui_textformat_prestigerank"), PlayerSystem.Instance.PrestigeCount));
