@@ -114,6 +114,7 @@ public class CoopTests
 
         Assert.True(CoopGameManager.Instance.IsInCoopMode);
         Assert.False(Coop.IsFreeEntryAvailable);
+        Assert.Contains("Coop:Start:Free", GameAnalyticsSDK.GameAnalytics.RecordedEvents);
         Assert.InRange(Coop.TimeUntilNextFreeEntry, 8 * 3600 - 10, 8 * 3600);
         Assert.Equal(new[] { "Shelly", "Pinchy" }, Coop.CoopHelpersList.Select(h => h.PlayerName));
         string screen = Run("screen");

@@ -332,6 +332,8 @@ public class MonsterFightTests
         // The first monster drops 10 x 0.25 x 2 gold instead of 3
         TapUntilProgress(2, 20);
         Assert.Equal(new BigNumber(5), Gold());
+        // Only the watch that went online counts
+        Assert.Contains("\"BoostCount\":1", PlayerSystem.Instance.GetSaveGameData());
         Assert.Empty(Driver.Exceptions);
     }
 

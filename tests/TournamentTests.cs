@@ -219,6 +219,16 @@ public class TournamentTests
         Assert.Contains("UIManager/joinTournamentButton/statusText: Join!", screen);
         Assert.Equal(new[] { "1. Me  20 m", "2. Pinchy  10 m" }, Rows());
         Assert.Contains("PopUpManager/tournamentPopUp/timeText: The tournament is over", Program.Execute("screen"));
+        // A join cut off after it kept its room: the next join, a day on, reads its own new room
+        room["tournamentDate"] = DateTime.UtcNow.Date.AddDays(-1);
+        room.SaveAsync().Wait();
+        Driver.Quit();
+        string save = File.ReadAllText(Path.Combine(Application.persistentDataPath, "savegame.txt"));
+        GameDriver.Start(keepData: true, savedGame: save.Replace("CurrentStatus\\\":2", "CurrentStatus\\\":0"));
+        Program.Execute("wait 2");
+        Join();
+        Rows();
+        Assert.Contains("PopUpManager/tournamentPopUp/timeText: Ends in 2", Program.Execute("screen"));
         Assert.Empty(Driver.Exceptions);
     }
 

@@ -107,7 +107,7 @@ public class EventButterflyPanel : MonoBehaviour
         string lvText = Evmevan.Language.Get(LEVELFORMATID, SHEET);
         if (currLevel < FairyManager.Instance.MaxLevel)
         {
-            lvText = Evmevan.Language.Get(string.Format(LEVELFORMATID, currLevel, SHEET));
+            lvText = string.Format(lvText, currLevel, ColorSettingManager.Instance.uiStatHighlightColor.ToTk2dTextColorCode(), Color.white.ToTk2dTextColorCode());
         }
         else
         {

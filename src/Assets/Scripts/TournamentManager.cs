@@ -676,6 +676,7 @@ public class TournamentManager : MonoSingleton<TournamentManager>, ISaveGameData
         if (joinedTournamentId != string.Empty)
         {
             tournamentRoomPlayer = null;
+            tournamentRoom = null;
             _tournamentPlayerEndTime = null;
 
             _tournamentId = joinedTournamentId;

@@ -56,13 +56,13 @@ public class MonsterGoldBoostPopUp : PopUp
     }
 
     protected void WatchAdButtonClickHandler(){
-        PlayerSystem.Instance.RecordGoldBoostAdWatched();
         if(Application.internetReachability == NetworkReachability.NotReachable)
         {
             watchAdButton.IsEnabled = true;
             closeButton.IsEnabled = true;
             PopUpManager.Instance.ShowPopUp(PopUpManager.PopUpType.INTERNET_REQUIRED, false, false);
         }else {
+            PlayerSystem.Instance.RecordGoldBoostAdWatched();
             closeButton.IsEnabled = false;
             watchAdButton.IsEnabled = false;
             AdManager.Instance.ShowVideoAds("YOUR_2XMONSTERBOOST_AD_PLACEMENT_ID", ShowVideoAdCallback);

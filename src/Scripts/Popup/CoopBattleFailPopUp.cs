@@ -30,7 +30,7 @@ public class CoopBattleFailPopUp : PopUp
 			PlayerSystem.Instance.AddGems(-100);
 			PlayerSystem.Instance.AddDisplayedGems(-100);
 			MonoSingleton<CoopGameManager>.Instance.TriggerRevive();
-			AnalyticsManager.SendResourceEvent(AnalyticsManager.ResourceFlowType.Sink, "Pearl", 50f, "CoopMode", "CoopRevive");
+			AnalyticsManager.SendResourceEvent(AnalyticsManager.ResourceFlowType.Sink, "Pearl", 100f, "CoopMode", "CoopRevive");
 			if (MonoSingleton<EventsManager>.Instance.CheckIsEventActive("EASTER2018_COOP", true))
 			{
 				AnalyticsManager.SendUniqueDesignEvent("EASTER2018_COOP_PAY", $"Events:{"EASTER2018_COOP"}:PayingUser");

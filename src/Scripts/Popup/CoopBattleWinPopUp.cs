@@ -143,7 +143,7 @@ public class CoopBattleWinPopUp : PopUp
 				MonoSingleton<CoopManager>.Instance.AddChest(playerLevelBeforeAdd);
 				Monster.Type type = ((MonoSingleton<CoopManager>.Instance.NormalReptileKillCount != 0) ? Monster.Type.CORAL_REPTILE : Monster.Type.GUARDIAN);
 				int num = FormulaCalculations.CalculateMonsterExp(MonoSingleton<CoopManager>.Instance.SelectedDifficulty, type) * 20 / 100;
-				if (MonoSingleton<EventsManager>.Instance.CheckIsEventActive("2XEXP"))
+				if (MonoSingleton<EventsManager>.Instance.CheckIsEventActive("2XEXP", true))
 				{
 					num *= 2;
 				}
@@ -236,6 +236,11 @@ public class CoopBattleWinPopUp : PopUp
 			}
 			MonoSingleton<CoopManager>.Instance.EnterCoopBattle(MonoSingleton<CustomCreatureManager>.Instance.InitNewCoopHelper, delegate(CoopManager.ServerResult coopResult)
 			{
+				if (coopResult != CoopManager.ServerResult.SUCCESS)
+				{
+					watchAdButton.IsEnabled = true;
+					doneButton.IsEnabled = true;
+				}
 				switch (coopResult)
 				{
 				case CoopManager.ServerResult.SUCCESS:

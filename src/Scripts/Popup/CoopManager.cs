@@ -243,7 +243,7 @@ public class CoopManager : MonoSingleton<CoopManager>, ISaveGameDataHandler
     private int ContributionExp()
     {
         int exp = FormulaCalculations.CalculateMonsterExp(SelectedDifficulty, NormalReptileKillCount != 0 ? Monster.Type.CORAL_REPTILE : Monster.Type.GUARDIAN) * 20 / 100;
-        return MonoSingleton<EventsManager>.Instance.CheckIsEventActive("2XEXP") ? exp * 2 : exp;
+        return MonoSingleton<EventsManager>.Instance.CheckIsEventActive("2XEXP", true) ? exp * 2 : exp;
     }
 
     private IEnumerator CallServerCoroutine(string function, Dictionary<string, object> parameters, Action<ServerResponse> onSuccess, Action<ServerResult> callback)

@@ -81,7 +81,7 @@ public class CoopReptilePopUp : PopUp
 
             StartCoopBattle(true);
 
-            AnalyticsManager.SendResourceEvent(AnalyticsManager.ResourceFlowType.Sink, "Pearl", 50f, "CoopMode", "CoopFightNow");
+            AnalyticsManager.SendResourceEvent(AnalyticsManager.ResourceFlowType.Sink, "Pearl", FIGHT_NOW_COST, "CoopMode", "CoopFightNow");
 
 			if (EventsManager.Instance.CheckIsEventActive("EASTER2018_COOP", true))
 			{
@@ -220,7 +220,7 @@ public class CoopReptilePopUp : PopUp
 						{
 							AnalyticsManager.SendDesignEvent("Coop:Start:" + "Paid");
 						}
-						if (CoopManager.Instance.GiveFreeEntry())
+						else
 						{
 							AnalyticsManager.SendDesignEvent("Coop:Start:" + "Free");
 						}

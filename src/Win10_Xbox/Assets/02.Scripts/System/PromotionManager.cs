@@ -156,7 +156,7 @@ public class PromotionManager : MonoSingleton<PromotionManager>, ISaveGameDataHa
             if ( task.IsFaulted || task.IsCanceled || timeout.HasReached )
             {
                 // Catch list load fail
-                if ( task.IsFaulted || task.IsCanceled )
+                if ( task.IsFaulted )
                 {
                     Debug.LogWarningFormat( "GetPromotionsCoroutine Error {0}", task.Exception.InnerExceptions[ 0 ].Message );
                 }
