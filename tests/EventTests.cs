@@ -203,6 +203,7 @@ public class EventTests
         Program.Execute("wait 2");
         Assert.Equal(hp, MonsterSystem.Instance.ActiveMonster.CurrentHealth);
 
+        GameManager.Instance.Prestige(false); // a prestige without reset leaves the fight on
         Program.Execute("tap 300");
         Assert.Contains("PopUpManager/dailyDungeonRewardPopUp/rewardText: Dungeon cleared! 60 gold", Screen());
         BigNumber gold = PlayerSystem.Instance.Gold.ToBigNumber();

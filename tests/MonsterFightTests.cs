@@ -244,7 +244,9 @@ public class MonsterFightTests
 
             stats.AddStat(boost);
             stats.AddStat(damage);
+            stats.AddStat(new Stat(Stat.Type.CustomCreatureDamageIncrease, 10));
             stats.PrestigeReset();
+            Assert.Equal(0, stats.CustomCreatureDamageIncrease);
             Assert.Equal(0, stats.GoldDropped);
             Assert.Equal(0, stats.AllCreatureDamageIncrease);
             Assert.Equal(100, stats.MonsterGoldBoost);

@@ -162,5 +162,19 @@ public class SettingsTests
         Program.Execute("wait 0.1");
         AudioManager.Instance.PlaySoundEffect(Audio.BUY_GEM);
         Assert.Equal(2, PlayedCount("BUY_GEM.ogg"));
+
+        // A loop played again while it fades out plays on; one stopped while sounds are off stays stopped; music stops unanimated
+        AudioManager audio = AudioManager.Instance;
+        LoopAudio wings = LoopAudio.GOLDEN_LEECH_WINGS_LOOP;
+        audio.PlayLoopSound(wings);
+        audio.StopLoopSound(wings, 1f);
+        audio.PlayLoopSound(wings);
+        Assert.True(audio.GetLoopSoundSource(wings).isPlaying);
+        audio.ToggleSFX();
+        audio.StopLoopSound(wings);
+        audio.ToggleSFX();
+        Assert.False(audio.GetLoopSoundSource(wings).isPlaying);
+        audio.StopBGM(false);
+        Assert.False(audio.m_bgm.isPlaying);
     }
 }

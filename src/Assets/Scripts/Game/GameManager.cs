@@ -774,7 +774,7 @@ public class GameManager : MonoSingleton<GameManager>
             CheckPearlValuePackPromotion();
             RestartSpawn(NEXT_MONSTER_DELAY);
         }
-        else
+        else if (CurrentGameMode == GameMode.Normal)
         {
             CurrentGameMode = GameMode.Prestige_NoReset;
         }
@@ -892,7 +892,7 @@ public class GameManager : MonoSingleton<GameManager>
     }
 
     // The stats start over; the mutations, crystals, custom crab and monthly board that the player keeps put theirs back
-    // (the monthly board's, King Mount's and custom crab's come off first: the reset keeps some stats and leaves some totals)
+    // (the monthly board's, King Mount's and custom crab's come off first: the reset keeps some stats)
     private static void KeepStatsAfterReset()
     {
         MonoSingleton<MonthlySkillManager>.Instance.RemoveStats();

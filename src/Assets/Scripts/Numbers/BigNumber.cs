@@ -131,6 +131,12 @@ public struct BigNumber
 
     public double ToDouble()
     {
+        // Beyond double's range the text form can't be parsed (older runtimes throw): the value is infinite
+        double approximate = Significand * Math.Pow(TEN_INTEGER, Exponent);
+        if (double.IsInfinity(approximate))
+        {
+            return approximate;
+        }
         return double.Parse(Significand.ToString("R", System.Globalization.CultureInfo.InvariantCulture) + "E" + Exponent, System.Globalization.CultureInfo.InvariantCulture);
     }
 

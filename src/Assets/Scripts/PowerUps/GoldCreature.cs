@@ -140,6 +140,7 @@ public class GoldCreature : MonoBehaviour
     }
 
     public void Deactivate() {
+        if (DOTween.IsTweening(thisTransform)) thisTransform.DOKill();
         MonsterSystem.Instance.OnMonsterDied -= MonsterDiedHandler;
         MonsterSystem.Instance.OnMonsterSettled -= MonsterSettledHandler;
         MonsterSystem.Instance.OnMonsterDeactivated -= MonsterDiedHandler;

@@ -285,7 +285,7 @@ public class AudioManager : MonoSingleton<AudioManager> {
 				AudioSource audioSource = m_loopSoundClipList[_loopAudioId];
 				audioSource.volume = 0;
 				audioSource.Play();
-				audioSource.DOComplete();
+				audioSource.DOKill();
 				audioSource.DOFade(m_sfxVolume * m_sfxVolumeInternal, _fadeTime);
 				m_loopList.Add(_loopAudioId);
 			}
@@ -298,7 +298,7 @@ public class AudioManager : MonoSingleton<AudioManager> {
 	
 	public void StopLoopSound(LoopAudio _loopAudioId, float _fadeTime = 0f)
 	{
-		if (m_sfxOnOff && m_loopList.Contains(_loopAudioId))
+		if (m_loopList.Contains(_loopAudioId))
 		{
 			AudioSource audioSource = m_loopSoundClipList[_loopAudioId];
 			audioSource.DOComplete();
@@ -322,7 +322,7 @@ public class AudioManager : MonoSingleton<AudioManager> {
 	public void StopAllLoopSound()
 	{
 		if (!m_sfxOnOff)
-			return;
+			m_loopList.Clear();	// their sources were stopped when sound effects went off
 
 		while(m_loopList.Count > 0)
 		{
@@ -388,6 +388,10 @@ public class AudioManager : MonoSingleton<AudioManager> {
 			{
 				m_bgm.Stop();
 			}
+		}
+		else
+		{
+			m_bgm.Stop();
 		}
 	}
 

@@ -69,6 +69,10 @@ public class MonsterSystem
         {
             instance.DetachMonsterEventsHandler(instance.ActiveMonster);
         }
+        if (instance != null && MonoSingleton<PollingHelper>.isInstanceReady)
+        {
+            MonoSingleton<PollingHelper>.Instance.OnUpdate -= instance.PollingHelperUpdateHandler;
+        }
         instance = null;
     }
 

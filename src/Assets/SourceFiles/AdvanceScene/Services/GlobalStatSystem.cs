@@ -1018,7 +1018,7 @@ public void PrestigeReset()
 {
     for(int i = statList.Count - 1; i >= 0; i--)
         if (statList[i].type != Stat.Type.MonsterGoldBoost)
-            statList.RemoveAt(i);
+            RemoveStat(statList[i]);
     
     AllCreatureDamageIncrease = 0;
     AllCreatureCriticalChanceIncrease = 0;
