@@ -215,7 +215,7 @@ public class PlayerCreatureSystem : CreatureSystem
 
         UnlockedCreatureSlotsList.Add(slot);
 
-        creatureSlotWeights[UnlockedCreatureSlotsList.Count - 1] = ((PlayerCreatureSlotBaseSetting)slot.BaseSetting).spawnWeight;
+        creatureSlotWeights[UnlockedCreatureSlotsList.Count - 1] = slot.BaseSetting.spawnWeight;
     }
 
     protected void ShadowCreatureSlotUnlockedHandler(CreatureSlot slot)
@@ -229,7 +229,7 @@ public class PlayerCreatureSystem : CreatureSystem
 
         if (slot.Level > 0)
         {
-            slot.FinalDamage = FormulaCalculations.CalculateCreatureDamage(slot, (int)slot.Level, true);
+            slot.FinalDamage = FormulaCalculations.CalculateCreatureDamage(slot, slot.Level, true);
         }
         else
         {
@@ -311,7 +311,7 @@ public class PlayerCreatureSystem : CreatureSystem
 
     public int GetCrabUpgradeLevel()
     {
-        return (int)CreatureSlots[0].Level;
+        return CreatureSlots[0].Level;
     }
 
     public void PrestigeReset()

@@ -463,7 +463,7 @@ public class MonsterSystem
             Monster.Type monsterType = Monster.Type.Normal;
 
             // Get the area Id of the player
-            int areaId = (int)PlayerSystem.Instance.Progress;
+            int areaId = PlayerSystem.Instance.Progress;
 
             // Determine the monster's type. If prefixedType != null, set the monsterType to prefixed type.
             // Otherwise, set it randomly based on the area progress (and the chance, if boss. Also golden monster dependes on Lifeform's level)
@@ -664,7 +664,7 @@ public class MonsterSystem
 
             // Get level from area. If level is set for the parameter, that means fight monster that is outside the current zone
             int level;
-            int areaId = (int)PlayerSystem.Instance.Progress;
+            int areaId = PlayerSystem.Instance.Progress;
             if (monsterLevel > 0)
             {
                 level = monsterLevel;
