@@ -197,9 +197,7 @@ public class PlayerCreatureSystem : CreatureSystem
 
     public GameObject GetCreature(CreatureSlot slot)
     {
-        GameObject creatureObject = MonoSingleton<ObjectPoolManager>.Instance.RequestObject(slot.CreaturePrefabName);
-
-        return creatureObject;
+        return MonoSingleton<ObjectPoolManager>.Instance.RequestObject(slot.CreaturePrefabName);
     }
 
     public GameObject GetRandomShadowCreature()

@@ -159,8 +159,7 @@ public class DisplayTextWithTimer : MonoBehaviour
                 isAutoSwitching = false;
             });
 
-            var addedOffset = 0f;
-            timerTextMesh.transform.DOLocalMoveX(510f + diff + addedOffset, duration)
+            timerTextMesh.transform.DOLocalMoveX(510f + diff, duration)
                           .SetEase(Ease.InOutQuad);
             timerTextMesh.anchor = TextAnchor.MiddleRight;
         }

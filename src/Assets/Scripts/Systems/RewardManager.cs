@@ -220,8 +220,7 @@ public class RewardManager : MonoSingleton<RewardManager>, ISaveGameDataHandler
                 for ( int i = 0; i < crystalDataList.Length; ++i )
                 {
                     CrystalData[] minCrystalList = MonoSingleton<CrystalManager>.Instance.GetMinCrystals();
-                    CrystalData crystalData = minCrystalList.Choice().Clone();
-                    crystalDataList[i] = crystalData;
+                    crystalDataList[i] = minCrystalList.Choice().Clone();
                     MonoSingleton<CrystalManager>.Instance.AcquireCrystal( crystalDataList[i] );
                 }
                 ( outputReward as CrystalRewardData ).crystalDataList = crystalDataList;
