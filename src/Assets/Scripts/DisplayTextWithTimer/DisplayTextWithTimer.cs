@@ -188,9 +188,9 @@ public class DisplayTextWithTimer : MonoBehaviour
         iconSprite.transform.SetPositionX(-505f - diff);
         mainTextMesh.transform.SetPositionX(-460f - diff);
         var timerOffset = 510 + diff;
-        var timerOffset2 = timerTextMesh.GetEstimatedMeshBoundsForString(timerTextMesh.text).size.x;
+        var timerWidth = timerTextMesh.GetEstimatedMeshBoundsForString(timerTextMesh.text).size.x;
         timerTextMesh.anchor = TextAnchor.MiddleRight;
-        timerTextMesh.transform.SetPositionX(timerOffset + timerOffset2);
+        timerTextMesh.transform.SetPositionX(timerOffset + timerWidth);
     }
 
     void FadeOut()

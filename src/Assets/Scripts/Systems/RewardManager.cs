@@ -135,19 +135,19 @@ public class RewardManager : MonoSingleton<RewardManager>, ISaveGameDataHandler
                     outputReward.type = rewardItem.type;
                     outputReward.amount = rewardItem.GetRewardAmount();
                     CrystalData[] crystalList = MonoSingleton<CrystalManager>.Instance.GetCrystalDataByType( CrystalManager.CrystalType.Amethyst );
-                    CrystalData[] crystalDataList2 = new CrystalData[ crystalList.Length * outputReward.amount ];
+                    CrystalData[] setCrystalDataList = new CrystalData[ crystalList.Length * outputReward.amount ];
                     for ( int i = 1; i <= outputReward.amount; ++i )
                     {
                         for ( int j = 0; j < crystalList.Length; ++j )
                         {
                             int index = ( i - 1 ) * crystalList.Length + j;
-                            crystalDataList2[ index ] = new CrystalData();
-                            crystalDataList2[ index ].crystalIndex = crystalList[ j ].crystalIndex;
-                            crystalDataList2[ index ].crystalCount = 1;
+                            setCrystalDataList[ index ] = new CrystalData();
+                            setCrystalDataList[ index ].crystalIndex = crystalList[ j ].crystalIndex;
+                            setCrystalDataList[ index ].crystalCount = 1;
                         }
                     }
-                    ( outputReward as CrystalRewardData ).crystalDataList = crystalDataList2;
-                    MonoSingleton<CrystalManager>.Instance.AcquireCrystal( crystalDataList2 );
+                    ( outputReward as CrystalRewardData ).crystalDataList = setCrystalDataList;
+                    MonoSingleton<CrystalManager>.Instance.AcquireCrystal( setCrystalDataList );
                 }
                 break;
             case RewardItemData.RewardType.EmeraldCrystalSet:
@@ -156,19 +156,19 @@ public class RewardManager : MonoSingleton<RewardManager>, ISaveGameDataHandler
                     outputReward.type = rewardItem.type;
                     outputReward.amount = rewardItem.GetRewardAmount();
                     CrystalData[] crystalList = MonoSingleton<CrystalManager>.Instance.GetCrystalDataByType( CrystalManager.CrystalType.Emerald );
-                    CrystalData[] crystalDataList2 = new CrystalData[ crystalList.Length * outputReward.amount ];
+                    CrystalData[] setCrystalDataList = new CrystalData[ crystalList.Length * outputReward.amount ];
                     for ( int i = 1; i <= outputReward.amount; ++i )
                     {
                         for ( int j = 0; j < crystalList.Length; ++j )
                         {
                             int index = ( i - 1 ) * crystalList.Length + j;
-                            crystalDataList2[ index ] = new CrystalData();
-                            crystalDataList2[ index ].crystalIndex = crystalList[ j ].crystalIndex;
-                            crystalDataList2[ index ].crystalCount = 1;
+                            setCrystalDataList[ index ] = new CrystalData();
+                            setCrystalDataList[ index ].crystalIndex = crystalList[ j ].crystalIndex;
+                            setCrystalDataList[ index ].crystalCount = 1;
                         }
                     }
-                    ( outputReward as CrystalRewardData ).crystalDataList = crystalDataList2;
-                    MonoSingleton<CrystalManager>.Instance.AcquireCrystal( crystalDataList2 );
+                    ( outputReward as CrystalRewardData ).crystalDataList = setCrystalDataList;
+                    MonoSingleton<CrystalManager>.Instance.AcquireCrystal( setCrystalDataList );
                 }
                 break;
             case RewardItemData.RewardType.GarnetCrystalSet:
@@ -177,19 +177,19 @@ public class RewardManager : MonoSingleton<RewardManager>, ISaveGameDataHandler
                     outputReward.type = rewardItem.type;
                     outputReward.amount = rewardItem.GetRewardAmount();
                     CrystalData[] crystalList = MonoSingleton<CrystalManager>.Instance.GetCrystalDataByType( CrystalManager.CrystalType.Garnet );
-                    CrystalData[] crystalDataList2 = new CrystalData[ crystalList.Length * outputReward.amount ];
+                    CrystalData[] setCrystalDataList = new CrystalData[ crystalList.Length * outputReward.amount ];
                     for ( int i = 1; i <= outputReward.amount; ++i )
                     {
                         for ( int j = 0; j < crystalList.Length; ++j )
                         {
                             int index = ( i - 1 ) * crystalList.Length + j;
-                            crystalDataList2[ index ] = new CrystalData();
-                            crystalDataList2[ index ].crystalIndex = crystalList[ j ].crystalIndex;
-                            crystalDataList2[ index ].crystalCount = 1;
+                            setCrystalDataList[ index ] = new CrystalData();
+                            setCrystalDataList[ index ].crystalIndex = crystalList[ j ].crystalIndex;
+                            setCrystalDataList[ index ].crystalCount = 1;
                         }
                     }
-                    ( outputReward as CrystalRewardData ).crystalDataList = crystalDataList2;
-                    MonoSingleton<CrystalManager>.Instance.AcquireCrystal( crystalDataList2 );
+                    ( outputReward as CrystalRewardData ).crystalDataList = setCrystalDataList;
+                    MonoSingleton<CrystalManager>.Instance.AcquireCrystal( setCrystalDataList );
                 }
                 break;
             case RewardItemData.RewardType.BurrowerCrab:

@@ -48,11 +48,11 @@ public class ShopMenuList : MonoBehaviour {
         }
         //Setup Pearl Pack List
         for(int i = 0; i < pearlPackListItemTemplate.Length; i++) {
-            var awakeLi = pearlPackListItemTemplate [i];
-            awakeLi.transform.SetLocalPositionZ(0);
-            awakeLi.parentList = this;
-            awakeLi.AssignShopItem(MonoSingleton<ShopManager>.Instance.Items[i + itemIndex]);
-            awakeLi.gameObject.SetActive(true);
+            var pearlPackLi = pearlPackListItemTemplate [i];
+            pearlPackLi.transform.SetLocalPositionZ(0);
+            pearlPackLi.parentList = this;
+            pearlPackLi.AssignShopItem(MonoSingleton<ShopManager>.Instance.Items[i + itemIndex]);
+            pearlPackLi.gameObject.SetActive(true);
         }
         itemIndex += pearlPackListItemTemplate.Length;
 
