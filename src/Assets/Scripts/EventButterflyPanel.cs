@@ -119,8 +119,8 @@ public class EventButterflyPanel : MonoBehaviour
     public void UpdateButtonsUI()
     {
         var currLvPearlCost = FairyManager.Instance.UpgradeFairyPrice;
-        var currLvDesc = string.Format("x{0}", FairyManager.Instance.FragmentDrop);
-        var nextLvDesc = string.Format("x{0}", FairyManager.Instance.NextLvFragmentDrop);
+        var currLvDesc = string.Format(BUTTONDESCFORMAT, FairyManager.Instance.FragmentDrop);
+        var nextLvDesc = string.Format(BUTTONDESCFORMAT, FairyManager.Instance.NextLvFragmentDrop);
 
         if (FairyManager.Instance.isMaxLevel == false)
         {
