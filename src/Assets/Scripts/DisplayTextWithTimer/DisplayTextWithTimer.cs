@@ -168,7 +168,6 @@ public class DisplayTextWithTimer : MonoBehaviour
 
     void UpdateResourceComponentPositions()
     {
-        var textBound = mainTextMesh.GetEstimatedMeshBoundsForString(mainTextMesh.text);
         var uiCamera = UIManager.Instance.leftCameraAnchor;
         var oriCamPos = -540f;
         var diff = Mathf.Abs(uiCamera.transform.localPosition.x - oriCamPos);
@@ -181,7 +180,6 @@ public class DisplayTextWithTimer : MonoBehaviour
     void UpdateComponentPositions()
     {
         mainTextMesh.ForceBuild();
-        var textBound = mainTextMesh.GetEstimatedMeshBoundsForString(mainTextMesh.text);
         var uiCamera = UIManager.Instance.leftCameraAnchor;
         var oriCamPos = -540f;
         var diff = Mathf.Abs(uiCamera.transform.localPosition.x - oriCamPos);
