@@ -309,7 +309,7 @@ public class UIManager : MonoSingleton<UIManager> {
 
 	public void RefreshAllUI()
 	{
-		UpdateProgress((int)PlayerSystem.Instance.Progress);
+		UpdateProgress(PlayerSystem.Instance.Progress);
 		UpdatePlayerGoldText(PlayerSystem.Instance.DisplayedGold);
 		UpdatePlayerGemText(PlayerSystem.Instance.DisplayedGems);
 		UpdatePlayerRelicsText(PlayerSystem.Instance.DisplayedRelics);
@@ -377,7 +377,7 @@ public class UIManager : MonoSingleton<UIManager> {
 	{
 		if(!DOTween.IsTweening(goldIcon))
 		{
-			var clicheSequence = DOTweenUtils.DOToScale(goldIcon, new Vector3(1.2f, 1.2f, 1f), 0.2f)
+			DOTweenUtils.DOToScale(goldIcon, new Vector3(1.2f, 1.2f, 1f), 0.2f)
 				.SetLoops(2, LoopType.Yoyo).SetRecyclable(true).SetId(goldIcon);
 		}
 	}
