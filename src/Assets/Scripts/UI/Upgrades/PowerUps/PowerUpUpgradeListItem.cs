@@ -53,9 +53,9 @@ public class PowerUpUpgradeListItem : MonoBehaviour
         PlayerCreatureSystem.Instance.OnCreatureLevelUpgraded += CreatureLevelUpgradedHandler;
         PlayerSystem.Instance.OnDisplayedGoldUpdated += PlayerGoldUpdatedHandler;
 
-        foreach(var but in extraUpgradeButtons)
+        foreach(var button in extraUpgradeButtons)
         {
-            but.OnClickUIItem += UpgradeButtonClickHandler;
+            button.OnClickUIItem += UpgradeButtonClickHandler;
         }
         isInit = true;
     }
@@ -255,7 +255,7 @@ public class PowerUpUpgradeListItem : MonoBehaviour
         int count = 0;
         BigNumber previousCost = 0;
         const int EXTRA_BUTTON_COUNT = 3;
-        int int10Factorial = 1;
+        int affordableLevels = 1;
         int additionalUpgrades = 0;
 
         BigNumber totalCost = 0;
@@ -285,8 +285,8 @@ public class PowerUpUpgradeListItem : MonoBehaviour
             }
 
             previousCost = totalCost;
-            int10Factorial = i + 1;
-            if (int10Factorial == upgradeLevels[count])
+            affordableLevels = i + 1;
+            if (affordableLevels == upgradeLevels[count])
             {
                 cost[count] = previousCost;
                 count++;
