@@ -26,7 +26,7 @@ public class PowerSavingUI : MonoBehaviour
     public void OnClickButtonHandler()
     {
         on = !on;
-        ToggleSprite(on);
+        SetPowerSaveMode(on);
         UpdateUI();
     }
 
@@ -36,7 +36,7 @@ public class PowerSavingUI : MonoBehaviour
         toggleSprite.IsEnabled = on;
     }
 
-    private void ToggleSprite(bool value)
+    private void SetPowerSaveMode(bool value)
     {
         if (!value)
         {
