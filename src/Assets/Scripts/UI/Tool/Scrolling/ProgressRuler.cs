@@ -92,9 +92,9 @@ public class ProgressRuler : MonoBehaviour {
         }
 
         for(int i = 0; i < moveProgress; i++) {
-            tk2dTextMesh growingText = rulerTextList[rulerTextList.Count - moveProgress + i - 1];
+            tk2dTextMesh shrinkingText = rulerTextList[rulerTextList.Count - moveProgress + i - 1];
             
-            sequence.Insert(interval * i, growingText.DOToScale(PAST_PROGRESS_SCALE, interval));
+            sequence.Insert(interval * i, shrinkingText.DOToScale(PAST_PROGRESS_SCALE, interval));
         }
 
         for(int i = 0; i < rulerTextList.Count; i++) {
@@ -111,11 +111,11 @@ public class ProgressRuler : MonoBehaviour {
         }
 
         for(int i = 0; i < moveProgress; i++) {
-            tk2dTextMesh hidingText = rulerTextList[rulerTextList.Count - moveProgress + i];
+            tk2dTextMesh appearingText = rulerTextList[rulerTextList.Count - moveProgress + i];
 
-            float hideTime = i * interval;
+            float showTime = i * interval;
 
-            sequence.Insert(hideTime, hidingText.DOToAlpha(1f, interval));
+            sequence.Insert(showTime, appearingText.DOToAlpha(1f, interval));
         }
 
         sequence.AppendCallback(() => {
