@@ -87,23 +87,23 @@ public class AutoCreatureDetailsPopUp : PopUp
         }
 
         // Queen Evolution Item
-        GameObject evoluteSkillItem = Instantiate(this.skillItemPrefab);
-        evoluteSkillItem.transform.SetParent(skillItemContainer);
-        evoluteSkillItem.transform.localPosition = new Vector3(0f, this.currentCreatureSlot.CreatureSkills.Length * -SKILL_ITEM_GAP, 0f);
-        AutoCreatureDetailsPopUpSkillItem evoluteSkillItemComponent = evoluteSkillItem.GetComponent<AutoCreatureDetailsPopUpSkillItem>();
-        evoluteSkillItemComponent.UpdateName(Evmevan.Language.Get("ui_text_queenevolution", "Game"));
-        evoluteSkillItemComponent.UpdateDescription(Evmevan.Language.Get("ui_text_queenevolution_desc", "Game"));
-        evoluteSkillItemComponent.UpdateIcon(MonoSingleton<SpriteSettingManager>.Instance.uiQueenEvolutionSprite);
-        evoluteSkillItemComponent.UpdateSkillLevel(this.currentCreatureSlot.EvolveLevel);
+        GameObject evolutionSkillItem = Instantiate(this.skillItemPrefab);
+        evolutionSkillItem.transform.SetParent(skillItemContainer);
+        evolutionSkillItem.transform.localPosition = new Vector3(0f, this.currentCreatureSlot.CreatureSkills.Length * -SKILL_ITEM_GAP, 0f);
+        AutoCreatureDetailsPopUpSkillItem evolutionSkillItemComponent = evolutionSkillItem.GetComponent<AutoCreatureDetailsPopUpSkillItem>();
+        evolutionSkillItemComponent.UpdateName(Evmevan.Language.Get("ui_text_queenevolution", "Game"));
+        evolutionSkillItemComponent.UpdateDescription(Evmevan.Language.Get("ui_text_queenevolution_desc", "Game"));
+        evolutionSkillItemComponent.UpdateIcon(MonoSingleton<SpriteSettingManager>.Instance.uiQueenEvolutionSprite);
+        evolutionSkillItemComponent.UpdateSkillLevel(this.currentCreatureSlot.EvolveLevel);
         if (this.currentCreatureSlot.IsEvolved)
         {
-            evoluteSkillItemComponent.SetActive(true);
+            evolutionSkillItemComponent.SetActive(true);
             this.normalIconFrame.SetActive(false);
             this.evolvedIconFrame.SetActive(true);
         }
         else
         {
-            evoluteSkillItemComponent.SetActive(false);
+            evolutionSkillItemComponent.SetActive(false);
             this.normalIconFrame.SetActive(true);
             this.evolvedIconFrame.SetActive(false);
         }
