@@ -6,7 +6,7 @@ public class BasicMiniPopupController : MonoBehaviour
 {
     private readonly List<MiniPopup> miniPopups = new List<MiniPopup>();
 
-    public void RegisterMinipoup(MiniPopup miniPopup)
+    public void RegisterMiniPopup(MiniPopup miniPopup)
     {
         if (miniPopup == null || miniPopups.Contains(miniPopup))
         {

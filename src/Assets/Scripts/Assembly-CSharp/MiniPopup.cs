@@ -119,7 +119,7 @@ public class MiniPopup : MonoBehaviour
 		base.transform.SetPositionY(y);
 	}
 
-	public void SePosXY(float x, float y)
+	public void SetPosXY(float x, float y)
 	{
 		base.transform.SetPositionXY(new Vector2(x, y));
 	}

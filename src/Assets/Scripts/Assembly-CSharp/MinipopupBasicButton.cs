@@ -45,7 +45,7 @@ public class MinipopupBasicButton : SpriteButton
 		{
 			if (miniPopupController != null)
 			{
-				miniPopupController.RegisterMinipoup(miniPopup);
+				miniPopupController.RegisterMiniPopup(miniPopup);
 			}
 			if (useSelfLocalize)
 			{
