@@ -1,11 +1,11 @@
 // The main mission of an idol quest: complete its sub-missions.
 public class ActiveMainMission : MissionManager.Mission
 {
-    public IdolQuestManager.IdolQuests MissionObjective;
+    public IdolQuestManager.IdolQuests IdolQuest;
 
-    public ActiveMainMission(IdolQuestManager.IdolQuests missionObjective, int subMissionCount)
+    public ActiveMainMission(IdolQuestManager.IdolQuests idolQuest, int subMissionCount)
         : base(MissionManager.Objective.Clicks, new int[] { subMissionCount })
     {
-        MissionObjective = missionObjective;
+        IdolQuest = idolQuest;
     }
 }

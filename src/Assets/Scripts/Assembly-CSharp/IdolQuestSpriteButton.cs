@@ -61,7 +61,7 @@ public class IdolQuestSpriteButton : SpriteButton
 			}
 			if (MonoSingleton<IdolQuestManager>.Instance.ActiveMainMission != null)
 			{
-				if (MonoSingleton<MissionManager>.Instance.GetIdolEventMissionQuest(MonoSingleton<IdolQuestManager>.Instance.ActiveMainMission.MissionObjective).SubMissionCompletionCount >= 5)
+				if (MonoSingleton<MissionManager>.Instance.GetIdolEventMissionQuest(MonoSingleton<IdolQuestManager>.Instance.ActiveMainMission.IdolQuest).SubMissionCompletionCount >= 5)
 				{
 					SwitchIconToComplete();
 				}
@@ -178,7 +178,7 @@ public class IdolQuestSpriteButton : SpriteButton
 	{
 		if (MonoSingleton<IdolQuestManager>.Instance.ActiveMainMission != null)
 		{
-			var idolEventMissionQuest = MonoSingleton<MissionManager>.Instance.GetIdolEventMissionQuest(MonoSingleton<IdolQuestManager>.Instance.ActiveMainMission.MissionObjective);
+			var idolEventMissionQuest = MonoSingleton<MissionManager>.Instance.GetIdolEventMissionQuest(MonoSingleton<IdolQuestManager>.Instance.ActiveMainMission.IdolQuest);
 			if (idolEventMissionQuest.SubMissionCompletionCount >= 5)
 			{
 				SwitchIconToComplete();

@@ -25,9 +25,9 @@ public class MemoryPopup : MiniPopup
 				Stat stat = monthlyMultiLevelSkill.SkillStats[i];
 				int amount = monthlyMultiLevelSkill.SkillStats[i].amount;
 				string name = stat.GetName();
-				string text = Stat.GetDescriptionFormat(monthlyMultiLevelSkill.SkillStats[i].type);
+				string descriptionFormat = Stat.GetDescriptionFormat(monthlyMultiLevelSkill.SkillStats[i].type);
 				attributeList[i].title.SetText(string.Format("{0} {2}+{1}%{3}", name, amount, MonoSingleton<ColorSettingManager>.Instance.uiNameColor.ToTk2dTextColorCode(), Color.white.ToTk2dTextColorCode()));
-				attributeList[i].number.SetText(string.Format(text, monthlyMultiLevelSkill.GetLevelStatAmounts()[i], Color.white.ToTk2dTextColorCode(), Color.white.ToTk2dTextColorCode()));
+				attributeList[i].number.SetText(string.Format(descriptionFormat, monthlyMultiLevelSkill.GetLevelStatAmounts()[i], Color.white.ToTk2dTextColorCode(), Color.white.ToTk2dTextColorCode()));
 				attributeList[i].SetActive(true);
 			}
 			else

@@ -144,16 +144,16 @@ public class MiniPopup : MonoBehaviour
 	private void InternalRelocatePopup(Vector3 target, Vector3 arrowPos, float offset = 0f, PopupTypes popupType = PopupTypes.NORMAL)
 	{
 		base.transform.position = target;
-		float num = PointerDis + offset;
+		float offsetY = PointerDis + offset;
 		if (popupType == PopupTypes.INVERTED)
 		{
-			num = 0f - PointerDis + offset;
+			offsetY = 0f - PointerDis + offset;
 		}
 		else
 		{
-			num = PointerDis + offset;
+			offsetY = PointerDis + offset;
 		}
-		base.transform.SetPositionY(base.transform.position.y + num);
+		base.transform.SetPositionY(base.transform.position.y + offsetY);
 		base.transform.SetLocalPositionZ(-1f);
 		CalculateBorders();
 		SetArrowPos(arrowPos, popupType);

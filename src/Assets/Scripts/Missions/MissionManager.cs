@@ -180,9 +180,9 @@ public class MissionManager : MonoSingleton<MissionManager>, ISaveGameDataHandle
         MonoSingleton<IdolQuestManager>.Instance.ReceiveNextIdolQuest();
     }
 
-    public IdolEventMissionQuest GetIdolEventMissionQuest(IdolQuestManager.IdolQuests missionObjective)
+    public IdolEventMissionQuest GetIdolEventMissionQuest(IdolQuestManager.IdolQuests idolQuest)
     {
-        switch (missionObjective)
+        switch (idolQuest)
         {
             case IdolQuestManager.IdolQuests.GoldenRayIdol:
                 return goldenRayIdolQuest;

@@ -19,18 +19,18 @@ public class FormulaCalculations
 
     #region Progress & monsters
 
-    public static int GetLevelFromProgress(int areaId)
+    public static int GetLevelFromProgress(int progress)
     {
-        return Math.Max(1, areaId);
+        return Math.Max(1, progress);
     }
 
-    public static Monster.Type GetMonsterTypeByProgress(int areaId)
+    public static Monster.Type GetMonsterTypeByProgress(int progress)
     {
-        if (areaId > 0 && areaId % GameVars.bossProgressInterval == 0)
+        if (progress > 0 && progress % GameVars.bossProgressInterval == 0)
         {
             return Monster.Type.Boss;
         }
-        if (areaId > 0 && areaId % GameVars.miniBossProgressInterval == 0)
+        if (progress > 0 && progress % GameVars.miniBossProgressInterval == 0)
         {
             return Monster.Type.MiniBoss;
         }
