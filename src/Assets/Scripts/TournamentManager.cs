@@ -594,7 +594,7 @@ public class TournamentManager : MonoSingleton<TournamentManager>, ISaveGameData
         requestParams.Add("startingProgress", startingProgress);
         requestParams.Add("cheatAttempts", cheatAttempts);
         requestParams.Add("platform", MonoSingleton<GameSettings>.Instance.Platform);
-        requestParams.Add("currency", (int)PlayerSystem.Instance.Gems);
+        requestParams.Add("currency", PlayerSystem.Instance.Gems);
         requestParams.Add("keyhash", PluginAgent.Instance.getAPKKeyHash().Trim());
         requestParams.Add("gameVersionCode", MonoSingleton<GameVersion>.Instance.GetVersionCode());
         requestParams.Add("trophies", (int)trophies);
@@ -907,7 +907,7 @@ public class TournamentManager : MonoSingleton<TournamentManager>, ISaveGameData
             requestParams.Add("tournamentRoomPlayerId", tournamentRoomPlayer.ObjectId);
             requestParams.Add("playerName", playerName);
             requestParams.Add("prestigeLevel", prestigeLevel);
-            requestParams.Add("currency", (int)PlayerSystem.Instance.Gems);            
+            requestParams.Add("currency", PlayerSystem.Instance.Gems);            
             requestParams.Add("progress", progress);
 
             var task = ParseCloud.CallFunctionAsync<bool>("updateTournamentRoomPlayerEnc", SecureUtils.EncryptCloudCodeParams(requestParams));

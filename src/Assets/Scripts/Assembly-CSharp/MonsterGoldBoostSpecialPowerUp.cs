@@ -26,7 +26,7 @@ public class MonsterGoldBoostSpecialPowerUp : PowerUp
         currentState = level >= 2 ? State.ActiveSpecial : State.Active;
         base.ActivateInternal();
 
-        goldBoostStat.amount = Mathf.RoundToInt((float)FormulaSettings.Instance.monsterGoldVars.monsterGoldBoostMultiplier * 100f);
+        goldBoostStat.amount = Mathf.RoundToInt(FormulaSettings.Instance.monsterGoldVars.monsterGoldBoostMultiplier * 100f);
         GlobalStatSystem.Instance.AddStat(goldBoostStat);
     }
 

@@ -182,12 +182,12 @@ public struct ObscuredBigNumber
         if (float.IsPositiveInfinity(significand))
         {
             Debug.LogWarning("significand is PositiveInfinity");
-            significand = (float)float.MaxValue;
+            significand = float.MaxValue;
         }
         else if (float.IsNegativeInfinity(significand))
         {
             Debug.LogWarning("significand is NegativeInfinity");
-            significand = (float)float.MinValue;
+            significand = float.MinValue;
         }
         CheckSignificand(ref significand, ref exponent);
         InitBigNumber(significand, exponent);
@@ -233,12 +233,12 @@ public struct ObscuredBigNumber
         if (float.IsPositiveInfinity(number))
         {
             Debug.LogWarning("number is PositiveInfinity");
-            number = (float)float.MaxValue;
+            number = float.MaxValue;
         }
         else if (float.IsNegativeInfinity(number))
         {
             Debug.LogWarning("number is NegativeInfinity");
-            number = (float)float.MinValue;
+            number = float.MinValue;
         }
         int tempExponent = ExponentLookup(number);
         float tempSignificand = number / Mathf.Pow(TEN_INTEGER, tempExponent);

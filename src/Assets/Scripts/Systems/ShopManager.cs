@@ -1019,7 +1019,7 @@ public class ShopManager : MonoSingleton<ShopManager>, ISaveGameDataHandler
     public void GiveItem(ShopItem.ItemData itemData)
     {
         ShopItem.ItemType type = itemData.itemType;
-        int quantity = (int)itemData.quantity;
+        int quantity = itemData.quantity;
         switch (type)
         {
             case ShopItem.ItemType.MassiveGold:
