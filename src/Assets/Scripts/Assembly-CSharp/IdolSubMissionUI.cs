@@ -57,7 +57,7 @@ public class IdolSubMissionUI : MonoBehaviour
 			if (mission.IsTargetComplete || mission.IsMissionComplete)
 			{
 				UpdateProgressBar(1f);
-				UpdateProgressBarText(string.Format("{0} / {1}", mission.Target, mission.Target));
+				UpdateProgressBarText(string.Format(FORMAT, mission.Target, mission.Target));
 				isMax = true;
 				return;
 			}
@@ -67,19 +67,19 @@ public class IdolSubMissionUI : MonoBehaviour
 				if (progressRatio < 1f)
 				{
 					UpdateProgressBar(mission.ProgressRatio);
-					UpdateProgressBarText(string.Format("{0} / {1}", mission.CurrentProgress, mission.Target));
+					UpdateProgressBarText(string.Format(FORMAT, mission.CurrentProgress, mission.Target));
 				}
 				else
 				{
 					UpdateProgressBar(1f);
-					UpdateProgressBarText(string.Format("{0} / {1}", mission.Target, mission.Target));
+					UpdateProgressBarText(string.Format(FORMAT, mission.Target, mission.Target));
 					isMax = true;
 				}
 			}
 			else
 			{
 				UpdateProgressBar(0f);
-				UpdateProgressBarText(string.Format("{0} / {1}", 0, mission.Target));
+				UpdateProgressBarText(string.Format(FORMAT, 0, mission.Target));
 			}
 		}
 	}

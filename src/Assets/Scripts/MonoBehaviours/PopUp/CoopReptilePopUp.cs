@@ -307,10 +307,10 @@ public class CoopReptilePopUp : PopUp
             monsterObject.transform.localPosition = Vector3.zero;
         }
 
-        if (CoopManager.Instance.NormalReptileKillCount < 5)
+        if (CoopManager.Instance.NormalReptileKillCount < CoopManager.REPTILES_BEFORE_BOSS)
         {
             specialReptileDescription.SetLanguageFormatText("ui_popup_coopreptile_textformat_reptileneeded", Language.SHEET_GAME,
-				5 - CoopManager.Instance.NormalReptileKillCount);
+				CoopManager.REPTILES_BEFORE_BOSS - CoopManager.Instance.NormalReptileKillCount);
             bossMonsterBackgroundToggleSprite.IsEnabled = false;
             bossMonsterButtonToggleSprite.IsEnabled = false;
         }
@@ -334,7 +334,7 @@ public class CoopReptilePopUp : PopUp
 
         for (int i = 0; i < coopLevelSelector.Length; i++)
         {
-			coopLevelSelector[i].UpdateMonster(CoopManager.Instance.NormalReptileKillCount >= 5);
+			coopLevelSelector[i].UpdateMonster(CoopManager.Instance.NormalReptileKillCount >= CoopManager.REPTILES_BEFORE_BOSS);
 
             if (i < highestLevelUnlocked)
             {
