@@ -69,9 +69,9 @@ public class BingoChestRewardItemEffect : VisualEffect
         this.delay = delay;
     }
 
-    public string GetMultiplyFormat(int num)
+    public string GetMultiplyFormat(int amount)
     {
-        return string.Format("x{0}", num);
+        return string.Format("x{0}", amount);
     }
 
     public override void PlayEffect(Action onCompleteHandler, Action onTriggerHandler)
