@@ -25,7 +25,7 @@ public class CoopBattleFailPopUp : PopUp
 
 	private void ConfirmButtonClickHandler()
 	{
-		if (PlayerSystem.Instance.DisplayedGems >= 100 && (int)PlayerSystem.Instance.Gems >= 100)
+		if (PlayerSystem.Instance.DisplayedGems >= 100 && PlayerSystem.Instance.Gems >= 100)
 		{
 			PlayerSystem.Instance.AddGems(-100);
 			PlayerSystem.Instance.AddDisplayedGems(-100);
@@ -33,11 +33,11 @@ public class CoopBattleFailPopUp : PopUp
 			AnalyticsManager.SendResourceEvent(AnalyticsManager.ResourceFlowType.Sink, "Pearl", 100f, "CoopMode", "CoopRevive");
 			if (MonoSingleton<EventsManager>.Instance.CheckIsEventActive("EASTER2018_COOP", true))
 			{
-				AnalyticsManager.SendUniqueDesignEvent("EASTER2018_COOP_PAY", $"Events:{"EASTER2018_COOP"}:PayingUser");
+				AnalyticsManager.SendUniqueDesignEvent("EASTER2018_COOP_PAY", "Events:EASTER2018_COOP:PayingUser");
 			}
 			else if (MonoSingleton<EventsManager>.Instance.CheckIsEventActive("CNY2018_COOP2", true))
 			{
-				AnalyticsManager.SendUniqueDesignEvent("CNY2018_COOP2_PAY", $"Events:{"CNY2018_COOP2"}:PayingUser");
+				AnalyticsManager.SendUniqueDesignEvent("CNY2018_COOP2_PAY", "Events:CNY2018_COOP2:PayingUser");
 			}
 			HidePopUp(isSilent: false);
 		}

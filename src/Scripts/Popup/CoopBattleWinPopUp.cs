@@ -55,14 +55,14 @@ public class CoopBattleWinPopUp : PopUp
 		if (base.Init())
 		{
 			coopHelperListTransform.ClearChildren();
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < HELPER_COUNT; i++)
 			{
-				GameObject gameObject = Instantiate(listItemPrefab);
-				CoopHelperListItem component = gameObject.GetComponent<CoopHelperListItem>();
-				component.transform.SetParent(coopHelperListTransform);
-				component.transform.localPosition = new Vector3(0f, (float)i * -210f, 0f);
-				gameObject.gameObject.SetActiveWithCheck(active: false);
-				coopHelperItems.Add(component);
+				GameObject listItemObject = Instantiate(listItemPrefab);
+				CoopHelperListItem listItem = listItemObject.GetComponent<CoopHelperListItem>();
+				listItem.transform.SetParent(coopHelperListTransform);
+				listItem.transform.localPosition = new Vector3(0f, i * -ITEM_GAP, 0f);
+				listItemObject.SetActiveWithCheck(active: false);
+				coopHelperItems.Add(listItem);
 			}
 			doneButton.OnClick += DoneButtonClickHandler;
 			watchAdButton.OnClick += WatchAdButtonClickHandler;
@@ -103,7 +103,7 @@ public class CoopBattleWinPopUp : PopUp
 	protected override void PrepareBeforeShowPopUp()
 	{
 		base.PrepareBeforeShowPopUp();
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < HELPER_COUNT; i++)
 		{
 			if (MonoSingleton<CoopManager>.Instance.CoopHelpersList.HasIndex(i) && MonoSingleton<CoopManager>.Instance.ThankTokens.HasIndex(i))
 			{
@@ -136,20 +136,20 @@ public class CoopBattleWinPopUp : PopUp
 			.OnComplete(delegate
 			{
 				int pooledExp = MonoSingleton<CoopManager>.Instance.PooledExp;
-				int playerLevelBeforeAdd = MonoSingleton<CoopManager>.Instance.AddExp(pooledExp);
+				int levelsGained = MonoSingleton<CoopManager>.Instance.AddExp(pooledExp);
 				int currentLevelExp = MonoSingleton<CoopManager>.Instance.CurrentLevelExp;
 				int expToNextLevel = MonoSingleton<CoopManager>.Instance.ExpToNextLevel;
 				MonoSingleton<CoopManager>.Instance.ResetPooledExp();
-				MonoSingleton<CoopManager>.Instance.AddChest(playerLevelBeforeAdd);
+				MonoSingleton<CoopManager>.Instance.AddChest(levelsGained);
 				Monster.Type type = ((MonoSingleton<CoopManager>.Instance.NormalReptileKillCount != 0) ? Monster.Type.CORAL_REPTILE : Monster.Type.GUARDIAN);
-				int num = FormulaCalculations.CalculateMonsterExp(MonoSingleton<CoopManager>.Instance.SelectedDifficulty, type) * 20 / 100;
+				int contributionExp = FormulaCalculations.CalculateMonsterExp(MonoSingleton<CoopManager>.Instance.SelectedDifficulty, type) * 20 / 100;
 				if (MonoSingleton<EventsManager>.Instance.CheckIsEventActive("2XEXP", true))
 				{
-					num *= 2;
+					contributionExp *= 2;
 				}
 				playerExpRewardText.SetLanguageFormatText("ui_textformat_exp_plus_colored", "Game", pooledExp, MonoSingleton<ColorSettingManager>.Instance.uiStatHighlightColor, Color.white);
-				playerContributionRewardText.SetLanguageFormatText("ui_textformat_contribution_plus_colored", "Game", num, MonoSingleton<ColorSettingManager>.Instance.uiStatHighlightColor, Color.white);
-				PlayGainExpEffect(playerLevelBeforeAdd, (float)currentLevelExp / (float)expToNextLevel, UpdatePlayerStats);
+				playerContributionRewardText.SetLanguageFormatText("ui_textformat_contribution_plus_colored", "Game", contributionExp, MonoSingleton<ColorSettingManager>.Instance.uiStatHighlightColor, Color.white);
+				PlayGainExpEffect(levelsGained, (float)currentLevelExp / (float)expToNextLevel, UpdatePlayerStats);
 				MonoSingleton<GameManager>.Instance.SaveGame(saveCoinsData: true);
 				if (MonoSingleton<CoopGameManager>.Instance.IsAdFight)
 				{
@@ -179,25 +179,25 @@ public class CoopBattleWinPopUp : PopUp
 	private void PlayGainExpEffect(int levelUpCount, float progressBarEndValue, Action onCompleteCallback)
 	{
 		Sequence sequence = DOTween.Sequence();
-		float num = 2f;
-		float num2 = 2f;
-		float value = playerExpProgressBar.Value;
+		float fullBarDuration = 2f;
+		float levelUpFullBarDuration = 2f;
+		float startValue = playerExpProgressBar.Value;
 		CoopRankUpEffect coopRankUpEffect = MonoSingleton<EffectsManager>.Instance.GetSceneEffect(EffectsManager.Effects.CoopRankUp) as CoopRankUpEffect;
 		if (levelUpCount == 0)
 		{
-			float val = (progressBarEndValue - value) * num * 2f;
-			val = Mathf.Max(val, 1f);
+			float duration = (progressBarEndValue - startValue) * fullBarDuration * 2f;
+			duration = Mathf.Max(duration, 1f);
 			sequence.Append(DOTween.To(() => playerExpProgressBar.Value, delegate(float x)
 			{
 				playerExpProgressBar.Value = x;
-			}, progressBarEndValue, val));
+			}, progressBarEndValue, duration));
 		}
 		else
 		{
 			sequence.Append(DOTween.To(() => playerExpProgressBar.Value, delegate(float x)
 			{
 				playerExpProgressBar.Value = x;
-			}, 1f, (1f - value) * num2)).Append(playerExpBarChestTransform.DOPunchScale(new Vector3(1.1f, 1.1f, 1f), 0.3f, 1)).Append(coopRankUpEffect.GetEffectTween())
+			}, 1f, (1f - startValue) * levelUpFullBarDuration)).Append(playerExpBarChestTransform.DOPunchScale(new Vector3(1.1f, 1.1f, 1f), 0.3f, 1)).Append(coopRankUpEffect.GetEffectTween())
 				.AppendCallback(delegate
 				{
 					playerExpProgressBar.Value = 0f;
@@ -218,7 +218,7 @@ public class CoopBattleWinPopUp : PopUp
 			sequence.Append(DOTween.To(() => playerExpProgressBar.Value, delegate(float x)
 			{
 				playerExpProgressBar.Value = x;
-			}, progressBarEndValue, progressBarEndValue * num));
+			}, progressBarEndValue, progressBarEndValue * fullBarDuration));
 		}
 		sequence.OnComplete(delegate
 		{
@@ -246,7 +246,7 @@ public class CoopBattleWinPopUp : PopUp
 				case CoopManager.ServerResult.SUCCESS:
 					MonoSingleton<CoopGameManager>.Instance.TriggerAdFight();
 					MonoSingleton<CoopGameManager>.Instance.RestartCoopMode();
-					AnalyticsManager.SendDesignEvent($"Coop:Start:{"Ads"}");
+					AnalyticsManager.SendDesignEvent("Coop:Start:Ads");
 					HidePopUp(isSilent: true);
 					break;
 				case CoopManager.ServerResult.CHEATER:
