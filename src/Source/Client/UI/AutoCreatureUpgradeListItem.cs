@@ -106,9 +106,9 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 
         PlayerGoldUpdatedHandler();
 
-        foreach (var upgradeButton in extraUpgradeButtons)
+        foreach (var button in extraUpgradeButtons)
         {
-            upgradeButton.OnClickUIItem += UpgradeButtonClickHandler;
+            button.OnClickUIItem += UpgradeButtonClickHandler;
         }
 
         isInit = true;
@@ -206,7 +206,7 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
     public void UpdateCreatureStatInfo()
     {
         Init();
-        UpdateLevelText((int) ownerSlot.Level);
+        UpdateLevelText(ownerSlot.Level);
         UpdateDamageText(ownerSlot.FinalDPS);
 
         isCreatureStatInfoRequireUpdate = false;
@@ -215,8 +215,8 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
     public void UpdateCreatureDisplayInfo()
     {
         Init();
-        var nameText = $"{ownerSlot.CreatureFamilyNameColored}{MonoSingleton<ColorSettingManager>.Instance.uiNameColor.ToTk2dTextColorCode()} : {ownerSlot.CreatureName}{Color.white.ToTk2dTextColorCode()}";
-        UpdateNameText(nameText);
+        var coloredName = $"{ownerSlot.CreatureFamilyNameColored}{MonoSingleton<ColorSettingManager>.Instance.uiNameColor.ToTk2dTextColorCode()} : {ownerSlot.CreatureName}{Color.white.ToTk2dTextColorCode()}";
+        UpdateNameText(coloredName);
         UpdateCreatureThumbnail(ownerSlot.CreatureThumbnailSprite);
         if (!ownerSlot.IsEvolved)
         {
@@ -309,7 +309,7 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 
             //（55.2 + 3）
             iconObject.transform.SetParent(skillIconContainer);
-            iconObject.transform.localPosition = new Vector3(i * (55.2f + 3f), 0, 0);
+            iconObject.transform.localPosition = new Vector3(i * (SKILL_ICON_SIZE + SKILL_ICON_SPACING), 0, 0);
 
             icon.SetSprite(slot.CreatureSkills[i].activeSprite);
 
@@ -321,7 +321,7 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 
             //（55.2 + 3）
             iconObject.transform.SetParent(skillIconContainer);
-            iconObject.transform.localPosition = new Vector3(slot.CreatureSkills.Length * (55.2f + 3f), 0, 0);
+            iconObject.transform.localPosition = new Vector3(slot.CreatureSkills.Length * (SKILL_ICON_SIZE + SKILL_ICON_SPACING), 0, 0);
             icon.SetSprite(MonoSingleton<SpriteSettingManager>.Instance.uiQueenEvolutionSprite);
             
             skillIcons[slot.CreatureSkills.Length]=icon;
@@ -361,7 +361,7 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
             skillIcons[skillIcons.Length - 1].gameObject.SetActive(false);
         }
 
-        var nextSkillPos = skillIconContainer.TransformPoint(slot.CurrentSkillUnlock * (55.2f + 3f) + 55.2f / 2, 0, 0);
+        var nextSkillPos = skillIconContainer.TransformPoint(slot.CurrentSkillUnlock * (SKILL_ICON_SIZE + SKILL_ICON_SPACING) + SKILL_ICON_SIZE / 2, 0, 0);
 
         nextSkillText.transform.SetPositionX(nextSkillPos.x);
 
@@ -388,9 +388,9 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 
         var increaseText = Evmevan.Language.Get("ui_textformat_increasedps", "Game");
 
-        var upgradeCost = FormulaCalculations.CalculateCreatureUpgradeCost(slot, (int) slot.Level);
+        var upgradeCost = FormulaCalculations.CalculateCreatureUpgradeCost(slot, slot.Level);
 
-        var previewNextLevelDamage = FormulaCalculations.CalculateCreatureDamage(slot, (int) slot.Level + 1, true);
+        var previewNextLevelDamage = FormulaCalculations.CalculateCreatureDamage(slot, slot.Level + 1, true);
         previewNextLevelDamage -= slot.FinalDPS;
 
         upgradeButton.UpdateGoldText(upgradeCost);
@@ -399,7 +399,7 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
         if (PlayerSystem.Instance.DisplayedGold >= upgradeCost)
         {
             upgradeButton.IsEnabled = true;
-            if ((int)slot.Level == 0)
+            if (slot.Level == 0)
             {
                 alertIcon.SetActive(true);
             }
@@ -421,7 +421,7 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
         CreatureSlot slot = ownerSlot;
         var upgradeButtonIndex = 0;
         var levelCost = new BigNumber();
-        var maxUpgradeLevels1 = 0;
+        var affordableLevels = 0;
         var nextLevelCost = new BigNumber();
         var validButtonCount = 0;
 
@@ -441,7 +441,7 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 
         int maxUpgradeLevelIndex = -1;
 
-        var currentLevel = (int) slot.Level;
+        var currentLevel = slot.Level;
         for (var i = 0; i < maxUpgradeLevels.Length; i++)
         {
             //10^x
@@ -469,8 +469,8 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
             }
             
             levelCost = nextLevelCost;
-            maxUpgradeLevels1 = loopCount+1;
-            if (maxUpgradeLevels1 == maxUpgradeLevels[upgradeButtonIndex])
+            affordableLevels = loopCount+1;
+            if (affordableLevels == maxUpgradeLevels[upgradeButtonIndex])
             {
                 nextLevelCosts[upgradeButtonIndex] = levelCost;
                 upgradeButtonIndex++;
@@ -498,9 +498,9 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
         {
             if (i < validButtonCount)
             {
-                var manOt = Mathf.Max(validButtonCount - extraUpgradeButtons.Length, 0);
-                extraUpgradeButtons[i].upgradeLevels = maxUpgradeLevels[i+manOt];
-                if (i + manOt == maxUpgradeLevelIndex)
+                var offsetIndex = Mathf.Max(validButtonCount - extraUpgradeButtons.Length, 0);
+                extraUpgradeButtons[i].upgradeLevels = maxUpgradeLevels[i+offsetIndex];
+                if (i + offsetIndex == maxUpgradeLevelIndex)
                 {
                     extraUpgradeButtons[i]
                         .UpdateButtonText2(string.Format(Evmevan.Language.Get("ui_textformat_maxincrease", "Game"),
@@ -511,7 +511,7 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
                     extraUpgradeButtons[i].UpdateButtonText2("+"+extraUpgradeButtons[i].upgradeLevels);
                 }
 
-                var upgradeCost = nextLevelCosts[i+ manOt];
+                var upgradeCost = nextLevelCosts[i+ offsetIndex];
                 extraUpgradeButtons[i].UpdateGoldText(upgradeCost);
 
                 extraUpgradeButtons[i].gameObject.SetActive(true);
@@ -577,10 +577,10 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
         var upgradeLevel = uiItem.GetComponent<UpgradeButton>().upgradeLevels;
         if (!ownerSlot.IsEvolved)
         {
-            var evolveLevel = ownerSlot.EvolveLevel - (int)ownerSlot.Level;
-            if (upgradeLevel>evolveLevel)
+            var levelsToEvolve = ownerSlot.EvolveLevel - ownerSlot.Level;
+            if (upgradeLevel>levelsToEvolve)
             {
-                upgradeLevel = evolveLevel;
+                upgradeLevel = levelsToEvolve;
             }
         }
 
@@ -608,7 +608,7 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
                 StatisticsManager.AllTimeStatisticsType.AccumulatedQueenSkillsLearned, 1);
 
             var effectPosition = skillIcons[ownerSlot.CurrentSkillUnlock - 1].transform.position;
-            effectPosition += new Vector3(55.2f/2, -55.2f, 0);
+            effectPosition += new Vector3(SKILL_ICON_SIZE/2, -SKILL_ICON_SIZE, 0);
             MonoSingleton<EffectsManager>.Instance.PlayEffect(EffectsManager.Effects.Creature_LearnSkill, effectPosition);
 
             UpdateButtons();
