@@ -202,13 +202,13 @@ public class ArtifactItem : MonoBehaviour
 
 		for (int i = 0; i < maxIncreases; i++)
 		{	// find cost of current level
-			tempCost = BigNumber.Round(tempCost + FormulaCalculations.CalculateUpgradeArtifactCost((int)assignedArtifact.Level + i, assignedArtifact.CostFactorX, assignedArtifact.CostFactorY));
+			tempCost = BigNumber.Round(tempCost + FormulaCalculations.CalculateUpgradeArtifactCost(assignedArtifact.Level + i, assignedArtifact.CostFactorX, assignedArtifact.CostFactorY));
 			if (PlayerSystem.Instance.DisplayedRelics < tempCost)
 			{	// cost of next level exceeds funds; +1 for displaying all available upgrade levels in beware to player
 				if (i >= Mathf.RoundToInt(maxIncreases * 0.5f) || (i > 1 && i < 5))
 				{	// remaining level upgrades exceed half available purchase or very low
 					maxIncreases = i;
-					costUntilLevelUp = BigNumber.Round(tempCost - FormulaCalculations.CalculateUpgradeArtifactCost((int)assignedArtifact.Level + i, assignedArtifact.CostFactorX, assignedArtifact.CostFactorY));
+					costUntilLevelUp = BigNumber.Round(tempCost - FormulaCalculations.CalculateUpgradeArtifactCost(assignedArtifact.Level + i, assignedArtifact.CostFactorX, assignedArtifact.CostFactorY));
 					targetMilestone = milestonesAffordable;
 				}
 				break;
@@ -225,7 +225,7 @@ public class ArtifactItem : MonoBehaviour
 			if (i == availableLevels && assignedArtifact.MaxLevel != 0)
 			{
 				maxIncreases = i;
-				costUntilLevelUp = BigNumber.Round(tempCost - FormulaCalculations.CalculateUpgradeArtifactCost((int)assignedArtifact.Level + i, assignedArtifact.CostFactorX, assignedArtifact.CostFactorY));
+				costUntilLevelUp = BigNumber.Round(tempCost - FormulaCalculations.CalculateUpgradeArtifactCost(assignedArtifact.Level + i, assignedArtifact.CostFactorX, assignedArtifact.CostFactorY));
 				targetMilestone = milestonesAffordable;
 				break;
 			}
@@ -276,12 +276,12 @@ public class ArtifactItem : MonoBehaviour
 
 		for (int i = 0; i < uiItem.GetComponent<BuyButton>().upgradeLevels; i++)
 		{
-			cost += FormulaCalculations.CalculateUpgradeArtifactCost((int)assignedArtifact.Level + i, assignedArtifact.CostFactorX, assignedArtifact.CostFactorY);
+			cost += FormulaCalculations.CalculateUpgradeArtifactCost(assignedArtifact.Level + i, assignedArtifact.CostFactorX, assignedArtifact.CostFactorY);
 		}
 
 		cost = Artifact.Utils.RoundArtifactCost(cost);
 
-		if (cost <= PlayerSystem.Instance.DisplayedRelics && cost <= (BigNumber)PlayerSystem.Instance.Relics)
+		if (cost <= PlayerSystem.Instance.DisplayedRelics && cost <= PlayerSystem.Instance.Relics)
 		{
 			if ((assignedArtifact.MaxLevel == 0) || (assignedArtifact.MaxLevel > assignedArtifact.Level))
 			{

@@ -13,13 +13,13 @@ public class NotEnoughGemPopUp : PopUp
         if (!isInit && base.Init())
         {
             bestValueItem = ShopManager.Instance.GemItems[0];
-            int bestValueItemGemQuantity = (int)ShopManager.Instance.GemItems[0].quantity;
-            double bestValueScore = (double)bestValueItemGemQuantity / System.Math.Max(ShopManager.Instance.GemItems[0].Price, 1d);
+            int gemQuantity = ShopManager.Instance.GemItems[0].quantity;
+            double bestValueScore = (double)gemQuantity / System.Math.Max(ShopManager.Instance.GemItems[0].Price, 1d);
 
             for (int i = 1; i < ShopManager.Instance.GemItems.Count; i++)
             {
-                bestValueItemGemQuantity = (int)ShopManager.Instance.GemItems[i].quantity;
-                double score = (double)bestValueItemGemQuantity / System.Math.Max(ShopManager.Instance.GemItems[i].Price, 1d);
+                gemQuantity = ShopManager.Instance.GemItems[i].quantity;
+                double score = (double)gemQuantity / System.Math.Max(ShopManager.Instance.GemItems[i].Price, 1d);
                 if (score > bestValueScore)
                 {
                     bestValueItem = ShopManager.Instance.GemItems[i];
@@ -51,11 +51,11 @@ public class NotEnoughGemPopUp : PopUp
         int justEnoughGemQuantity = int.MaxValue;
         for(int i = 0; i < ShopManager.Instance.GemItems.Count; i++)
         {
-            int val = (int)ShopManager.Instance.GemItems[i].quantity;
-            if(val > gemsMissing && val < justEnoughGemQuantity)
+            int gemQuantity = ShopManager.Instance.GemItems[i].quantity;
+            if(gemQuantity > gemsMissing && gemQuantity < justEnoughGemQuantity)
             {
                 justEnoughItem = ShopManager.Instance.GemItems[i];
-                justEnoughGemQuantity = val;
+                justEnoughGemQuantity = gemQuantity;
             }
         }
 

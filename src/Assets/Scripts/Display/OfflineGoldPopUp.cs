@@ -61,7 +61,7 @@ public class OfflineGoldPopUp : PopUp
             }
 
             BigNumber offlineGold = PlayerSystem.Instance.UncollectedOfflineGold.ToBigNumber() + clawOfMidasExtraGold.ToBigNumber();
-            BigNumber extraGold = (BigNumber)BigNumber.Round(offlineGold * (BigNumber)FormulaSettings.Instance.monsterGoldVars.offlineGoldBonusMultiplier);
+            BigNumber extraGold = BigNumber.Round(offlineGold * (BigNumber)FormulaSettings.Instance.monsterGoldVars.offlineGoldBonusMultiplier);
             
 
             goldText.SetText(NumberUtils.ToGameDisplayString(offlineGold));
