@@ -2,12 +2,12 @@ using UnityEngine;
 
 public static class tk2dSpriteAnimationClipDataExtension
 {
-	public static void Play(this tk2dSpriteAnimator sprite, tk2dSpriteAnimationClipData spriteData)
+	public static void Play(this tk2dSpriteAnimator animator, tk2dSpriteAnimationClipData clipData)
 	{
-		if (spriteData.Animation != null)
+		if (clipData.Animation != null)
 		{
-			sprite.Library = spriteData.Animation;
-			sprite.Play(sprite.Library.GetClipByName(spriteData.ClipName));
+			animator.Library = clipData.Animation;
+			animator.Play(animator.Library.GetClipByName(clipData.ClipName));
 		}
 	}
 }

@@ -44,7 +44,7 @@ public class AudioManager : MonoSingleton<AudioManager> {
 	
 	protected Dictionary<Audio, AudioClip> m_soundClipList;		// these are loaded by file
     protected Dictionary<Music, AudioClip> m_bgmClipList;			// same, but music type
-    protected Dictionary<LoopAudio, AudioSource> m_loopSoundClipList;
+    protected Dictionary<LoopAudio, AudioSource> m_loopSoundSourceList;
 	protected List<LoopAudio> m_loopList;							// to handle plying when loop types are added to this list
     protected Dictionary<Audio, AudioClip> m_playingSoundClipList;
 
@@ -282,7 +282,7 @@ public class AudioManager : MonoSingleton<AudioManager> {
 		{
 			if (m_sfxOnOff && !m_loopList.Contains(_loopAudioId))	// only turn on/ off  with sfx, including loop sound
 			{
-				AudioSource audioSource = m_loopSoundClipList[_loopAudioId];
+				AudioSource audioSource = m_loopSoundSourceList[_loopAudioId];
 				audioSource.volume = 0;
 				audioSource.Play();
 				audioSource.DOKill();
@@ -300,7 +300,7 @@ public class AudioManager : MonoSingleton<AudioManager> {
 	{
 		if (m_loopList.Contains(_loopAudioId))
 		{
-			AudioSource audioSource = m_loopSoundClipList[_loopAudioId];
+			AudioSource audioSource = m_loopSoundSourceList[_loopAudioId];
 			audioSource.DOComplete();
 			audioSource.DOFade(0, _fadeTime).OnComplete(() => { 
 				audioSource.Stop();
@@ -314,7 +314,7 @@ public class AudioManager : MonoSingleton<AudioManager> {
 	{
 		if (m_sfxOnOff && m_loopList.Contains(_loopAudioId))
 		{
-			AudioSource audioSource = m_loopSoundClipList[_loopAudioId];
+			AudioSource audioSource = m_loopSoundSourceList[_loopAudioId];
 			audioSource.pitch = _percentage;
 		}
 	}
@@ -326,7 +326,7 @@ public class AudioManager : MonoSingleton<AudioManager> {
 
 		while(m_loopList.Count > 0)
 		{
-			m_loopSoundClipList[m_loopList[0]].Stop();
+			m_loopSoundSourceList[m_loopList[0]].Stop();
 			m_loopList.RemoveAt(0);
 		}
 	}
@@ -338,7 +338,7 @@ public class AudioManager : MonoSingleton<AudioManager> {
 		
 		for(int i = 0; i < m_loopList.Count; i++)
 		{
-			m_loopSoundClipList[m_loopList[i]].Stop();
+			m_loopSoundSourceList[m_loopList[i]].Stop();
 		}
 	}
 
@@ -349,12 +349,12 @@ public class AudioManager : MonoSingleton<AudioManager> {
 		
 		for(int i = 0; i < m_loopList.Count; i++)
 		{
-			if(!m_loopSoundClipList[m_loopList[i]].isPlaying)
-				m_loopSoundClipList[m_loopList[i]].Play();
+			if(!m_loopSoundSourceList[m_loopList[i]].isPlaying)
+				m_loopSoundSourceList[m_loopList[i]].Play();
 		}
 	}
 
-	public void PlayBGM(bool _animate = true, float _intTime = 0.6f)
+	public void PlayBGM(bool _animate = true, float _inTime = 0.6f)
 	{
 		if (!m_bgmOnOff)	// only turn on/ off  with bgm
 			return;
@@ -364,7 +364,7 @@ public class AudioManager : MonoSingleton<AudioManager> {
 		if (_animate)
 		{
 			SetBGMVolumeInternal(0);
-			changeBGMVolume(_intTime, 1);
+			changeBGMVolume(_inTime, 1);
 		}
 		else
 		{
@@ -541,7 +541,7 @@ public class AudioManager : MonoSingleton<AudioManager> {
         m_bgm.volume = m_bgmVolume * m_bgmVolumeInternal;
         m_soundEffect.volume = m_sfxVolume * m_sfxVolumeInternal;
 
-        foreach (KeyValuePair<LoopAudio, AudioSource> entry in m_loopSoundClipList)
+        foreach (KeyValuePair<LoopAudio, AudioSource> entry in m_loopSoundSourceList)
         {
             entry.Value.volume = m_sfxVolume * m_sfxVolumeInternal;
         }
@@ -588,7 +588,7 @@ public class AudioManager : MonoSingleton<AudioManager> {
     {
         m_bgmClipList = new Dictionary<Music, AudioClip>();
         m_soundClipList = new Dictionary<Audio, AudioClip>();
-        m_loopSoundClipList = new Dictionary<LoopAudio, AudioSource>();
+        m_loopSoundSourceList = new Dictionary<LoopAudio, AudioSource>();
 
         for (int i = 0; i < m_mIds.Length; i++)
         {
@@ -607,7 +607,7 @@ public class AudioManager : MonoSingleton<AudioManager> {
             audioSource.playOnAwake = false;
             audioSource.loop = true;
 
-            m_loopSoundClipList.Add(m_lIds[i], audioSource);
+            m_loopSoundSourceList.Add(m_lIds[i], audioSource);
         }
 
         // free up resource
@@ -669,18 +669,18 @@ public class AudioManager : MonoSingleton<AudioManager> {
 	
 	public AudioClip GetLoopSoundClip(LoopAudio _loopAudioId)
 	{
-		if(m_loopSoundClipList.ContainsKey(_loopAudioId))
+		if(m_loopSoundSourceList.ContainsKey(_loopAudioId))
 		{
-			return m_loopSoundClipList[_loopAudioId].clip;
+			return m_loopSoundSourceList[_loopAudioId].clip;
 		}
 		return null;
 	}
 	
 	public AudioSource GetLoopSoundSource(LoopAudio _loopAudioId)
 	{
-		if(m_loopSoundClipList.ContainsKey(_loopAudioId))
+		if(m_loopSoundSourceList.ContainsKey(_loopAudioId))
 		{
-			return m_loopSoundClipList[_loopAudioId];
+			return m_loopSoundSourceList[_loopAudioId];
 		}
 		return null;
 	}

@@ -15,10 +15,10 @@ public class EvmevanUtils
                 return false;
             }
 
-            string path2 = Path.Combine(path, Path.GetRandomFileName());
-            using (File.Create(path2, 1)) { }
+            string testFilePath = Path.Combine(path, Path.GetRandomFileName());
+            using (File.Create(testFilePath, 1)) { }
 
-            File.Delete(path2);
+            File.Delete(testFilePath);
 
             return true;
         }
