@@ -34,6 +34,15 @@ public class tk2dUIItem : MonoBehaviour
         OnReleaseUIItem?.Invoke(this);
     }
 
+    // tk2d keeps a pressed item's touch until it is exited and released; this item holds no touch state between frames.
+    public void Exit()
+    {
+    }
+
+    public void Release()
+    {
+    }
+
     protected virtual bool TakesClick()
     {
         return true;

@@ -48,15 +48,6 @@ public static class Tk2dExtensions
         return DOTween.To(() => textMesh.scale, x => textMesh.scale = x, scale, duration).SetTarget(textMesh);
     }
 
-    // tk2d keeps a pressed item's touch until it is exited and released; the stand-in item holds no touch state.
-    public static void Exit(this tk2dUIItem uiItem)
-    {
-    }
-
-    public static void Release(this tk2dUIItem uiItem)
-    {
-    }
-
     public static void FitToCamera(this tk2dUILayout layout, Camera camera, CameraFitMode mode)
     {
         Vector3 min = layout.GetMinBounds();
