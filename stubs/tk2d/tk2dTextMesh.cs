@@ -59,6 +59,11 @@ public class tk2dTextMesh : MonoBehaviour
     {
     }
 
+    public void DoNotUse__CommitInternal()
+    {
+        Commit();
+    }
+
     public Bounds GetEstimatedMeshBoundsForString(string str)
     {
         string plain = Regex.Replace(str ?? "", @"\^C[0-9A-Fa-f]{8}|\^c[0-9A-Fa-f]{4}|\^\^", m => m.Value == "^^" ? "^" : "");

@@ -18,11 +18,6 @@ public static class Tk2dExtensions
         return DOTween.To(() => sprite.dimensions.x, sprite.SetDimensionX, target, duration).SetTarget(sprite);
     }
 
-    public static void DoNotUse__CommitInternal(this tk2dTextMesh textMesh)
-    {
-        textMesh.Commit();
-    }
-
     public static Tween DOToAlpha(this tk2dBaseSprite sprite, float alpha, float duration)
     {
         return DOTween.To(() => sprite.color.a, sprite.SetAlpha, alpha, duration).SetTarget(sprite);
