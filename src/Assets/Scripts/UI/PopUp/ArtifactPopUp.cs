@@ -53,7 +53,7 @@ public class ArtifactPopUp : PopUp
 
     private void SellButtonClickHandler(tk2dUIItem obj)
     {
-        int sellCost = FormulaCalculations.CalculateSellArtifactCost(MonoSingleton<ArtifactManager>.Instance.ArtifactsCount, (int)currentDisplayedArtifact.Level);
+        int sellCost = FormulaCalculations.CalculateSellArtifactCost(MonoSingleton<ArtifactManager>.Instance.ArtifactsCount, currentDisplayedArtifact.Level);
 
         if (sellCost <= PlayerSystem.Instance.DisplayedGems && sellCost <= PlayerSystem.Instance.Gems)
         {
@@ -221,7 +221,7 @@ public class ArtifactPopUp : PopUp
             }
 
             // Update Sell Cost
-            int sellCost = FormulaCalculations.CalculateSellArtifactCost(MonoSingleton<ArtifactManager>.Instance.ArtifactsCount, (int)currentDisplayedArtifact.Level);
+            int sellCost = FormulaCalculations.CalculateSellArtifactCost(MonoSingleton<ArtifactManager>.Instance.ArtifactsCount, currentDisplayedArtifact.Level);
             sellButton.UpdateCostText(sellCost);
             sellButton.IsEnabled = true;
         }
