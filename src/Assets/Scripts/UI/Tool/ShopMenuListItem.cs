@@ -90,7 +90,7 @@ public class ShopMenuListItem : MonoBehaviour {
                 int totalPearlPurchased = 0;
                 for(int i = 0; i < items.Length; ++i) {
                     if(items[i].itemType == ShopItem.ItemType.Gems) {
-                        totalPearlPurchased += (int)items[i].quantity;
+                        totalPearlPurchased += items[i].quantity;
                     }
                 }
                 if(totalPearlPurchased > 0) {
