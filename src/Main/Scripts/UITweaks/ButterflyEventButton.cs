@@ -10,7 +10,6 @@ public class ButterflyEventButton : SpriteButton
 	}
 
 	public void Init() {
-		MissionManager.Mission mission = GetMission();
 		MonoSingleton<MissionManager>.Instance.FairyEventMission.OnStepComplete += UpdateAlertText;
 		MonoSingleton<MissionManager>.Instance.FairyEventEndlessMission.OnStepComplete += UpdateAlertText;
 
