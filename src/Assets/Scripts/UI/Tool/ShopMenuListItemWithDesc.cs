@@ -59,7 +59,7 @@ public class ShopMenuListItemWithDesc : ShopMenuListItem {
     private void ToggleDescLayout(bool isActive) {
         frontPanel.SetActive(!isActive);
         backPanel.SetActive(isActive);
-        pivot.transform.localRotation = new Quaternion(pivot.transform.localRotation.x, isActive ? 180 : 0, pivot.transform.localRotation.z, pivot.transform.localRotation.w);
+        pivot.localRotation = new Quaternion(pivot.localRotation.x, isActive ? 180 : 0, pivot.localRotation.z, pivot.localRotation.w);
         isDescToggled = isActive;
     }
     protected override void BuyButtonClickHandler(tk2dUIItem uiItem) {
