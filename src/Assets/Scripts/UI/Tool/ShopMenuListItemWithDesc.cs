@@ -74,7 +74,7 @@ public class ShopMenuListItemWithDesc : ShopMenuListItem {
         confirmWithGemButton.gameObject.SetActive(true);
         buyWithGemButton.gameObject.SetActive(false);
     }
-    public void PreBuyButtonClickHandler(tk2dUIItem uIItem) {
+    public void PreBuyButtonClickHandler(tk2dUIItem uiItem) {
         if(!allowFreeItem) {
             ShowConfirmButton();
         }
