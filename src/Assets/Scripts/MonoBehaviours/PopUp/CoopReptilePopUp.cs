@@ -85,11 +85,11 @@ public class CoopReptilePopUp : PopUp
 
 			if (EventsManager.Instance.CheckIsEventActive("EASTER2018_COOP", true))
 			{
-				AnalyticsManager.SendUniqueDesignEvent("EASTER2018_COOP_PAY", "Events:"+"EASTER2018_COOP"+":PayingUser");
+				AnalyticsManager.SendUniqueDesignEvent("EASTER2018_COOP_PAY", "Events:EASTER2018_COOP:PayingUser");
 			}
 			else if (EventsManager.Instance.CheckIsEventActive("CNY2018_COOP2", true))
 			{
-				AnalyticsManager.SendUniqueDesignEvent("CNY2018_COOP2_PAY", "Events:"+"CNY2018_COOP2"+":PayingUser");
+				AnalyticsManager.SendUniqueDesignEvent("CNY2018_COOP2_PAY", "Events:CNY2018_COOP2:PayingUser");
 			}
         }
         else
@@ -218,11 +218,11 @@ public class CoopReptilePopUp : PopUp
 						CoopGameManager.Instance.EnterCoopMode();
 						if (isPaidEntry)
 						{
-							AnalyticsManager.SendDesignEvent("Coop:Start:" + "Paid");
+							AnalyticsManager.SendDesignEvent("Coop:Start:Paid");
 						}
 						else
 						{
-							AnalyticsManager.SendDesignEvent("Coop:Start:" + "Free");
+							AnalyticsManager.SendDesignEvent("Coop:Start:Free");
 						}
 					}
 					else
