@@ -28,7 +28,7 @@ public class NotEnoughGemPopUpListItem : MonoBehaviour
             {
                 if (itemData[i].itemType == ShopItem.ItemType.Gems)
                 {
-                    gemRewardQuantity += (int)itemData[i].quantity;
+                    gemRewardQuantity += itemData[i].quantity;
                 }
             }
 

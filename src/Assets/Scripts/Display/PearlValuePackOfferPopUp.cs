@@ -20,7 +20,7 @@ public class PearlValuePackOfferPopUp : PopUp
         if (base.Init())
         {
 
-            ShopItem shopItem = ShopManager.Instance.FindItem("com.evmevan.crabwar.bundle.pearlvaluepack") as ShopItem;
+            ShopItem shopItem = ShopManager.Instance.FindItem("com.evmevan.crabwar.bundle.pearlvaluepack");
 
             buyButton.AssignShopItem(shopItem);
             buyButton.OnClick += BuyButtonClickHandler;
