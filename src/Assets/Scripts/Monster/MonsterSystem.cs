@@ -898,7 +898,7 @@ public class MonsterSystem
         BigNumber health = FormulaCalculations.CalculateMonsterHealth(monsterLevel, monsterType);
 
         // Create the monster and wire all the events handlers
-        string monsterName;
+        string monsterPrefabPath;
         if (monsterType == Monster.Type.CoopBoss)
         {
             // First check if variables are null, re-init if true
@@ -907,18 +907,18 @@ public class MonsterSystem
                 RecheckCurrentCoopBossData(DateTime.UtcNow, isEventMonster);
             }
 
-            monsterName = currentSpecialMonsterData.monsterPrefabPath;
+            monsterPrefabPath = currentSpecialMonsterData.monsterPrefabPath;
         }
         else if (isEventMonster)
         {
-            monsterName = MonsterSettings.Instance.coopEventNormalMonsterData.monsterPrefabPath;
+            monsterPrefabPath = MonsterSettings.Instance.coopEventNormalMonsterData.monsterPrefabPath;
         }
         else
         {
-            monsterName = MonsterSettings.Instance.coopNormalMonsterData.monsterPrefabPath;
+            monsterPrefabPath = MonsterSettings.Instance.coopNormalMonsterData.monsterPrefabPath;
         }
 
-        GameObject monsterPrefab = Resources.Load<GameObject>(monsterName);
+        GameObject monsterPrefab = Resources.Load<GameObject>(monsterPrefabPath);
 
         GameObject monsterObject = GameObject.Instantiate(monsterPrefab);
         Monster monster = monsterObject.GetComponent<Monster>();
